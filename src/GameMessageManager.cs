@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class GameMessageManager : MonoBehaviour {
+
+    public MessageBonusTime messageBonusTime;
+    public PointBubble pointBubblePrefab;
+    public TauntMessage tauntMessagePrefab;
+
+    #region Message flows
+    /// <summary>
+    /// Returns how long the message runs, so callers can sequence the next step after it.
+    /// </summary>
+    public float ShowMessage(IGameMessage message) {
+        float duration = 0;
+        duration = message.Activate();
+        return duration;
+    }
+    #endregion
+
+    #region Point Popup
+
+    public void ShowPointBubble(int num, Vector3 position) {
+        PointBubble pointPopup = Instantiate(pointBubblePrefab);
+        pointPopup.transform.position = position;
+        pointPopup.ShowPointBubble(num, position);
+    }
+    public void ShowPointBubble(string form, int num, Vector3 position) {
+        PointBubble pointPopup = Instantiate(pointBubblePrefab);
+        pointPopup.transform.position = position;
+        pointPopup.ShowPointBubble(form, num, position);
+    }
+
+    public void ShowTaunt(TauntMessage.Taunt t) {
+        TauntMessage taunt = Instantiate(tauntMessagePrefab);
+        // Taunts are placed at z -10, in front of the board.
+        taunt.ShowTaunt(t, new Vector3(0, 0, -10));
+    }
+
+    #endregion
+}

@@ -1,0 +1,244 @@
+using TMPro;
+using UnityEngine;
+
+/// <summary>
+/// Drives the level, limit, score, star and progress bar display, and builds the objective counter
+/// for the loaded map.
+/// </summary>
+public class HUDController : MonoBehaviour
+{
+	public GameplayController gameplayController;
+
+	public TextMeshPro textLevel;
+
+	public TextMeshPro textLimit;
+
+	public TextMeshPro textPoint;
+
+	public TextMeshPro textLimitType;
+
+	public tk2dSprite[] imageStars;
+
+	public tk2dClippedSprite progressBar;
+
+	public tk2dSprite progressBarBorder;
+
+	public Transform objectiveCounterMountPosition;
+
+	public GameObject objectiveCounter;
+
+	public GameObject[] objectiveCounterPrefabs;
+
+	public GameObject boosterAttacher;
+
+	private MapData mapData;
+
+	private float[] starPercents;
+
+	private IObjectiveHUD objectiveHUD;
+
+	private int realAmount;
+
+	/// <summary>
+	/// Starts at -1 so the first refresh always differs from the score and writes the text.
+	/// </summary>
+	private int displayAmount = -1;
+
+	public void InitHUD()
+	{
+		mapData = GameManager.Instance.loadedMapData;
+		if (mapData.GetGameMode() == MapData.GameMode.Normal)
+		{
+			SetProgressBarFill(0f);
+			// Star thresholds are 0, 0.15 and 0.30 of the remaining limit. Each star sits at that
+			// fraction of the bar width.
+			starPercents = new float[3];
+			for (int i = 0; i < 3; i++)
+			{
+				float num = (float)i * 0.15f;
+				starPercents[i] = num;
+				imageStars[i].gameObject.SetActive(value: true);
+				imageStars[i].transform.eulerAngles = Vector3.zero;
+				imageStars[i].transform.localPosition = new Vector3(num * progressBar.GetBounds().size.x, 0f, 0f);
+			}
+			textLimitType.text = ((GameManager.Instance.GetLimitType() == MapData.LimitMode.Move) ? "Moves" : "Time");
+			textLimit.gameObject.SetActive(value: true);
+			textLimitType.gameObject.SetActive(value: true);
+			boosterAttacher.SetActive(value: true);
+		}
+		else if (mapData.GetGameMode() == MapData.GameMode.Rush)
+		{
+			SetProgressBarFill(1f);
+			for (int j = 0; j < 3; j++)
+			{
+				imageStars[j].gameObject.SetActive(value: false);
+			}
+			textLimitType.text = "Time";
+			boosterAttacher.SetActive(value: false);
+		}
+		// The objective counter must exist before UpdateDisplay runs and before it is handed to
+		// mapController.
+		RefreshGameInfo(updateLevel: true, updateLimit: true, updatePoint: true);
+		InitObjectiveCounter();
+		objectiveHUD.UpdateDisplay();
+		gameplayController.mapController.objectiveHUDControl = objectiveHUD;
+	}
+
+	public void UpdateHUD()
+	{
+		RefreshGameInfo(updateLevel: false, updateLimit: true, updatePoint: true);
+		RefreshProgressBar();
+	}
+
+	private void InitObjectiveCounter()
+	{
+		if (objectiveCounter != null)
+		{
+			// Destroyed immediately so the old counter is gone before the new one is created.
+			Object.DestroyImmediate(objectiveCounter);
+		}
+		// Cleared so that only the new counter's InitDisplay registers collect targets.
+		gameplayController.mapController.collectionPositions.Clear();
+		// Only the first objective picks the counter. Prefab slots 0 to 4 follow the order of the
+		// cases below.
+		switch (mapData.ObjectiveList[0].objectiveType)
+		{
+		case Objective.ObjectiveType.BackplaneDestroy:
+		{
+			objectiveCounter = Object.Instantiate(objectiveCounterPrefabs[0]);
+			objectiveCounter.transform.SetParent(objectiveCounterMountPosition, worldPositionStays: false);
+			objectiveCounter.transform.localPosition = new Vector3(0f, 0f, -1f);
+			ObjectiveHUDBackplane component4 = objectiveCounter.GetComponent<ObjectiveHUDBackplane>();
+			component4.InitDisplay(gameplayController.objectiveManager.objectiveList[0]);
+			objectiveHUD = component4;
+			break;
+		}
+		case Objective.ObjectiveType.TreasureCollect:
+		{
+			objectiveCounter = Object.Instantiate(objectiveCounterPrefabs[1]);
+			objectiveCounter.transform.SetParent(objectiveCounterMountPosition, worldPositionStays: false);
+			objectiveCounter.transform.localPosition = new Vector3(0f, 0f, -1f);
+			ObjectiveHUDTreasure component3 = objectiveCounter.GetComponent<ObjectiveHUDTreasure>();
+			component3.InitDisplay(gameplayController.objectiveManager.objectiveList[0]);
+			objectiveHUD = component3;
+			break;
+		}
+		case Objective.ObjectiveType.GemOrdering:
+		{
+			objectiveCounter = Object.Instantiate(objectiveCounterPrefabs[2]);
+			objectiveCounter.transform.SetParent(objectiveCounterMountPosition, worldPositionStays: false);
+			objectiveCounter.transform.localPosition = new Vector3(0f, 0f, -1f);
+			ObjectiveHUDGemFormation component2 = objectiveCounter.GetComponent<ObjectiveHUDGemFormation>();
+			component2.InitDisplay(gameplayController.objectiveManager.objectiveList[0]);
+			objectiveHUD = component2;
+			break;
+		}
+		case Objective.ObjectiveType.Arcade:
+		{
+			objectiveCounter = Object.Instantiate(objectiveCounterPrefabs[3]);
+			objectiveCounter.transform.SetParent(objectiveCounterMountPosition, worldPositionStays: false);
+			objectiveCounter.transform.localPosition = new Vector3(0f, 0f, -1f);
+			ObjectiveHUDArcade component5 = objectiveCounter.GetComponent<ObjectiveHUDArcade>();
+			component5.InitDisplay(gameplayController.objectiveManager.objectiveList[0]);
+			objectiveHUD = component5;
+			break;
+		}
+		case Objective.ObjectiveType.Rush:
+		{
+			objectiveCounter = Object.Instantiate(objectiveCounterPrefabs[4]);
+			objectiveCounter.transform.SetParent(objectiveCounterMountPosition, worldPositionStays: false);
+			objectiveCounter.transform.localPosition = new Vector3(0f, 0f, -1f);
+			ObjectiveHUDRush component = objectiveCounter.GetComponent<ObjectiveHUDRush>();
+			component.InitDisplay(gameplayController.objectiveManager.objectiveList[0]);
+			objectiveHUD = component;
+			break;
+		}
+		}
+	}
+
+	private void RefreshGameInfo(bool updateLevel = false, bool updateLimit = false, bool updatePoint = false)
+	{
+		if (updateLevel)
+		{
+			textLevel.SetText("{0}", Game.levelManager.currentLevelID + 1);
+		}
+		if (updateLimit)
+		{
+			textLimit.text = ((GameManager.Instance.GetLimitType() == MapData.LimitMode.Move) ? GameManager.Instance.MoveRemain.ToString() : ((int)GameManager.Instance.TimeRemain).ToString());
+		}
+		if (updatePoint)
+		{
+			realAmount = GameManager.Instance.Point;
+			if (displayAmount != realAmount)
+			{
+				// The shown score moves a fifth of the gap per call while the gap exceeds 10, then
+				// snaps to the real score. For example, going from 0 to 1000 shows 200, 360, 488,
+				// and so on.
+				int num = realAmount - displayAmount;
+				if (Mathf.Abs(num) > 10)
+				{
+					displayAmount += num / 5;
+					if (displayAmount > realAmount)
+					{
+						displayAmount = realAmount;
+					}
+				}
+				else
+				{
+					displayAmount = realAmount;
+				}
+				textPoint.SetText("{0}", displayAmount);
+			}
+		}
+	}
+
+	private void RefreshProgressBar()
+	{
+		if (mapData.GetGameMode() == MapData.GameMode.Normal)
+		{
+			float num = ((GameManager.Instance.GetLimitType() == MapData.LimitMode.Move) ? GameManager.Instance.MoveRemain : GameManager.Instance.TimeRemain);
+			// Fraction of the limit still remaining. The same value drives the bar and the star
+			// thresholds.
+			float num2 = num / (float)GameManager.Instance.GetLimitCount();
+			SetProgressBarFill(num2);
+			for (int i = 0; i < 3; i++)
+			{
+				if (num2 < starPercents[i])
+				{
+					// Stars are only hidden here, never shown again; InitHUD reactivates them.
+					imageStars[i].gameObject.SetActive(value: false);
+				}
+			}
+		}
+		else if (mapData.GetGameMode() == MapData.GameMode.Rush)
+		{
+			float num3 = GameManager.Instance.TimeRemain / (float)GameManager.Instance.GetLimitCount();
+			SetProgressBarFill(num3);
+		}
+	}
+
+	public void SetProgressBarFill(float progress)
+	{
+		// Only the upper bound is clamped.
+		if (progress > 1f)
+		{
+			progress = 1f;
+		}
+		progressBar.clipTopRight = new Vector2(progress, 1f);
+	}
+
+	/// <summary>
+	/// No animation runs here. It returns the fixed 0.75s the caller waits.
+	/// </summary>
+	public float HideHUD()
+	{
+		float num = 0f;
+		return num + 0.75f;
+	}
+
+	public float ShowHUD()
+	{
+		float num = 0f;
+		return num + 0.75f;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour; it only marks an object.
+/// </summary>
+public class ParticleSpitter : MonoBehaviour {
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// Invite popup; starting the invite does nothing.
+/// </summary>
+public class PopupControllerInvite : MonoBehaviour, IPopupController
+{
+    public bool NeedBlackScreen()
+    {
+        return true;
+    }
+
+    public void StartInviteProcess()
+    {
+    }
+
+    public float OnShow()
+    {
+        gameObject.SetActive(true);
+        // No animation, so the returned time is zero.
+        return 0f;
+    }
+
+    public float OnHide()
+    {
+        gameObject.SetActive(false);
+        return 0f;
+    }
+
+    public bool OnBack()
+    {
+        Close();
+        return true;
+    }
+
+    public void OnMessage(string message, string data)
+    {
+
+    }
+
+    public void Close()
+    {
+        GamePopupManager.Instance.HideTopPopup();
+    }
+}
