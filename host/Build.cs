@@ -1,0 +1,163 @@
+// The host's scene-building helpers: objects, components, prefabs, buttons, and the auto-fill that
+// gives a component's unset object fields blank children (or the scene's existing object of that
+// type), so that a scene lists only the values that matter.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+namespace Host
+{
+    public static class Build
+    {
+        public static GameObject Obj(string name, Transform parent = null, bool active = true)
+        {
+            GameObject go = new GameObject(name);
+            if (parent != null)
+            {
+                go.transform.SetParent(parent, false);
+            }
+            go.SetActive(active);
+            return go;
+        }
+
+        public static T Obj<T>(string name, Transform parent = null, bool active = true) where T : Component
+        {
+            return Obj(name, parent, active).AddComponent<T>();
+        }
+
+        public static T Obj<T>(string name, Transform parent, Action<T> set) where T : Component
+        {
+            T c = Obj<T>(name, parent);
+            set(c);
+            return c;
+        }
+
+        /// <summary>A prefab asset: out of the scene; the game instantiates copies.</summary>
+        public static GameObject Prefab(string name, params Type[] components)
+        {
+            GameObject go = new GameObject(name);
+            Engine.MakePrefab(go);
+            foreach (Type t in components)
+            {
+                go.AddComponent(t);
+            }
+            return go;
+        }
+
+        /// <summary>A button: a tk2dUIItem that sends method to target on a click.</summary>
+        public static tk2dUIItem Button(string name, Transform parent, GameObject target, string method)
+        {
+            tk2dUIItem item = Obj<tk2dUIItem>(name, parent);
+            item.sendMessageTarget = target;
+            item.SendMessageOnClickMethodName = method;
+            return item;
+        }
+
+        public static tk2dUIToggleButton Toggle(string name, Transform parent, GameObject target, string method)
+        {
+            tk2dUIToggleButton t = Obj<tk2dUIToggleButton>(name, parent);
+            t.uiItem = t.gameObject.AddComponent<tk2dUIItem>();
+            t.sendMessageTarget = target;
+            t.SendMessageOnToggleMethodName = method;
+            return t;
+        }
+
+        static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>
+        {
+            { typeof(tk2dBaseSprite), typeof(tk2dSprite) },
+            { typeof(Renderer), typeof(MeshRenderer) },
+            { typeof(Collider2D), typeof(BoxCollider2D) },
+        };
+
+        static bool Serialized(FieldInfo f)
+        {
+            return !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized
+                && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null);
+        }
+
+        static IEnumerable<FieldInfo> Fields(Type t)
+        {
+            for (; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (Serialized(f))
+                    {
+                        yield return f;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Fills what the inspector would have: unset object fields get the scene's object of that
+        /// type where one existed before filling began, else a blank child named as the field (a
+        /// blank prefab where the field names a prefab); unset lists, arrays, strings and
+        /// serializable classes get empty ones, as Unity's serializer gives.
+        /// </summary>
+        public static void AutoFill(params GameObject[] roots)
+        {
+            List<MonoBehaviour> existing = new List<MonoBehaviour>();
+            foreach (GameObject r in roots)
+            {
+                existing.AddRange(r.GetComponentsInChildren<MonoBehaviour>(true));
+            }
+            Queue<MonoBehaviour> todo = new Queue<MonoBehaviour>(existing);
+            while (todo.Count > 0)
+            {
+                MonoBehaviour c = todo.Dequeue();
+                foreach (FieldInfo f in Fields(c.GetType()))
+                {
+                    object v = f.GetValue(c);
+                    Type t = f.FieldType;
+                    if (typeof(UnityEngine.Object).IsAssignableFrom(t))
+                    {
+                        if ((UnityEngine.Object)v != null)
+                        {
+                            continue;
+                        }
+                        bool prefab = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+                        GameObject go;
+                        if (!prefab && typeof(MonoBehaviour).IsAssignableFrom(t) && (v = existing.Find(e => t.IsInstanceOfType(e))) != null)
+                        {
+                            f.SetValue(c, v);
+                            continue;
+                        }
+                        go = prefab ? Prefab(f.Name) : Obj(f.Name, c.transform);
+                        if (t == typeof(GameObject))
+                        {
+                            f.SetValue(c, go);
+                        }
+                        else if (t == typeof(Transform))
+                        {
+                            f.SetValue(c, go.transform);
+                        }
+                        else if (typeof(Component).IsAssignableFrom(t))
+                        {
+                            Component added = go.AddComponent(concrete.ContainsKey(t) ? concrete[t] : t);
+                            f.SetValue(c, added);
+                            if (added is MonoBehaviour)
+                            {
+                                todo.Enqueue((MonoBehaviour)added);
+                            }
+                        }
+                    }
+                    else if (v == null && t == typeof(string))
+                    {
+                        f.SetValue(c, "");
+                    }
+                    else if (v == null && t.IsArray)
+                    {
+                        f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+                    }
+                    else if (v == null && (typeof(IList).IsAssignableFrom(t) || (t.IsClass && t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null)))
+                    {
+                        f.SetValue(c, Activator.CreateInstance(t));
+                    }
+                }
+            }
+        }
+    }
+}

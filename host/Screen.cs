@@ -1,0 +1,118 @@
+// The host's `show`: prints what a player would see on the screen.
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+namespace Host
+{
+    public static class Screen
+    {
+        const string Colours = "-RGBOYPW?";
+
+        public static string Show()
+        {
+            StringBuilder s = new StringBuilder();
+            s.AppendLine("scene " + Engine.CurrentScene + ", time " + Time.time.ToString("0.0") + " s");
+            GamePopupManager popups = GamePopupManager.Instance;
+            if (popups != null && popups.popupStack.Count > 0)
+            {
+                s.AppendLine("popup " + ((MonoBehaviour)popups.popupStack[popups.popupStack.Count - 1]).name);
+            }
+            if (Game.currencyManager != null)
+            {
+                s.AppendLine("coins " + Game.currencyManager.CheckBalance(CurrencyManager.Currency.COIN));
+            }
+            GameplayController play = GameplayController.instance;
+            if (play != null && GameManager.Instance != null && GameManager.Instance.loadedMapData != null && play.mapController.GridList.Count > 0)
+            {
+                GameManager g = GameManager.Instance;
+                s.AppendLine("score " + g.Point + ", " + (g.LimitType == MapData.LimitMode.Time
+                    ? "time left " + g.TimeRemain.ToString("0.0") : "moves left " + g.MoveRemain)
+                    + (play.isGameStarted ? ", playing" : "") + (play.isGamePaused ? ", paused" : "")
+                    + (play.isGameEnded ? ", ended" : ""));
+                Board(s, play.mapController);
+            }
+            s.AppendLine("texts:");
+            foreach (GameObject root in Engine.Roots())
+            {
+                foreach (TMPro.TextMeshPro t in root.GetComponentsInChildren<TMPro.TextMeshPro>())
+                {
+                    Text(s, t.name, t.text);
+                }
+                foreach (tk2dTextMesh t in root.GetComponentsInChildren<tk2dTextMesh>())
+                {
+                    Text(s, t.name, t.text);
+                }
+            }
+            return s.ToString();
+        }
+
+        static void Text(StringBuilder s, string name, string text)
+        {
+            if (!string.IsNullOrEmpty(text))
+            {
+                s.AppendLine("  " + name + ": " + text.Replace("\n", " | "));
+            }
+        }
+
+        /// <summary>
+        /// One row per board row, top first; each cell: grid mod (* frost, # lock), the tile (colour
+        /// letter and kind), passive mod (b backplane with its layers); "  .  " is a hole.
+        /// </summary>
+        static void Board(StringBuilder s, MapController map)
+        {
+            s.AppendLine("board (x 0..7 left to right, y 9..0 top to bottom; kinds: . gem | - lightning * bomb t time i ice bomb, M magic, S stone, U mud, X monster, T treasure, $ coin):");
+            for (int y = 9; y >= 0; y--)
+            {
+                s.Append(y).Append(' ');
+                for (int x = 0; x < 8; x++)
+                {
+                    Grid grid = map.GetGridAtXY(x, y);
+                    if (grid.gridData.gridType == GridData.GridType.NULL_GRID)
+                    {
+                        s.Append("  .  ");
+                        continue;
+                    }
+                    GridData d = grid.gridData;
+                    s.Append(d.gridModType == GridData.GridModType.FROSTED_GRID ? '*' : d.gridModType == GridData.GridModType.LOCKED_GRID ? '#' : ' ');
+                    Tile tile = grid.GetTile();
+                    s.Append(tile == null ? "  " : Code(tile.tileData));
+                    s.Append(d.gridPassiveModType == GridData.GridPassiveModType.BACKPLANE_GRID ? "b" + d.gridPassiveModData : "  ");
+                }
+                s.AppendLine();
+            }
+            s.AppendLine("  " + string.Concat(Cols()));
+        }
+
+        static IEnumerable<string> Cols()
+        {
+            for (int x = 0; x < 8; x++)
+            {
+                yield return "  " + x + "  ";
+            }
+        }
+
+        static string Code(TileData t)
+        {
+            char c = Colours[Mathf.Clamp((int)t.tileColor, 0, Colours.Length - 1)];
+            switch (t.tileType)
+            {
+                case TileData.TileType.NORMAL_GEM: return c + ".";
+                case TileData.TileType.TIME_GEM: return c + "t";
+                case TileData.TileType.LIGHTNING_GEM_VERTICAL: return c + "|";
+                case TileData.TileType.LIGHTNING_GEM_HORIZONTAL: return c + "-";
+                case TileData.TileType.LIGHTNING_GEM_DIAGONAL_TOPLEFT: return c + "\\";
+                case TileData.TileType.LIGHTNING_GEM_DIAGONAL_TOPRIGHT: return c + "/";
+                case TileData.TileType.BOMB_GEM: return c + "*";
+                case TileData.TileType.ICE_BOMB_GEM: return c + "i";
+                case TileData.TileType.MAGIC_GEM: return "M" + c;
+                case TileData.TileType.STONE: return "S" + t.tileHealth;
+                case TileData.TileType.MUD: return "U" + t.tileHealth;
+                case TileData.TileType.MONSTER: return "X" + t.tileHealth;
+                case TileData.TileType.TREASURE: return "T" + c;
+                case TileData.TileType.COIN_GEM: return "$" + c;
+                default: return "  ";
+            }
+        }
+    }
+}
