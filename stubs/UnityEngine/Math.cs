@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Vector2, Vector3, Quaternion, Color, Rect, Mathf and Random, with
+// Stand-in for the Unity engine: Vector2, Vector3, Quaternion, Color, Rect, Bounds, Mathf and Random, with
 // Unity's formulas (Euler angles in Unity's Z, X, Y order; Random on System.Random, seedable).
 using System;
 
@@ -182,6 +182,15 @@ namespace UnityEngine
         public float yMax { get { return y + height; } }
         public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
         public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
+    }
+
+    public struct Bounds
+    {
+        public Vector3 center, size;
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+        public Vector3 extents { get { return size * 0.5f; } }
+        public Vector3 min { get { return center - extents; } }
+        public Vector3 max { get { return center + extents; } }
     }
 
     public static class Mathf

@@ -37,6 +37,12 @@ namespace UnityEngine
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
     }
 
+    public class UnityException : Exception
+    {
+        public UnityException(string message) : base(message) { }
+    }
+    public sealed class ExitGUIException : Exception { }
+
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier { get { return "0000000000000000"; } }
@@ -117,11 +123,17 @@ namespace UnityEngine
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum TextureWrapMode { Repeat, Clamp }
 
     public class Texture : Object
     {
         public int width { get; protected set; }
         public int height { get; protected set; }
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public int anisoLevel { get; set; } = 1;
+        public TextureWrapMode wrapMode { get; set; }
+        public float mipMapBias { get; set; }
     }
 
     public class Texture2D : Texture
