@@ -48,7 +48,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour b) Engine.Refresh(b);
             }
         }
-        public bool isActiveAndEnabled { get { return on && Alive(go) && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -107,6 +106,5 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 }

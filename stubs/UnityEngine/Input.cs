@@ -63,7 +63,6 @@ namespace UnityEngine
     {
         public int width { get; set; }
         public int height { get; set; }
-        public int refreshRate { get; set; }
     }
 
     public static class Screen
@@ -71,7 +70,7 @@ namespace UnityEngine
         public const int Width = 640, Height = 960;
         public static int width { get { return Width; } }
         public static int height { get { return Height; } }
-        public static Resolution currentResolution { get { return new Resolution { width = Width, height = Height, refreshRate = 60 }; } }
+        public static Resolution currentResolution { get { return new Resolution { width = Width, height = Height }; } }
     }
 
     public class Camera : Behaviour

@@ -52,11 +52,7 @@ namespace UnityEngine
     {
         internal static int errors;
         public static void Log(object message) { Console.WriteLine(message ?? "Null"); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { errors++; Console.WriteLine("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception)
         {
             errors++;
@@ -67,17 +63,9 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        static T Get<T>(string key, T defaultValue) { return values.TryGetValue(key, out object v) && v is T t ? t : defaultValue; }
-        public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0) { return Get(key, defaultValue); }
-        public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
+        static readonly Dictionary<string, int> values = new Dictionary<string, int>();
+        public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out int v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
-        public static void SetString(string key, string value) { values[key] = value; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
-        public static void DeleteAll() { values.Clear(); }
         public static void Save() { }
     }
 
@@ -85,6 +73,7 @@ namespace UnityEngine
     {
         public byte[] bytes { get; internal set; }
         public string text { get { return new StreamReader(new MemoryStream(bytes)).ReadToEnd(); } }
+        public override string ToString() { return text; }
     }
 
     public static class Resources
@@ -149,10 +138,9 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot };
+            return new Sprite { texture = texture, rect = rect };
         }
     }
 

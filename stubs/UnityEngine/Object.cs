@@ -78,9 +78,5 @@ namespace UnityEngine
     public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TextAreaAttribute : Attribute
-    {
-        public TextAreaAttribute() { }
-        public TextAreaAttribute(int minLines, int maxLines) { }
-    }
+    public sealed class TextAreaAttribute : Attribute { }
 }
