@@ -27,6 +27,14 @@ public class Grid : MonoBehaviour
     /// GetGridInDir and HasGridInDir will throw.
     /// </summary>
     public static int DIR_NUM = 10;
+
+    /// <summary>
+    /// Board size in MapUtilities' ID terms: GridList index = PositionX * NumColumns + PositionY
+    /// (GridSpawner's order, MapController.GetGridAtXY), so its "rows" are the 8 x values and its
+    /// "columns" the 10 y values.
+    /// </summary>
+    public const int NumColumns = 10;
+    public const int NumRows = 8;
     
     //References
     public MapController mapController;

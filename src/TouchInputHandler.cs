@@ -45,7 +45,7 @@ public class TouchInputHandler : MonoBehaviour {
 				touchList.Add (touchedObject);
 				
 				if (touch.phase == TouchPhase.Began) {
-					inputReceiver.UpdateInput (wp, touchedObject, GameEnum.InputState.BEGIN);
+					inputReceiver.UpdateInput (wp, touchedObject, GameEnum.InputState.START);
 					// Popups get no message on cancel, unlike begin, end and move.
 					GamePopupManager.Instance.SendMessageToPopup("touchbegin", string.Empty);
 				}
