@@ -70,13 +70,13 @@ public class Ability : UsableItem
 	public override void OnSelect()
 	{
 		this.itemSprite.localScale = new Vector3(1.2f, 1.2f, 1f);
-		this.itemSprite.gameObject.SetSortingLayer(12, true);
+		GameObjectUtilities.SetSortingLayer(this.itemSprite.gameObject, 12, true);
 	}
 
 	public override void OnDeselect()
 	{
 		this.itemSprite.localScale = Vector3.one;
-		this.itemSprite.gameObject.SetSortingLayer(0, true);
+		GameObjectUtilities.SetSortingLayer(this.itemSprite.gameObject, 0, true);
 	}
 
 	public override bool Activate(Grid g = null)
@@ -97,9 +97,9 @@ public class Ability : UsableItem
 			// The counter stops at zero and never goes negative.
 			if (this.counter > 0) this.counter--;
 			
-			if (this.fillerType == FillerType.CounterFiller)
+			if (this.fillerType == ItemFillerType.KILL)
 			{
-				// Charge is spent only for counter-filled items; other filler types keep their
+				// Charge is spent only for kill-filled items; other filler types keep their
 				// value.
 				this.filler -= this.activeCost;
 			}

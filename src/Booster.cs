@@ -76,18 +76,18 @@ public class Booster : UsableItem
     public override void OnSelect()
     {
         this.itemSprite.localScale = new Vector3(1.2f, 1.2f, 1f);
-        this.itemSprite.gameObject.SetSortingLayer(12);
+        GameObjectUtilities.SetSortingLayer(this.itemSprite.gameObject, 12);
     }
 
     public override void OnDeselect()
     {
         this.itemSprite.localScale = Vector3.one;
-        this.itemSprite.gameObject.SetSortingLayer(0);
+        GameObjectUtilities.SetSortingLayer(this.itemSprite.gameObject, 0);
     }
 
     /// <summary>
-    /// Hammer and rocket report an animation length through delay; the other types leave it at
-    /// zero.
+    /// Hammer and rocket take delay by ref to report an animation length; for now every type
+    /// leaves it at zero.
     /// </summary>
     public override bool Activate(Grid g = null)
     {
@@ -102,11 +102,11 @@ public class Booster : UsableItem
                 break;
 
             case BoosterType.HAMMER:
-                result = AbilityHammer.Activate(g, this.itemSprite.gameObject, out delay);
+                result = AbilityHammer.Activate(g, this.itemSprite.gameObject, ref delay);
                 break;
 
             case BoosterType.ROCKET:
-                    result = AbilityRocket.Activate(g, this.itemSprite.gameObject,out delay);
+                    result = AbilityRocket.Activate(g, this.itemSprite.gameObject,ref delay);
                 break;
 
             case BoosterType.SPIRAL:

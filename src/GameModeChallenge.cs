@@ -204,7 +204,7 @@ public class GameModeChallenge : IGameMode {
 			"property_challenge_level_100", 
 			"property_challenge_level_150", 
 			"property_challenge_level_190"}, 
-		                                 Game.levelManager.currentLevelID + 1);	
+		                                 Game.levelManager.currentLevelID + 1, false);	
         
         Game.gameServicesManager.SubmitHighScore("challenge_level", (int)(Game.levelManager.currentLevelID + 1));
         Game.achievementManager.checkAchievements(null);

@@ -288,7 +288,7 @@ public class GameplayController : MonoBehaviour
     {
         boosterController.UpdateTime();
 
-        if (GameManager.Instance.GetLimitType() == MapData.LimitType.Time)
+        if (GameManager.Instance.GetLimitType() == MapData.LimitMode.Time)
         {
             // The clock freezes once ending phases begin, so bonus conversion does not keep eating
             // time.

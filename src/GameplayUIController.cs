@@ -37,7 +37,7 @@ public class GameplayUIController : MonoBehaviour
 	public void Button_Pause()
 	{
 		// Gameplay is paused before the popup opens.
-		gameplayController.Pause();
+		gameplayController.Pause(true);
 		GamePopupManager.Instance.ShowPopup(GamePopupManager.Instance.popupPause);
 	}
 

@@ -92,7 +92,7 @@ public class GetCoinItem : MonoBehaviour
 			getCoinController.RemoveItem(this);
 
 			// save prefs
-			PlayerPrefs.SetInt("Rated", 1);
+			Utilities.PlayerPrefs.SetBool("rated", true);
 
 			GetReward();
 			break;

@@ -47,7 +47,7 @@ public class HUDController : MonoBehaviour
 	public void InitHUD()
 	{
 		mapData = GameManager.Instance.loadedMapData;
-		if (mapData.GetGameMode() == MapData.GameMode.Normal)
+		if (mapData.GetGameMode() == MapData.GameMode.Challenge)
 		{
 			SetProgressBarFill(0f);
 			// Star thresholds are 0, 0.15 and 0.30 of the remaining limit. Each star sits at that
@@ -194,7 +194,7 @@ public class HUDController : MonoBehaviour
 
 	private void RefreshProgressBar()
 	{
-		if (mapData.GetGameMode() == MapData.GameMode.Normal)
+		if (mapData.GetGameMode() == MapData.GameMode.Challenge)
 		{
 			float num = ((GameManager.Instance.GetLimitType() == MapData.LimitMode.Move) ? GameManager.Instance.MoveRemain : GameManager.Instance.TimeRemain);
 			// Fraction of the limit still remaining. The same value drives the bar and the star

@@ -80,12 +80,12 @@ public class IceBombGem {
 		for(int i = 1; i < 10; i++)
         {
 			Grid tGrid = grid.GetGridInDir((Grid.Direction) i);
-			if(tGrid != null && tGrid.gridData.gridType != GridData.GridType.NULL_GRID && tGrid.gridData.gridModType == GridData.GridModType.NORMAL)
+			if(tGrid != null && tGrid.gridData.gridType != GridData.GridType.NULL_GRID && tGrid.gridData.gridModType == GridData.GridModType.NO_GRIDMOD)
 			{
 				if(tGrid.GetTile() != null && tGrid.GetTile().tileData.tileType == TileData.TileType.STONE)
 					continue;
 
-				tGrid.SetGridMod(GridData.GridModType.FROSTED_GRID);
+				tGrid.SetGridMod(GridData.GridModType.FROSTED_GRID, 1);
 			}
         }
 

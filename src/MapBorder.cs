@@ -190,7 +190,7 @@ public class MapBorder : MonoBehaviour {
 	/// </summary>
 	private void MakeCornerAtGrid(Grid g)
 	{
-		if(g.gridData.gridType == GridData.GridType.CLEARABLE_GRID)
+		if(g.gridData.gridType == GridData.GridType.NORMAL_GRID)
 		{
 			if(!g.HasGridInDir(Grid.Direction.TOP) && !g.HasGridInDir(Grid.Direction.LEFT) && !g.HasGridInDir(Grid.Direction.TOP_LEFT))
 			{

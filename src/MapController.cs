@@ -85,8 +85,8 @@ public class MapController : MonoBehaviour {
 		
 		tileManager.SetMaxGemColor(data.GetMaxGemType());
 		tileManager.randomTileType.Clear();
-		// Only score-limited levels can randomly spawn time gems.
-		if (data.GetLimitType() == GameEnum.LimitType.SCORE)
+		// Only time-limited levels can randomly spawn time gems, the only ones where they add time.
+		if (data.GetLimitType() == MapData.LimitMode.Time)
 			tileManager.AddRandomTileType(new TileData(TileData.TileType.TIME_GEM, TileData.TileColor.RANDOM, 1, 0), 1);
 
 		if (mapBorder!=null)

@@ -115,7 +115,7 @@ public class MapEventController : MonoBehaviour
     {
         bool processed = false;
         int sweepNum = 0;
-        if (GameManager.Instance.GetLimitType() == MapData.LimitType.Time)
+        if (GameManager.Instance.GetLimitType() == MapData.LimitMode.Time)
         {
             sweepNum = (int)GameManager.Instance.TimeRemain;
         }
@@ -259,7 +259,7 @@ public class MapEventController : MonoBehaviour
     {
         bool processed = false;
         int sweepNum = 0;
-        if (GameManager.Instance.GetLimitType() == MapData.LimitType.Time)
+        if (GameManager.Instance.GetLimitType() == MapData.LimitMode.Time)
         {
             sweepNum = (int)GameManager.Instance.TimeRemain;
         }

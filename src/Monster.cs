@@ -78,7 +78,7 @@ public class Monster
         while (targetGrid == null && timeOut < 50)
         {
             Grid grid2 = grid.mapController.GridList[Random.Range(0, grid.mapController.GridList.Count)];
-            if (grid2.gridData.gridType == GridData.GridType.NORMAL && grid2.gridData.gridModType == GridData.GridModType.NORMAL_GRID && grid2.GetTile() != null && grid2.GetTile().isColored)
+            if (grid2.gridData.gridType == GridData.GridType.NORMAL_GRID && grid2.gridData.gridModType == GridData.GridModType.NO_GRIDMOD && grid2.GetTile() != null && grid2.GetTile().isColored)
             {
                 targetGrid = grid2;
                 break;

@@ -105,7 +105,7 @@ public class Mud
             Grid neighbourGrid = grid.GetGridInDir(GameConsts.DIRECTIONS_TILE_CLEAR_AFFECTING[i]);
             if (neighbourGrid != null)
             {
-                if (neighbourGrid.gridData.gridType == GridData.GridType.NORMAL && neighbourGrid.gridData.gridModType == GridData.GridModType.NORMAL_GRID)
+                if (neighbourGrid.gridData.gridType == GridData.GridType.NORMAL_GRID && neighbourGrid.gridData.gridModType == GridData.GridModType.NO_GRIDMOD)
                 {
                     Tile neighbourTile = neighbourGrid.GetTile();
                     if (neighbourTile != null)

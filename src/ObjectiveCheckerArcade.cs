@@ -104,8 +104,8 @@ public class ObjectiveCheckerArcade : IObjectiveChecker {
         }
 
         if (t == starTile) {
-          // Executed with triggerStep so the board resolves the removal as a normal step.
-          mapController.ExecuteTile(t, grid, forceExecute: false, triggerStep: true);
+          // Executed like a matched tile: its effect runs and its neighbours are affected.
+          mapController.ExecuteTile(t, grid, ignoreEffect: false, affectNearby: true);
           mapController.tileManager.OnTileCleared(t);
           GameplayController.instance.SetExecutionDelay(0.20f);
           // The delay and drop flag let the column refill after the star leaves the collector

@@ -65,7 +65,7 @@ public class ObjectiveCheckerTreasure : IObjectiveChecker {
         TreasureCollected[treasureColorID]++;
         // Health is zeroed so ExecuteTile removes the piece outright.
         t.tileData.tileHealth = 0;
-        mapController.ExecuteTile(t, grid, forceExecute: false, triggerStep: true);
+        mapController.ExecuteTile(t, grid, ignoreEffect: false, affectNearby: true);
         mapController.tileManager.OnTileCleared(t);
         GameplayController.instance.SetExecutionDelay(0.20f);
         GameplayController.instance.dropFlag = true;

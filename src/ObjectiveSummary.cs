@@ -36,7 +36,7 @@ public class ObjectiveSummary : MonoBehaviour
         InitObjectiveCounter();
 
         StringBuilder limitBuilder = new StringBuilder("You have ");
-        if (GameManager.Instance.GetLimitType() == LimitType.TIME)
+        if (GameManager.Instance.GetLimitType() == MapData.LimitMode.Time)
         {
             limitBuilder.Append(GameManager.Instance.TimeRemain).Append(" seconds.");
         }

@@ -23,7 +23,7 @@ public class PopupControllerPause : MonoBehaviour, IPopupController
 
 	public float OnShow() {
 		gameObject.SetActive(true);
-		// The banner is shown while paused and hidden again on leaving except in ORIGINAL mode.
+		// The banner is shown while paused and hidden again on leaving only in Challenge mode.
 		AdsManager.ShowBanner();
 		RefreshButtons();
 		return 0.1f;
@@ -33,7 +33,7 @@ public class PopupControllerPause : MonoBehaviour, IPopupController
 		gameObject.SetActive(false);
 
 		// jika di normal mode maka iklan dihilangkan
-		if (GameManager.Instance.loadedMapData.GetGameMode() == EnumUtilities.GameMode.ORIGINAL)
+		if (GameManager.Instance.loadedMapData.GetGameMode() == MapData.GameMode.Challenge)
 		{
 			AdsManager.HideBanner();
 		}

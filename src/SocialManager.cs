@@ -181,13 +181,13 @@ public class SocialManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The "Rated" preference is set as soon as the rating page is requested, whether or not the
+    /// The "rated" preference is set as soon as the rating page is requested, whether or not the
     /// player leaves a rating.
     /// </summary>
     public void Button_Rate()
     {
         PromotionManager.Instance.Rate();
-        Utilities.PlayerPrefs.SetBool("Rated", true);
+        Utilities.PlayerPrefs.SetBool("rated", true);
         AnalyticsManager.SendEvent("popup-rating", "Social");
     }
 

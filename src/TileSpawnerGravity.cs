@@ -352,7 +352,7 @@ public class TileSpawnerGravity : ITileSpawner
 	float ShrinkTileAtGrid (Grid rootGrid, Grid.Direction direction)
 	{
 		//normal check
-		if (direction == Grid.Direction.CENTER || direction == Grid.Direction.NONE)
+		if (direction == Grid.Direction.CENTER || direction == Grid.Direction.UNKNOWN)
 			return 0;
 			
 		Grid.Direction opDir = Grid.GetOpposedDir(direction);
@@ -597,7 +597,7 @@ public class TileSpawnerGravity : ITileSpawner
 			
 			if (grid.isGemContainer)
 			{
-				if (tileData.tileType != TileData.TileType.NO_TILE_TYPE)
+				if (tileData.tileType != TileData.TileType.NOT_REAL)
 				{
 					if (tileData.tileType != TileData.TileType.NO_INIT_GEM_SLOT)
 					{
