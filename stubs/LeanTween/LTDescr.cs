@@ -53,6 +53,8 @@ public class LTDescr
     public LTDescr setRepeat(int repeat) { loops = repeat; return this; }
     public LTDescr setLoopPingPong(int loops = -1) { pingPong = true; this.loops = loops; return this; }
 
+    public void cancel() { LeanTween.Remove(this); }
+
     public LTDescr setOnUpdate(Action<float, object> onUpdate, object onUpdateParam)
     {
         onUpdateFloatObject = onUpdate;
