@@ -34,11 +34,14 @@ namespace Host
             return c;
         }
 
-        /// <summary>A prefab asset: out of the scene; the game instantiates copies.</summary>
+        static readonly List<GameObject> unfilled = new List<GameObject>();
+
+        /// <summary>A prefab asset: out of the scene; the game instantiates copies. The next AutoFill fills it.</summary>
         public static GameObject Prefab(string name, params Type[] components)
         {
             GameObject go = new GameObject(name);
             Engine.MakePrefab(go);
+            unfilled.Add(go);
             foreach (Type t in components)
             {
                 go.AddComponent(t);
@@ -71,6 +74,9 @@ namespace Host
             { typeof(Collider2D), typeof(BoxCollider2D) },
         };
 
+        /// <summary>Fields of these types point at what the game sets while it runs.</summary>
+        static readonly List<Type> runtime = new List<Type> { typeof(Grid), typeof(Tile), typeof(UsableItem) };
+
         static bool Serialized(FieldInfo f)
         {
             return !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized
@@ -91,19 +97,36 @@ namespace Host
             }
         }
 
+        static Component Parent(Transform t, Type type)
+        {
+            for (; t != null; t = t.parent)
+            {
+                Component c = t.GetComponent(type);
+                if (c != null)
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
         /// <summary>
         /// Fills what the inspector would have: unset object fields get the scene's object of that
-        /// type where one existed before filling began, else a blank child named as the field (a
+        /// type (on the component's own object or a parent, or where one existed before filling began), else a blank child named as the field (a
         /// blank prefab where the field names a prefab); unset lists, arrays, strings and
         /// serializable classes get empty ones, as Unity's serializer gives.
         /// </summary>
         public static void AutoFill(params GameObject[] roots)
         {
             List<MonoBehaviour> existing = new List<MonoBehaviour>();
-            foreach (GameObject r in roots)
+            List<GameObject> all = new List<GameObject>(roots);
+            all.AddRange(unfilled);
+            unfilled.Clear();
+            foreach (GameObject r in all)
             {
                 existing.AddRange(r.GetComponentsInChildren<MonoBehaviour>(true));
             }
+            Dictionary<Type, object> prefabs = new Dictionary<Type, object>();
             Queue<MonoBehaviour> todo = new Queue<MonoBehaviour>(existing);
             while (todo.Count > 0)
             {
@@ -114,13 +137,18 @@ namespace Host
                     Type t = f.FieldType;
                     if (typeof(UnityEngine.Object).IsAssignableFrom(t))
                     {
-                        if ((UnityEngine.Object)v != null)
+                        if ((UnityEngine.Object)v != null || runtime.Exists(r => r.IsAssignableFrom(t)))
                         {
                             continue;
                         }
                         bool prefab = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
                         GameObject go;
-                        if (!prefab && typeof(MonoBehaviour).IsAssignableFrom(t) && (v = existing.Find(e => t.IsInstanceOfType(e))) != null)
+                        if (!prefab && typeof(MonoBehaviour).IsAssignableFrom(t) && (v = Parent(c.transform, t) ?? existing.Find(e => t.IsInstanceOfType(e))) != null)
+                        {
+                            f.SetValue(c, v);
+                            continue;
+                        }
+                        if (prefab && prefabs.TryGetValue(t, out v))
                         {
                             f.SetValue(c, v);
                             continue;
@@ -137,7 +165,15 @@ namespace Host
                         else if (typeof(Component).IsAssignableFrom(t))
                         {
                             Component added = go.AddComponent(concrete.ContainsKey(t) ? concrete[t] : t);
+                            if (added is tk2dBaseSprite)
+                            {
+                                go.AddComponent<MeshRenderer>();
+                            }
                             f.SetValue(c, added);
+                            if (prefab)
+                            {
+                                prefabs[t] = added;
+                            }
                             if (added is MonoBehaviour)
                             {
                                 todo.Enqueue((MonoBehaviour)added);

@@ -23,7 +23,7 @@ namespace Host
                 s.AppendLine("coins " + Game.currencyManager.CheckBalance(CurrencyManager.Currency.COIN));
             }
             GameplayController play = GameplayController.instance;
-            if (play != null && GameManager.Instance != null && GameManager.Instance.loadedMapData != null && play.mapController.GridList.Count > 0)
+            if (play != null && GameManager.Instance != null && GameManager.Instance.loadedMapData != null && GameManager.Instance.loadedMapData.GameSetting.Count > 0)
             {
                 GameManager g = GameManager.Instance;
                 s.AppendLine("score " + g.Point + ", " + (g.LimitType == MapData.LimitMode.Time
@@ -94,7 +94,7 @@ namespace Host
 
         static string Code(TileData t)
         {
-            char c = Colours[Mathf.Clamp((int)t.tileColor, 0, Colours.Length - 1)];
+            char c = Colours[System.Math.Clamp((int)t.tileColor, 0, Colours.Length - 1)];
             switch (t.tileType)
             {
                 case TileData.TileType.NORMAL_GEM: return c + ".";
