@@ -76,6 +76,7 @@ namespace Host
 
         /// <summary>Fields of these types point at what the game sets while it runs.</summary>
         static readonly List<Type> runtime = new List<Type> { typeof(Grid), typeof(Tile), typeof(UsableItem) };
+        static readonly HashSet<string> runtimeFields = new HashSet<string> { "tileEffect", "objectiveCounter", "otherObjects" };
 
         static bool Serialized(FieldInfo f)
         {
@@ -111,10 +112,11 @@ namespace Host
         }
 
         /// <summary>
-        /// Fills what the inspector would have: unset object fields get the scene's object of that
-        /// type (on the component's own object or a parent, or where one existed before filling began), else a blank child named as the field (a
-        /// blank prefab where the field names a prefab); unset lists, arrays, strings and
-        /// serializable classes get empty ones, as Unity's serializer gives.
+        /// Fills what the inspector would have: unset object fields of the game's own types get the
+        /// scene's object of that type (on the component's own object or a parent, or one that
+        /// existed before filling began), else a blank child named as the field (a blank prefab
+        /// where the field names a prefab); unset lists, arrays, strings and serializable classes
+        /// get empty ones, as Unity's serializer gives.
         /// </summary>
         public static void AutoFill(params GameObject[] roots)
         {
@@ -137,13 +139,13 @@ namespace Host
                     Type t = f.FieldType;
                     if (typeof(UnityEngine.Object).IsAssignableFrom(t))
                     {
-                        if ((UnityEngine.Object)v != null || runtime.Exists(r => r.IsAssignableFrom(t)))
+                        if ((UnityEngine.Object)v != null || runtime.Exists(r => r.IsAssignableFrom(t)) || runtimeFields.Contains(f.Name))
                         {
                             continue;
                         }
                         bool prefab = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
                         GameObject go;
-                        if (!prefab && typeof(MonoBehaviour).IsAssignableFrom(t) && (v = Parent(c.transform, t) ?? existing.Find(e => t.IsInstanceOfType(e))) != null)
+                        if (!prefab && typeof(MonoBehaviour).IsAssignableFrom(t) && t.Namespace != "TMPro" && !t.Name.StartsWith("tk2d") && (v = Parent(c.transform, t) ?? existing.Find(e => t.IsInstanceOfType(e))) != null)
                         {
                             f.SetValue(c, v);
                             continue;

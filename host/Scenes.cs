@@ -55,6 +55,7 @@ namespace Host
             Camera camera = Obj<Camera>("Main Camera");
             camera.tag = "MainCamera";
 
+            EffectManager effects = Obj<EffectManager>("EffectManager");
             GameObject game = Obj("Game");
             Game g = game.AddComponent<Game>();
             g.levelManagerInstance = Obj<LevelManager>("LevelManager", game.transform);
@@ -69,11 +70,11 @@ namespace Host
             GameObject dummy = Prefab("SpriteDummy", typeof(tk2dClippedSprite), typeof(MeshRenderer));
             GameObject effect = Prefab("AnimEffect", typeof(SpriteEffectController));
             List<GameObject> bundles = new List<GameObject>();
-            foreach (string name in new[] { "antimage_tele", "bonusBullet", "enchanted-Bullet", "explosion", "explosion_screen", "explosion_screen_rainbow", "kill_star", "light_strike", "magicBullet", "magicBulletMini", "magic_disappear", "shiny_border" })
+            foreach (string name in new[] { "antimage_tele", "bonusBullet", "enchanted-Bullet", "enchanted-line", "enchanted-spread", "enchantedRotate", "explosion", "explosion_screen", "explosion_screen_rainbow", "gemClock", "ice_bomb_text", "kill_star", "light_strike", "magicBullet", "magicBulletMini", "magic_disappear", "monster_transform", "shiny_border" })
             {
-                bundles.Add(Prefab(name));
+                bundles.Add(Prefab(name, typeof(tk2dSprite), typeof(MeshRenderer)));
             }
-
+            Obj<TMPro.TextMeshPro>("Count", bundles.Find(b => b.name == "ice_bomb_text").transform);
             ObjectManager objects = Obj<ObjectManager>("ObjectManager");
             objects.tilePrefab = tilePrefab;
             objects.mapBorderPrefab = Prefab("MapBorder", typeof(tk2dSprite), typeof(MeshRenderer));
@@ -110,15 +111,19 @@ namespace Host
             hud.imageStars = new[] { Sprite("star1", hud.transform).GetComponent<tk2dSprite>(), Sprite("star2", hud.transform).GetComponent<tk2dSprite>(), Sprite("star3", hud.transform).GetComponent<tk2dSprite>() };
             hud.objectiveCounterPrefabs = ObjectiveCounters();
 
+            BoosterController boosters = play.boosterController = Obj<BoosterController>("Boosters", master.transform);
+            Items(boosters, hud.transform);
+            Obj<GameplayUIController>("GameplayUI", master.transform);
+
             GamePopupManager popups = Obj<GamePopupManager>("Popups");
-            Popups(popups, master.transform);
+            Popups(popups, hud.objectiveCounterPrefabs);
 
             TitleScreenManager title = Obj<TitleScreenManager>("TitleScreen", master.transform);
             title.startScene = o.Start;
             title.startPack = o.Pack;
             title.startLevel = o.Level;
 
-            AutoFill(camera.gameObject, game, objects.gameObject, manager.gameObject, master, popups.gameObject);
+            AutoFill(camera.gameObject, game, objects.gameObject, manager.gameObject, master, popups.gameObject, effects.gameObject);
             spawner.SpawnGrids();
         }
 
@@ -135,18 +140,147 @@ namespace Host
             };
         }
 
-        static void Popups(GamePopupManager popups, Transform parent)
+        static T Popup<T>(string name, Transform parent) where T : Component
         {
-            popups.background = Obj<SpriteRenderer>("Background", popups.transform);
-            popups.blackScreen = Sprite("BlackScreen", popups.transform);
+            return Obj<T>(name, parent, false);
+        }
+
+        static Transform[] Children(string name, int count, Transform parent)
+        {
+            Transform[] list = new Transform[count];
+            for (int i = 0; i < count; i++)
+            {
+                list[i] = Sprite(name + (i + 1), parent).transform;
+            }
+            return list;
+        }
+
+        static tk2dSprite[] Sprites(string name, int count, Transform parent)
+        {
+            return System.Array.ConvertAll(Children(name, count, parent), t => t.GetComponent<tk2dSprite>());
+        }
+
+        static ObjectiveSummary Summary(Transform parent, GameObject[] counters)
+        {
+            ObjectiveSummary summary = Obj<ObjectiveSummary>("Summary", parent);
+            summary.objectiveCounterPrefabs = counters;
+            summary.possitiveColor = Color.green;
+            summary.negativeColor = Color.red;
+            return summary;
+        }
+
+        static void Popups(GamePopupManager popups, GameObject[] counters)
+        {
+            Transform p = popups.transform;
+            popups.background = Obj<SpriteRenderer>("Background", p);
+            popups.blackScreen = Sprite("BlackScreen", p);
             popups.blackScreen.SetActive(false);
-            popups.popupControllerModeSelect = Obj<PopupControllerModeSelect>("ModeSelect", popups.transform, false);
-            popups.popupControllerLevelSelect = Obj<PopupControllerLevelSelect>("LevelSelect", popups.transform, false);
-            popups.popupGoals = Obj<PopupControllerGoals>("Goals", popups.transform, false);
-            popups.popupComplete = Obj<PopupControllerComplete>("Complete", popups.transform, false);
-            popups.popupFailedChallenge = Obj<PopupControllerFailedChallenge>("Failed", popups.transform, false);
-            popups.popupControllerContinue = Obj<PopupControllerContinue>("Continue", popups.transform, false);
-            popups.popupPause = Obj<PopupControllerPause>("Pause", popups.transform, false);
+            popups.propertyWindow = Obj("PropertyWindow", p, false);
+            Obj<CurrencyBox>("Coins", popups.propertyWindow.transform).currency = CurrencyManager.Currency.COIN;
+
+            PopupControllerModeSelect mode = popups.popupControllerModeSelect = Popup<PopupControllerModeSelect>("ModeSelect", p);
+            mode.optionMenu = Obj("Options", mode.transform, false);
+            mode.audioSFXToggle = Toggle("SFXToggle", mode.optionMenu.transform, popups.gameObject, "OnSFXToggle");
+            mode.audioBGMToggle = Toggle("BGMToggle", mode.optionMenu.transform, popups.gameObject, "OnBGMToggle");
+
+            PopupControllerLevelSelect select = popups.popupControllerLevelSelect = Popup<PopupControllerLevelSelect>("LevelSelect", p);
+            select.levelList = Obj<QuickDynamicList>("LevelList", select.transform);
+            select.levelList.maxSplit = 4;
+            select.levelList.scrollableArea = Obj<tk2dUIScrollableArea>("Scroll", select.levelList.transform);
+            select.levelList.scrollableArea.VisibleAreaLength = 4;
+            select.levelList.scrollableArea.contentContainer = Obj("Content", select.levelList.scrollableArea.transform);
+            GameObject level = Prefab("LevelItem", typeof(tk2dUILayout), typeof(LevelSelectItem), typeof(BoxCollider2D));
+            level.AddComponent<tk2dUIItem>().sendMessageTarget = select.gameObject;
+            level.GetComponent<tk2dUIItem>().SendMessageOnClickMethodName = "SelectLevel";
+            level.GetComponent<LevelSelectItem>().starSprites = Sprites("Star", 3, level.transform);
+            select.levelList.prefabItem = level.GetComponent<tk2dUILayout>();
+            select.confirmWindow = Popup<PopupControllerLevelSelectConfirm>("LevelConfirm", p);
+            select.confirmWindow.stars = Sprites("Star", 3, select.confirmWindow.transform);
+
+            popups.popupGoals = Popup<PopupControllerGoals>("Goals", p);
+            popups.popupGoals.objectiveSummary = Summary(popups.popupGoals.transform, counters);
+            popups.popupComplete = Popup<PopupControllerComplete>("Complete", p);
+            popups.popupComplete.stars = Children("Star", 3, popups.popupComplete.transform);
+            popups.popupFailedChallenge = Popup<PopupControllerFailedChallenge>("Failed", p);
+            popups.popupFailedChallenge.objectiveSummary = Summary(popups.popupFailedChallenge.transform, counters);
+            popups.popupFailedArcade = Popup<PopupControllerFailedArcade>("FailedArcade", p);
+            popups.popupFinishRush = Popup<PopupControllerFinishRush>("FinishRush", p);
+            popups.popupControllerContinue = Popup<PopupControllerContinue>("Continue", p);
+            popups.popupControllerContinue.continueCost = 50;
+            PopupControllerPause pause = popups.popupPause = Popup<PopupControllerPause>("Pause", p);
+            pause.audioSFXToggle = Toggle("SFXToggle", pause.transform, popups.gameObject, "OnSFXToggle");
+            pause.audioBGMToggle = Toggle("BGMToggle", pause.transform, popups.gameObject, "OnBGMToggle");
+            popups.popupRate = Popup<PopupControllerRate>("Rate", p);
+            popups.popupInvite = Popup<PopupControllerInvite>("Invite", p);
+            popups.popupTutorial = Popup<PopupTutorial>("Tutorial", p);
+            popups.popupTutorial.tutorialDatabase = Obj<TutorialDatabase>("TutorialDatabase", p);
+            popups.popupTutorial.tutorialDatabase.tutorialDatabase = Tutorials();
+            popups.popupControllerMainMenu = Popup<PopupControllerMainMenu>("MainMenu", p);
+            popups.popupControllerMoreapp = Popup<PopupControllerMoreapp>("MoreApp", p);
+            popups.popupControllerFullscreen = Popup<PopupControllerFullscreen>("Fullscreen", p);
+
+            popups.popupShop = Popup<PopupControllerShop>("Shop", p);
+            ShopController shop = popups.popupShop.shopController = Obj<ShopController>("ShopList", popups.popupShop.transform);
+            string[] names = { "Hammer", "Dynamite", "Rocket", "Spiral" };
+            shop.ListItem = new List<ShopItem>();
+            for (int i = 0; i < names.Length; i++)
+            {
+                ShopItem item = Obj<ShopItem>(names[i], shop.transform);
+                item.shopController = shop;
+                item.type = (Booster.BoosterType)i;
+                item.name = names[i];
+                item.price = 100 + 50 * i;
+                shop.ListItem.Add(item);
+            }
+
+            popups.popupGetCoin = Popup<PopupControllerGetCoin>("GetCoin", p);
+            GetCoinController coins = popups.popupGetCoin.getCoinController = Obj<GetCoinController>("CoinOffers", popups.popupGetCoin.transform);
+            coins.getCoinVideo = Obj<GetCoinItem>("VideoOffer", coins.transform);
+            coins.getCoinVideo.reward = 20;
+            coins.getCoinItemPrefab = Prefab("CoinOffer", typeof(GetCoinItem)).GetComponent<GetCoinItem>();
+        }
+
+        /// <summary>Id 1: the swap tutorial of level 2; id 2: the staff skill tutorial of level 5.</summary>
+        static List<TutorialData> Tutorials()
+        {
+            GameObject skill = Prefab("Lvl5Tutorial", typeof(lvl5Tutorial));
+            skill.GetComponent<lvl5Tutorial>().skillName = "Staff";
+            return new List<TutorialData>
+            {
+                new TutorialData { tutorialName = "swap", finishTriggerType = TutorialData.FinishTriggerType.SWAP, tutorialText = "Swap two gems to make a line of three.", nextTutorialData = -1,
+                    gridSettings = new List<TutorialGridSetup> { new TutorialGridSetup { position = new Vector2(3, 3), interactable = true }, new TutorialGridSetup { position = new Vector2(4, 3), interactable = true } } },
+                new TutorialData { tutorialName = "staff", finishTriggerType = TutorialData.FinishTriggerType.TAP, tutorialText = "Your staff is full: tap to use it.", nextTutorialData = -1,
+                    objectsPrefab = skill, gridSettings = new List<TutorialGridSetup>() },
+            };
+        }
+
+        /// <summary>The four boosters and the staff ability, each with its button.</summary>
+        static void Items(BoosterController boosters, Transform parent)
+        {
+            string[] names = { "Hammer", "Dynamite", "Rocket", "Spiral" };
+            boosters.itemList = new List<UsableItem>();
+            for (int i = 0; i < names.Length; i++)
+            {
+                Booster b = Obj<Booster>(names[i], parent);
+                b.type = (Booster.BoosterType)i;
+                b.trigger = UsableItem.ItemTrigger.TARGETED;
+                b.fillerType = UsableItem.ItemFillerType.INSTANT;
+                b.touchInputMask = -1;
+                b.itemSprite = Sprite("Sprite", b.transform).transform;
+                boosters.itemList.Add(b);
+            }
+            Ability staff = Obj<Ability>("Staff", parent);
+            staff.trigger = UsableItem.ItemTrigger.TARGETED;
+            staff.fillerType = UsableItem.ItemFillerType.KILL;
+            staff.fillerRate = 0.05f;
+            staff.filler = 0;
+            staff.activeCost = 1;
+            staff.touchInputMask = -1;
+            staff.itemSprite = Sprite("Sprite", staff.transform).transform;
+            StaffSkillBehavior meter = staff.gameObject.AddComponent<StaffSkillBehavior>();
+            meter.abilityControl = staff;
+            meter.isAutoTriggerIfFull = true;
+            boosters.itemList.Add(staff);
         }
 
         static void HomeScene()

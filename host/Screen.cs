@@ -37,21 +37,21 @@ namespace Host
             {
                 foreach (TMPro.TextMeshPro t in root.GetComponentsInChildren<TMPro.TextMeshPro>())
                 {
-                    Text(s, t.name, t.text);
+                    Text(s, t.transform, t.text);
                 }
                 foreach (tk2dTextMesh t in root.GetComponentsInChildren<tk2dTextMesh>())
                 {
-                    Text(s, t.name, t.text);
+                    Text(s, t.transform, t.text);
                 }
             }
             return s.ToString();
         }
 
-        static void Text(StringBuilder s, string name, string text)
+        static void Text(StringBuilder s, Transform t, string text)
         {
             if (!string.IsNullOrEmpty(text))
             {
-                s.AppendLine("  " + name + ": " + text.Replace("\n", " | "));
+                s.AppendLine("  " + (t.parent != null ? t.parent.name + "/" : "") + t.name + ": " + text.Replace("\n", " | "));
             }
         }
 
