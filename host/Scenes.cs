@@ -10,7 +10,6 @@ namespace Host
     public static class Scenes
     {
         public const int ChallengeLevels = 190;
-        public const int ChallengeMaps = 10;
 
         public static void Register(Options o)
         {
@@ -20,13 +19,21 @@ namespace Host
             Engine.RegisterScene("HomeScene", HomeScene);
         }
 
-        /// <summary>Pack 0 "Challenge": level i plays map i % 10 + 1; pack 1 "Rush".</summary>
+        /// <summary>
+        /// Pack 0 "Challenge": level i plays the map named i + 1 as AutoFillDatabase names it, and
+        /// the levels that have no map of their own share maps 1 to 10; pack 1 "Rush".
+        /// </summary>
         public static List<LevelPackData> LevelDatabase()
         {
             LevelPackData challenge = new LevelPackData { packName = "Challenge", levelLimit = ChallengeLevels, levelList = new List<LevelData>(), backToLevelSelect = true };
             for (int i = 0; i < ChallengeLevels; i++)
             {
-                challenge.levelList.Add(new LevelData { levelName = "challenge_" + (i + 1), customData = (i % ChallengeMaps + 1).ToString(), tutorialID = i == 1 ? 1 : i == 4 ? 2 : 0 });
+                string map = (i + 1).ToString();
+                if (!System.IO.File.Exists(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", "Maps", map + ".txt")))
+                {
+                    map = (i % 10 + 1).ToString();
+                }
+                challenge.levelList.Add(new LevelData { levelName = "challenge_" + (i + 1), customData = map, tutorialID = i == 1 ? 1 : i == 4 ? 2 : 0 });
             }
             LevelPackData rush = new LevelPackData { packName = "Rush", levelLimit = 1, levelList = new List<LevelData> { new LevelData { levelName = "rush_1", customData = "rush_1" } } };
             return new List<LevelPackData> { challenge, rush };
