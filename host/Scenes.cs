@@ -238,7 +238,10 @@ namespace Host
                 item.name = names[i];
                 item.price = 100 + 50 * i;
                 shop.ListItem.Add(item);
+                Button("Buy", item.transform, item.gameObject, "BuyButtonClick");
             }
+            Button("Close", popups.popupShop.transform, popups.popupShop.gameObject, "Close");
+            Button("Shop", select.transform, popups.gameObject, "OpenItemShop");
 
             popups.popupGetCoin = Popup<PopupControllerGetCoin>("GetCoin", p);
             GetCoinController coins = popups.popupGetCoin.getCoinController = Obj<GetCoinController>("CoinOffers", popups.popupGetCoin.transform);
@@ -268,7 +271,8 @@ namespace Host
             boosters.itemList = new List<UsableItem>();
             for (int i = 0; i < names.Length; i++)
             {
-                Booster b = Obj<Booster>(names[i], parent);
+                Booster b = Button(names[i], parent, null, "OnTouch").gameObject.AddComponent<Booster>();
+                b.GetComponent<tk2dUIItem>().sendMessageTarget = b.gameObject;
                 b.type = (Booster.BoosterType)i;
                 b.trigger = UsableItem.ItemTrigger.TARGETED;
                 b.fillerType = UsableItem.ItemFillerType.INSTANT;
@@ -276,12 +280,13 @@ namespace Host
                 b.itemSprite = Sprite("Sprite", b.transform).transform;
                 boosters.itemList.Add(b);
             }
-            Ability staff = Obj<Ability>("Staff", parent);
+            Ability staff = Button("Staff", parent, null, "OnTouch").gameObject.AddComponent<Ability>();
+            staff.GetComponent<tk2dUIItem>().sendMessageTarget = staff.gameObject;
             staff.trigger = UsableItem.ItemTrigger.TARGETED;
             staff.fillerType = UsableItem.ItemFillerType.KILL;
             staff.fillerRate = 0.05f;
             staff.filler = 0;
-            staff.activeCost = 1;
+            staff.activeCost = 0.5f;
             staff.touchInputMask = -1;
             staff.itemSprite = Sprite("Sprite", staff.transform).transform;
             StaffSkillBehavior meter = staff.gameObject.AddComponent<StaffSkillBehavior>();

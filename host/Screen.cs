@@ -30,6 +30,11 @@ namespace Host
                     ? "time left " + g.TimeRemain.ToString("0.0") : "moves left " + g.MoveRemain)
                     + (play.isGameStarted ? ", playing" : "") + (play.isGamePaused ? ", paused" : "")
                     + (play.isGameEnded ? ", ended" : ""));
+                UsableItem staff = play.boosterController.itemList.Find(i => i is Ability);
+                if (staff != null)
+                {
+                    s.AppendLine("staff meter " + System.Math.Round(staff.filler * 100) + "%" + (staff.isSelected ? ", selected" : ""));
+                }
                 Board(s, play.mapController);
             }
             s.AppendLine("texts:");

@@ -114,7 +114,7 @@ public class Ability : UsableItem
 		LeanTween.delayedCall(time, delegate ()
 		{
 			this.MoveSpriteBackToRoot();
-			GameplayController.instance.mapController.StartProcessingPhase();
+			GameplayController.instance.mapController.StartProcessingPhase(false);
 			GameplayController.instance.dropFlag = true;
 		});
 		return res;

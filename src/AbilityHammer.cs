@@ -26,10 +26,11 @@ public class AbilityHammer
 			tile.SetValue(5);
 			root.mapController.ExecuteTile(tile, root, false, true);
 		});
-		time2 += 0.2f;
+		time2 += 0.3f;
 
 		GameplayController.instance.gameInterceptorCount++;
-		// Releases the interceptor 0.2 seconds after the clear is scheduled.
+		// Releases the interceptor 0.3 seconds after the clear is scheduled, after the tile has left
+		// its grid (0.2 s after the clear), so the board is still processing when it does.
 		LeanTween.delayedCall(time2, ()=>{GameplayController.instance.gameInterceptorCount--;});
 		return true;
 	}

@@ -120,8 +120,10 @@ public class StaffSkillBehavior : MonoBehaviour {
         int oldStaffLayer = GameplayController.instance.gameScreenController.HighlightObject(this.gameObject);
 		GameplayController.instance.gameScreenController.SetBlackScreenVisible(true, true);
 		// Holds the interceptor count for the whole effect; the matching decrement runs in the
-		// final delayed call.
+		// final delayed call. The board is processing before the tiles go, without a new turn, so
+		// the earthquake costs no move.
 		GameplayController.instance.gameInterceptorCount++;
+		mapController.StartProcessingPhase(false);
 		float delayBetween = 0.0f;
         float delayTime = 0.3f;
 		float delayAfterEffect = 0.5f;
