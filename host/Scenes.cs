@@ -241,9 +241,10 @@ namespace Host
                 Button("Buy", item.transform, item.gameObject, "BuyButtonClick");
             }
             Button("Close", popups.popupShop.transform, popups.popupShop.gameObject, "Close");
-            Button("Shop", select.transform, popups.gameObject, "OpenItemShop");
+            Button("ShopButton", select.transform, popups.gameObject, "OpenItemShop");
 
             popups.popupGetCoin = Popup<PopupControllerGetCoin>("GetCoin", p);
+            Button("ShopButton", popups.popupGetCoin.transform, popups.popupGetCoin.gameObject, "OpenShop");
             GetCoinController coins = popups.popupGetCoin.getCoinController = Obj<GetCoinController>("CoinOffers", popups.popupGetCoin.transform);
             coins.getCoinVideo = Obj<GetCoinItem>("VideoOffer", coins.transform);
             coins.getCoinVideo.reward = 20;

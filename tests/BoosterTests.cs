@@ -77,7 +77,7 @@ namespace Tests
             Assert.Contains("\"soomla.balance.currency_coin\": 20", saved);
 
             // From the level select's shop button; the coin box follows the purchase; close.
-            s = Shows(HostRun.Run("wait 5\nsend ModeSelect ChallengeButton\nwait 3\nclick LevelSelect/Shop\nwait 2\nclick Spiral/Buy\nwait 1\nshow\nclick Shop/Close\nwait 2\nshow\n",
+            s = Shows(HostRun.Run("wait 5\nsend ModeSelect ChallengeButton\nwait 3\nclick LevelSelect/ShopButton\nwait 2\nclick Spiral/Buy\nwait 1\nshow\nclick Shop/Close\nwait 2\nshow\n",
                 Save("{\"FirstPlay\": 0, \"soomla.balance.currency_coin\": 300}")));
             Assert.Contains("popup Shop", s[0]);
             Assert.Contains("Coins/counter: 50", s[0]);
