@@ -99,7 +99,7 @@ namespace Host
                         Find(w[1]).SendMessage(w[2], w.Length > 3 ? Arg(string.Join(" ", w, 3, w.Length - 3)) : null);
                         Engine.Frame();
                         break;
-                    case "click": Find(w[1]).GetComponent<tk2dUIItem>().SimulateClick(); Engine.Frame(); break;
+                    case "click": Click(w.Length > 2 ? Labelled(w[1], w[2]) : Find(w[1])); break;
                     case "tap": Touch(Cell(w[1], w[2]), TouchPhase.Began); Touch(Cell(w[1], w[2]), TouchPhase.Ended); break;
                     case "swap":
                         Touch(Cell(w[1], w[2]), TouchPhase.Began);
@@ -158,6 +158,36 @@ namespace Host
                 throw new ArgumentException("no object named " + name);
             }
             return found;
+        }
+
+        /// <summary>A click reaches the item through its collider, so a disabled collider takes none.</summary>
+        static void Click(GameObject go)
+        {
+            Collider2D box = go.GetComponent<Collider2D>();
+            if ((box != null && !box.enabled) || !go.GetComponent<tk2dUIItem>().SimulateClick())
+            {
+                Console.WriteLine("not clickable: " + go.name);
+            }
+            Engine.Frame();
+        }
+
+        /// <summary>The active object of that name that shows the label (e.g. a level button's number).</summary>
+        static GameObject Labelled(string name, string label)
+        {
+            foreach (GameObject root in Engine.Roots())
+            {
+                foreach (TMPro.TextMeshPro t in root.GetComponentsInChildren<TMPro.TextMeshPro>(true))
+                {
+                    for (Transform p = t.transform; p != null; p = p.parent)
+                    {
+                        if (p.name == name && p.gameObject.activeInHierarchy && t.text == label)
+                        {
+                            return p.gameObject;
+                        }
+                    }
+                }
+            }
+            throw new ArgumentException("no " + name + " showing " + label);
         }
 
         static string Path(Transform t)

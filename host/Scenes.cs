@@ -200,6 +200,7 @@ namespace Host
             level.AddComponent<tk2dUIItem>().sendMessageTarget = select.gameObject;
             level.GetComponent<tk2dUIItem>().SendMessageOnClickMethodName = "SelectLevel";
             level.GetComponent<LevelSelectItem>().starSprites = Sprites("Star", 3, level.transform);
+            level.GetComponent<LevelSelectItem>().touchCollider = level.GetComponent<BoxCollider2D>();
             select.levelList.prefabItem = level.GetComponent<tk2dUILayout>();
             select.confirmWindow = Popup<PopupControllerLevelSelectConfirm>("LevelConfirm", p);
             select.confirmWindow.stars = Sprites("Star", 3, select.confirmWindow.transform);

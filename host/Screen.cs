@@ -16,7 +16,8 @@ namespace Host
             GamePopupManager popups = GamePopupManager.Instance;
             if (popups != null && popups.popupStack.Count > 0)
             {
-                s.AppendLine("popup " + ((MonoBehaviour)popups.popupStack[popups.popupStack.Count - 1]).name);
+                MonoBehaviour top = (MonoBehaviour)popups.popupStack[popups.popupStack.Count - 1];
+                s.AppendLine("popup " + top.name + (top is PopupControllerComplete ? ", stars " + Active(((PopupControllerComplete)top).stars) : ""));
             }
             if (Game.currencyManager != null)
             {
@@ -32,6 +33,16 @@ namespace Host
                     + (play.isGameEnded ? ", ended" : ""));
                 Board(s, play.mapController);
             }
+            List<LevelSelectItem> levels = new List<LevelSelectItem>();
+            foreach (GameObject root in Engine.Roots())
+            {
+                levels.AddRange(root.GetComponentsInChildren<LevelSelectItem>());
+            }
+            levels.Sort((a, b) => a.ID - b.ID);
+            foreach (LevelSelectItem l in levels)
+            {
+                s.AppendLine("level " + (l.ID + 1) + (l.touchCollider.enabled ? "" : " locked") + ", stars " + Active(l.starSprites));
+            }
             s.AppendLine("texts:");
             foreach (GameObject root in Engine.Roots())
             {
@@ -45,6 +56,11 @@ namespace Host
                 }
             }
             return s.ToString();
+        }
+
+        static int Active(Component[] list)
+        {
+            return System.Array.FindAll(list, c => c.gameObject.activeSelf).Length;
         }
 
         static void Text(StringBuilder s, Transform t, string text)

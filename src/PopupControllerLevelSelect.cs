@@ -60,7 +60,7 @@ public class PopupControllerLevelSelect : MonoBehaviour, IPopupController
             }
         }
 
-        levelCompletedText.SetText(string.Empty, levelCompleted, currentLevelPack.levelLimit);
+        levelCompletedText.SetText("{0}/{1}", levelCompleted, currentLevelPack.levelLimit);
         // Each level gives at most 3 stars.
         starCollectedText.SetText("{0}/{1}", starCollected, currentLevelPack.levelLimit * 3);
 
