@@ -21,11 +21,12 @@ namespace Host
 
         /// <summary>
         /// Pack 0 "Challenge": level i plays the map named i + 1 as AutoFillDatabase names it, and
-        /// the levels that have no map of their own share maps 1 to 10; pack 1 "Rush".
+        /// the levels that have no map of their own share maps 1 to 10; after its last level the next
+        /// level is pack 1 "Rush" (the only other pack; Rush, one level with no next, links nowhere).
         /// </summary>
         public static List<LevelPackData> LevelDatabase()
         {
-            LevelPackData challenge = new LevelPackData { packName = "Challenge", levelLimit = ChallengeLevels, levelList = new List<LevelData>(), backToLevelSelect = true };
+            LevelPackData challenge = new LevelPackData { packName = "Challenge", levelLimit = ChallengeLevels, levelList = new List<LevelData>(), backToLevelSelect = true, LinkedPackID = 1 };
             for (int i = 0; i < ChallengeLevels; i++)
             {
                 string map = (i + 1).ToString();

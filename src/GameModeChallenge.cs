@@ -135,7 +135,7 @@ public class GameModeChallenge : IGameMode {
             GameplayController.instance.mapController.HideHelp();
             GameplayController.instance.boosterController.DisposeAbility();
 
-            GameplayController.instance.mapController.StartProcessingPhase();
+            GameplayController.instance.mapController.StartProcessingPhase(false);
             GameplayController.instance.executeFlag = true;
             GameplayController.instance.cascadeFlag = true;
         } else {

@@ -96,9 +96,7 @@ public class LevelManager : MonoBehaviour {
 						LevelData lvlData = GetLevelData(currentPack,0);
 						if (lvlData != null) {
 							currentLevelData = lvlData;
-							// currentLevelID is incremented here, not set to 0, so after a pack
-							// change it no longer matches the level index in the new pack.
-							currentLevelID++;
+							currentLevelID = 0;
 							return true;
 						} else {
 							return true;

@@ -25,6 +25,7 @@ public class PopupControllerContinue : MonoBehaviour, IPopupController
     public bool SetContinueInfo(int cost, int limitType, int limitCount, bool enableCoin = true, string mess = "Do you want to continue?")
     {
         priceText.SetText("Use {0} coins", cost);
+        messageText.SetText(mess);
         continueCost = cost;
 
         bool enableVideo = AdsManager.Instance.videoAdsManager.IsVideoAvailable();
