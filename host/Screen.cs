@@ -30,7 +30,7 @@ namespace Host
                 s.AppendLine("score " + g.Point + ", " + (g.LimitType == MapData.LimitMode.Time
                     ? "time left " + g.TimeRemain.ToString("0.0") : "moves left " + g.MoveRemain)
                     + (play.isGameStarted ? ", playing" : "") + (play.isGamePaused ? ", paused" : "")
-                    + (play.isGameEnded ? ", ended" : "") + (play.isGameFreezed ? ", frozen" : "") + Hint(play.mapController));
+                    + (play.isGameEnded ? ", ended" : "") + (play.isGameFreezed ? ", frozen" : ""));
                 Board(s, play.mapController);
             }
             List<LevelSelectItem> levels = new List<LevelSelectItem>();
@@ -56,11 +56,6 @@ namespace Host
                 }
             }
             return s.ToString();
-        }
-
-        static string Hint(MapController map)
-        {
-            return map.helpAction1 == null ? "" : ", hint " + map.helpGrid1.PositionX + " " + map.helpGrid1.PositionY + " " + map.helpGrid2.PositionX + " " + map.helpGrid2.PositionY;
         }
 
         static int Active(Component[] list)
