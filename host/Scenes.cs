@@ -10,6 +10,8 @@ namespace Host
     public static class Scenes
     {
         public const int ChallengeLevels = 190;
+        /// <summary>The level (0-based) whose map 71 sets the gems of the swap tutorial.</summary>
+        public const int SwapTutorialLevel = 70;
 
         public static void Register(Options o)
         {
@@ -33,7 +35,7 @@ namespace Host
                 {
                     map = (i % 10 + 1).ToString();
                 }
-                challenge.levelList.Add(new LevelData { levelName = "challenge_" + (i + 1), customData = map, tutorialID = i == 1 ? 1 : i == 4 ? 2 : 0 });
+                challenge.levelList.Add(new LevelData { levelName = "challenge_" + (i + 1), customData = map, tutorialID = i == SwapTutorialLevel ? 1 : i == 4 ? 3 : 0 });
             }
             LevelPackData rush = new LevelPackData { packName = "Rush", levelLimit = 1, levelList = new List<LevelData> { new LevelData { levelName = "rush_1", customData = "rush_1" } } };
             return new List<LevelPackData> { challenge, rush };
@@ -105,6 +107,7 @@ namespace Host
             map.mapBorder = Obj<MapBorder>("MapBorder", map.transform);
             map.mapBorder.mapController = map;
             map.gridSelector = Sprite("GridSelector", map.transform).transform;
+            Dimmer(play, master.transform);
             play.touchInputHandler = Obj<TouchInputHandler>("TouchInput", master.transform);
             play.touchInputHandler.touchInputMask = -1;
             GridSpawner spawner = Obj<GridSpawner>("GridSpawner", map.transform);
@@ -247,16 +250,35 @@ namespace Host
             coins.getCoinItemPrefab = Prefab("CoinOffer", typeof(GetCoinItem)).GetComponent<GetCoinItem>();
         }
 
-        /// <summary>Id 1: the swap tutorial of level 2; id 2: the staff skill tutorial of level 5.</summary>
+        /// <summary>
+        /// The gameplay black screen: in front of the board and behind the cells a tutorial raises
+        /// (16 units nearer), its collider takes the touches that fall on dimmed cells.
+        /// </summary>
+        static void Dimmer(GameplayController play, Transform parent)
+        {
+            GameScreenController screen = play.gameScreenController = Obj<GameScreenController>("GameScreen", parent);
+            screen.blackScreen = Sprite("BlackScreen", screen.transform).GetComponent<tk2dSprite>();
+            screen.blackScreen.color = Color.clear;
+            screen.blackScreen.transform.localPosition = new Vector3(0, 0, GameConsts.TUTORIAL_LOCAL_Z / 2);
+            screen.blackScreen.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(20, 30);
+            screen.blackScreen.gameObject.SetActive(false);
+        }
+
+        /// <summary>
+        /// Ids 1 and 2: the swap tutorial of level 71 and the step chained to it; id 3: the staff
+        /// skill tutorial of level 5.
+        /// </summary>
         static List<TutorialData> Tutorials()
         {
             GameObject skill = Prefab("Lvl5Tutorial", typeof(lvl5Tutorial));
             skill.GetComponent<lvl5Tutorial>().skillName = "Staff";
             return new List<TutorialData>
             {
-                new TutorialData { tutorialName = "swap", finishTriggerType = TutorialData.FinishTriggerType.SWAP, tutorialText = "Swap two gems to make a line of three.", nextTutorialData = -1,
+                new TutorialData { tutorialName = "swap", finishTriggerType = TutorialData.FinishTriggerType.SWAP, tutorialText = "Swap two gems to make a line of three.", nextTutorialData = 1,
                     gridSettings = new List<TutorialGridSetup> { new TutorialGridSetup { position = new Vector2(3, 3), interactable = true }, new TutorialGridSetup { position = new Vector2(4, 3), interactable = true } } },
-                new TutorialData { tutorialName = "staff", finishTriggerType = TutorialData.FinishTriggerType.TAP, tutorialText = "Your staff is full: tap to use it.", nextTutorialData = -1,
+                new TutorialData { tutorialName = "goal", finishTriggerType = TutorialData.FinishTriggerType.TAP, tutorialText = "Clear the gems on the backplanes before the moves run out. Tap to play.", nextTutorialData = -1,
+                    gridSettings = new List<TutorialGridSetup>() },
+                new TutorialData { tutorialName = "staff", finishTriggerType = TutorialData.FinishTriggerType.TAP, tutorialText = "Your staff is full: tap to take it, then tap a gem.", nextTutorialData = -1,
                     objectsPrefab = skill, gridSettings = new List<TutorialGridSetup>() },
             };
         }

@@ -31,6 +31,7 @@ namespace Host
                     + (play.isGameStarted ? ", playing" : "") + (play.isGamePaused ? ", paused" : "")
                     + (play.isGameEnded ? ", ended" : ""));
                 Board(s, play.mapController);
+                Focus(s, play);
             }
             s.AppendLine("texts:");
             foreach (GameObject root in Engine.Roots())
@@ -82,6 +83,29 @@ namespace Host
                 s.AppendLine();
             }
             s.AppendLine("  " + string.Concat(Cols()));
+        }
+
+        /// <summary>The hint's two cells, the selected item, and while the screen is dimmed the cells and objects shown above it.</summary>
+        static void Focus(StringBuilder s, GameplayController play)
+        {
+            MapController map = play.mapController;
+            if (map.helpAction1 != null || map.helpAction2 != null)
+            {
+                s.AppendLine("hint: swap " + map.helpGrid1.PositionX + "," + map.helpGrid1.PositionY + " with " + map.helpGrid2.PositionX + "," + map.helpGrid2.PositionY);
+            }
+            if (play.boosterController.selectedItem != null)
+            {
+                s.AppendLine("selected " + play.boosterController.selectedItem.name);
+            }
+            GameScreenController screen = play.gameScreenController;
+            if (screen.blackScreen.gameObject.activeSelf)
+            {
+                int up = (int)OrderSortingInScene.TUTORIAL;
+                List<string> raised = map.GridList.FindAll(g => g.gameObject.layer == up || (g.GetTile() != null && g.GetTile().gameObject.layer == up))
+                    .ConvertAll(g => g.PositionX + "," + g.PositionY);
+                s.AppendLine("dimmed; raised cells: " + string.Join(" ", raised) + "; highlighted: "
+                    + string.Join(" ", screen.highlightedObjects.FindAll(o => o.layer == up && o.GetComponent<Tile>() == null).ConvertAll(o => (o.transform.parent != null ? o.transform.parent.name + "/" : "") + o.name)));
+            }
         }
 
         static IEnumerable<string> Cols()
