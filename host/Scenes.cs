@@ -303,7 +303,7 @@ namespace Host
             staff.fillerType = UsableItem.ItemFillerType.KILL;
             staff.fillerRate = 0.05f;
             staff.filler = 0;
-            staff.activeCost = 1;
+            staff.activeCost = 0.5f;
             staff.touchInputMask = -1;
             staff.itemSprite = Sprite("Sprite", staff.transform).transform;
             StaffSkillBehavior meter = staff.gameObject.AddComponent<StaffSkillBehavior>();
