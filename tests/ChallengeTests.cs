@@ -141,9 +141,10 @@ namespace Tests
             string save = HostRun.NewSave();
             HostRun.Run(Menu + "send ModeSelect ShowOption\nwait 1\nclick SFXToggle\nsend ModeSelect ChallengeButton\nwait 3\nquit\n", save);
             HostRun.Run(Play + Win, save, "--start GAMEPLAY --level 10");
-            string run = HostRun.Run(Menu + "send ModeSelect ChallengeButton\nwait 2\nshow\nclick LevelItem(Clone) 12\nwait 3\nshow\n", save);
+            string run = HostRun.Run(Menu + "send ModeSelect ChallengeButton\nwait 2\nshow\nclick LevelItem(Clone) 10\nclick LevelItem(Clone) 12\nwait 3\nshow\n", save);
             string[] s = Shows(run);
             Assert.Contains("SetBusVolumeByName SFX 0", run);
+            Assert.Contains("not clickable: LevelItem(Clone)", run);
             Assert.Contains("popup LevelSelect\ncoins 30\n", s[1]);
             Assert.Contains("level 10 locked, stars 0\nlevel 11, stars 3\nlevel 12, stars 0\n", s[1]);
             Assert.DoesNotContain("level 1,", s[1]);
