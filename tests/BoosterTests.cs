@@ -115,7 +115,8 @@ namespace Tests
                 + "tap 3 3\n" + Poll(20, "0.1") + "wait 3\nclick Rocket\ntap 5 5\n" + Poll(40, "0.25"), Save("{\"SPIRAL\": 1, \"ROCKET\": 1}"), Level));
             int meter = Meter(s[0]);
             Assert.InRange(meter, 50, 95);
-            Assert.Contains("staff meter " + meter + "%, selected", s[1]);
+            Assert.Contains("staff meter " + meter + "%", s[1]);
+            Assert.Contains("selected Staff", s[1]);
             Assert.Contains("moves left 20", s[1]);
             // The bomb bird on the chosen cell spends half the meter and blasts the cells around it.
             string[] bird = s.Skip(2).Take(20).ToArray();
