@@ -85,6 +85,16 @@ namespace Tests
             Assert.Contains("popup LevelSelect", s[1]);
         }
 
+        [Fact]
+        public void TheCoinBoxFollowsTheLevelReward()
+        {
+            // The box shows 0 in the shop; level 11 is won in one swap for 30 coins; the shop again.
+            string[] s = Shows(HostRun.Run(Start + "click Hammer\nwait 2\nshow\nclick Shop/Close\nwait 2\nswap 2 0 2 1\nwait 6\nkey escape\nwait 3\nclick LevelSelect/ShopButton\nwait 2\nshow\n",
+                null, "--start GAMEPLAY --level 10"));
+            Assert.Contains("Coins/counter: 0", s[0]);
+            Assert.Contains("Coins/counter: 30", s[1]);
+        }
+
         [Theory]
         [InlineData("Hammer", "HAMMER")]
         [InlineData("Dynamite", "DYNAMITE")]
