@@ -1,6 +1,7 @@
 // The host: does Unity's part for the game. It builds the scenes the game loads by name, runs the
 // frames, reads typed commands (standard input or a file) and prints what the screen shows.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
@@ -16,6 +17,7 @@ namespace Host
         public int Seed = 1;
         public string Save;
         public string Commands;
+        public string Dir = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static Options Parse(string[] args)
         {
@@ -32,6 +34,7 @@ namespace Host
                     case "--seed": o.Seed = int.Parse(v); break;
                     case "--save": o.Save = v; break;
                     case "--commands": o.Commands = v; break;
+                    case "--dir": o.Dir = v; break;
                     default: throw new ArgumentException("unknown option " + args[i]);
                 }
             }
@@ -55,8 +58,12 @@ namespace Host
         {
             if (o.Save != null)
             {
-                Utilities.PlayerPrefs.FilePath = o.Save;
+                Utilities.PlayerPrefs.FilePath = Path.GetFullPath(o.Save);
             }
+            // The game writes maps to Maps/<name>.txt under the working directory (MapSerializer);
+            // by default that is where Resources.Load reads them, so a saved map plays as a level.
+            Directory.CreateDirectory(Path.Combine(o.Dir, "Maps"));
+            Directory.SetCurrentDirectory(o.Dir);
             UnityEngine.Random.InitState(o.Seed);
             Scenes.Register(o);
             Engine.LoadScene(o.Scene);
@@ -100,7 +107,11 @@ namespace Host
                         Engine.Frame();
                         break;
                     case "click": Find(w[1]).GetComponent<tk2dUIItem>().SimulateClick(); Engine.Frame(); break;
-                    case "tap": Touch(Cell(w[1], w[2]), TouchPhase.Began); Touch(Cell(w[1], w[2]), TouchPhase.Ended); break;
+                    case "tap":
+                        Vector3 at = Cell(w[1], w[2], w.Length > 3 ? Find(w[3]).GetComponent<MapController>() : null);
+                        Touch(at, TouchPhase.Began);
+                        Touch(at, TouchPhase.Ended);
+                        break;
                     case "swap":
                         Touch(Cell(w[1], w[2]), TouchPhase.Began);
                         Touch(Cell(w[3], w[4]), TouchPhase.Moved);
@@ -135,9 +146,24 @@ namespace Host
             return s;
         }
 
-        /// <summary>The object of that name (or path a/b/c), active ones first.</summary>
+        /// <summary>
+        /// The object of that name (or path a/b/c), active ones first; NAME#N: the N-th (from 0) active
+        /// object of that name or its clones, top row first, left to right (e.g. a list's items).
+        /// </summary>
         public static GameObject Find(string name)
         {
+            int hash = name.LastIndexOf('#');
+            if (hash > 0)
+            {
+                string bare = name.Substring(0, hash);
+                List<Transform> shown = new List<Transform>();
+                foreach (GameObject root in Engine.Roots())
+                {
+                    shown.AddRange(Array.FindAll(root.GetComponentsInChildren<Transform>(), t => t.name == bare || t.name == bare + "(Clone)"));
+                }
+                shown.Sort((a, b) => a.position.y != b.position.y ? b.position.y.CompareTo(a.position.y) : a.position.x.CompareTo(b.position.x));
+                return shown[int.Parse(name.Substring(hash + 1))].gameObject;
+            }
             GameObject found = null;
             foreach (GameObject root in Engine.Roots())
             {
@@ -165,9 +191,11 @@ namespace Host
             return t.parent == null ? "/" + t.name : Path(t.parent) + "/" + t.name;
         }
 
-        static Vector3 Cell(string x, string y)
+        /// <summary>The cell's screen point on the board, or on the grids of another MapController.</summary>
+        static Vector3 Cell(string x, string y, MapController map = null)
         {
-            Grid grid = UnityEngine.Object.FindObjectOfType<MapController>().GetGridAtXY(int.Parse(x), int.Parse(y));
+            map = map ?? UnityEngine.Object.FindObjectOfType<MapController>();
+            Grid grid = map.GridList.Find(g => g.PositionX == int.Parse(x) && g.PositionY == int.Parse(y));
             return Camera.main.WorldToScreenPoint(grid.transform.position);
         }
 

@@ -17,6 +17,8 @@ namespace Host
             Engine.RegisterScene("GameScene", () => GameScene(o));
             Engine.RegisterScene("LoadingScene", () => AutoFill(Obj<LoadingSceneController>("LoadingScene").gameObject));
             Engine.RegisterScene("HomeScene", HomeScene);
+            Engine.RegisterScene("MapEditorScene", MapEditorScene);
+            Engine.RegisterScene("MapToolsScene", MapToolsScene);
         }
 
         /// <summary>
@@ -299,6 +301,108 @@ namespace Host
             Obj<GamePopupManager>("Popups", managers.transform);
             HomeSceneController home = Obj<HomeSceneController>("Home");
             AutoFill(camera.gameObject, managers, home.gameObject);
+        }
+
+        /// <summary>
+        /// The map editor: the board, the collectors under it (treasure panel) and the 5x5 gem
+        /// formation panel beside it, each of grids spawned by GridSpawner.SpawnMapEditorGrids; the
+        /// palette, the fields, the toggle groups and the save, load and reset buttons.
+        /// </summary>
+        static void MapEditorScene()
+        {
+            Camera camera = Obj<Camera>("Main Camera");
+            camera.tag = "MainCamera";
+            ObjectManager objects = Obj<ObjectManager>("ObjectManager");
+            objects.tilePrefab = Prefab("Tile", typeof(Tile));
+            objects.tilePrefab.GetComponent<Tile>().overlayColor = new Color[] { Color.white, Color.black };
+            objects.Holder = Obj("Holder", objects.transform).transform;
+            Obj<GamePopupManager>("Popups"); // TouchInputHandler tells it of touches; no popup here
+            GameObject editor = Obj("MapEditor");
+            TouchInputHandler touch = Obj<TouchInputHandler>("TouchInput", editor.transform);
+            touch.touchInputMask = -1;
+            GameObject grid = Prefab("Grid", typeof(Grid));
+            grid.AddComponent<BoxCollider2D>().size = new Vector2(GameConsts.GRID_SIZE, GameConsts.GRID_SIZE);
+            MapController board = EditorGrids("Board", editor.transform, grid, 8, 10, Vector3.zero);
+            GameObject treasure = Obj("TreasurePanel", editor.transform);
+            MapController collectors = EditorGrids("Collectors", treasure.transform, grid, 8, 1, new Vector3(0, -7.2f, 0));
+            GameObject formation = Obj("FormationPanel", editor.transform);
+            MapController formationMap = EditorGrids("FormationCells", formation.transform, grid, 5, 5, new Vector3(10, 0, 0));
+            AutoFill(camera.gameObject, objects.gameObject, editor);
+            foreach (GridSpawner spawner in editor.GetComponentsInChildren<GridSpawner>())
+            {
+                spawner.SpawnMapEditorGrids();
+            }
+
+            // Made after the grids, so that the grids wake first, as the editor's Awake needs.
+            MapEditorUI ui = Obj<MapEditorUI>("EditorUI");
+            Transform u = ui.transform;
+            MapEditorController controller = Obj<MapEditorController>("MapEditorController", u);
+            controller.mapController = board;
+            controller.gemFormationMap = ui.gemFormationMap = formationMap;
+            controller.collectableColMap = ui.collectableColMap = collectors;
+            controller.touchInputHandler = touch;
+            controller.mapEditorUI = ui;
+            ui.mapEditorController = controller;
+            ui.textWorld = Obj<tk2dUITextInput>("Name", u);
+            ui.textMode = Obj<tk2dUITextInput>("Mode", u);
+            ui.limitSelector = Group("LimitType", u, null, null, "Time", "Move");
+            ui.textLimitCount = Obj<tk2dUITextInput>("LimitCount", u);
+            ui.StarConfigure = new[] { Obj<tk2dUITextInput>("Star1", u), Obj<tk2dUITextInput>("Star2", u), Obj<tk2dUITextInput>("Star3", u) };
+            ui.textMaxGemType = Obj<tk2dUITextInput>("GemCount", u);
+            ui.layerSelector = Group("Layer", u, ui.gameObject, "ResetItemList", "Shape", "Obstacle", "Gem");
+            ui.objectiveTypeSelector = Group("Objective", u, ui.gameObject, "SelectObjectiveType", "Backplane", "Treasure", "Formation");
+            ui.panelTreasure = treasure;
+            ui.panelGemFormation = formation;
+            ui.textTreasures = new List<tk2dUITextInput> { Obj<tk2dUITextInput>("Treasure1", treasure.transform), Obj<tk2dUITextInput>("Treasure2", treasure.transform), Obj<tk2dUITextInput>("Treasure3", treasure.transform) };
+            ui.textFormationCount = Obj<tk2dUITextInput>("FormationCount", formation.transform);
+
+            // The palette: one column long enough for the 31 gem items; the item is the list's template.
+            QuickDynamicList list = ui.usableItemList = Obj<QuickDynamicList>("Palette", u);
+            list.scrollableArea = Obj<tk2dUIScrollableArea>("Scroll", list.transform);
+            list.scrollableArea.VisibleAreaLength = 31;
+            list.scrollableArea.contentContainer = Obj("Content", list.scrollableArea.transform);
+            MapEditorItem item = Obj<MapEditorItem>("Item", list.transform);
+            item.mapEditorUI = ui;
+            list.prefabItem = item.gameObject.AddComponent<tk2dUILayout>();
+            tk2dUIItem pick = item.gameObject.AddComponent<tk2dUIItem>();
+            pick.sendMessageTarget = ui.gameObject;
+            pick.SendMessageOnClickMethodName = "SelectItemInList";
+            ui.selectedItemImage = Obj<MapEditorItem>("SelectedItem", u);
+            ui.selectedItemImage.mapEditorUI = ui;
+            Button("Save", u, controller.gameObject, "SaveMapData");
+            Button("Load", u, controller.gameObject, "LoadMapData");
+            Button("Reset", u, controller.gameObject, "ResetMapEditor");
+            AutoFill(ui.gameObject);
+        }
+
+        static MapController EditorGrids(string name, Transform parent, GameObject gridPrefab, int cols, int rows, Vector3 at)
+        {
+            MapController map = Obj<MapController>(name, parent);
+            map.transform.localPosition = at;
+            GridSpawner spawner = Obj<GridSpawner>("GridSpawner", map.transform);
+            spawner.GridPrefab = gridPrefab;
+            spawner.root = map.transform;
+            spawner.targetMapController = map;
+            spawner.colNum = cols;
+            spawner.rowNum = rows;
+            return map;
+        }
+
+        static tk2dUIToggleButtonGroup Group(string name, Transform parent, GameObject target, string method, params string[] toggles)
+        {
+            tk2dUIToggleButtonGroup group = Obj<tk2dUIToggleButtonGroup>(name, parent);
+            group.toggleBtns = System.Array.ConvertAll(toggles, t => Toggle(t, group.transform, target, method));
+            return group;
+        }
+
+        /// <summary>The map tools' run: AutoFillDatabase names pack 0's levels, RepairMaps rewrites their maps.</summary>
+        static void MapToolsScene()
+        {
+            Game game = Obj<Game>("Game");
+            game.levelManagerInstance = Obj<LevelManager>("LevelManager", game.transform);
+            game.levelManagerInstance.packDatabase = LevelDatabase();
+            Obj<AutoFillDatabase>("AutoFillDatabase", game.transform).database = game.levelManagerInstance;
+            Obj<RepairMaps>("RepairMaps", game.transform);
         }
     }
 }

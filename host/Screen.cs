@@ -32,6 +32,11 @@ namespace Host
                     + (play.isGameEnded ? ", ended" : ""));
                 Board(s, play.mapController);
             }
+            MapEditorController editor = Object.FindObjectOfType<MapEditorController>();
+            if (editor != null)
+            {
+                Editor(s, editor.mapEditorUI);
+            }
             s.AppendLine("texts:");
             foreach (GameObject root in Engine.Roots())
             {
@@ -42,6 +47,14 @@ namespace Host
                 foreach (tk2dTextMesh t in root.GetComponentsInChildren<tk2dTextMesh>())
                 {
                     Text(s, t.transform, t.text);
+                }
+                foreach (tk2dUITextInput t in root.GetComponentsInChildren<tk2dUITextInput>())
+                {
+                    Text(s, t.transform, "[" + t.Text + "]");
+                }
+                foreach (tk2dUIToggleButtonGroup g in root.GetComponentsInChildren<tk2dUIToggleButtonGroup>())
+                {
+                    Text(s, g.transform, g.SelectedIndex >= 0 && g.SelectedIndex < g.toggleBtns.Length ? g.toggleBtns[g.SelectedIndex].name : "none");
                 }
             }
             return s.ToString();
@@ -82,6 +95,39 @@ namespace Host
                 s.AppendLine();
             }
             s.AppendLine("  " + string.Concat(Cols()));
+        }
+
+        /// <summary>The editor's board, the item to place, the palette and the panels shown (o: a selected cell).</summary>
+        static void Editor(StringBuilder s, MapEditorUI ui)
+        {
+            Board(s, ui.mapEditorController.mapController);
+            s.AppendLine("item " + ui.selectedItemImage.ID + " " + ui.selectedItemImage.render.spriteName);
+            List<MapEditorItem> items = new List<MapEditorItem>(ui.usableItemList.scrollableArea.contentContainer.GetComponentsInChildren<MapEditorItem>());
+            items.Sort((a, b) => a.ID.CompareTo(b.ID));
+            s.AppendLine("palette: " + string.Join(", ", items.ConvertAll(i => i.ID + " " + i.render.spriteName)));
+            if (ui.panelTreasure.activeInHierarchy)
+            {
+                s.AppendLine("collectors: " + Cells(ui.collectableColMap, 8, 1));
+            }
+            if (ui.panelGemFormation.activeInHierarchy)
+            {
+                s.AppendLine("formation (y 4..0): " + Cells(ui.gemFormationMap, 5, 5));
+            }
+        }
+
+        static string Cells(MapController map, int cols, int rows)
+        {
+            List<string> lines = new List<string>();
+            for (int y = rows - 1; y >= 0; y--)
+            {
+                StringBuilder line = new StringBuilder();
+                for (int x = 0; x < cols; x++)
+                {
+                    line.Append(map.GridList[x * rows + y].miscData == 1 ? 'o' : '.');
+                }
+                lines.Add(line.ToString());
+            }
+            return string.Join(" | ", lines);
         }
 
         static IEnumerable<string> Cols()

@@ -19,6 +19,11 @@ public class MapEditorController : MonoBehaviour {
 		// The input receiver is set before the reset, so input is wired even when the editor
 		// starts empty.
 		touchInputHandler.SetInputReceiver(new MapEditorInputControl(this));
+		// Each board cell gets a pooled tile, centred on it, for the reset and the gem layer to set.
+		foreach (Grid grid in mapController.GridList) {
+			grid.SetTile(ObjectManager.Instance.GetTile());
+			grid.MoveTileToCenter(0);
+		}
         ResetMapEditor();
 	}
 	
