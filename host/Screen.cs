@@ -16,7 +16,8 @@ namespace Host
             GamePopupManager popups = GamePopupManager.Instance;
             if (popups != null && popups.popupStack.Count > 0)
             {
-                s.AppendLine("popup " + ((MonoBehaviour)popups.popupStack[popups.popupStack.Count - 1]).name);
+                MonoBehaviour top = (MonoBehaviour)popups.popupStack[popups.popupStack.Count - 1];
+                s.AppendLine("popup " + top.name + (top is PopupControllerComplete ? ", stars " + Active(((PopupControllerComplete)top).stars) : ""));
             }
             if (Game.currencyManager != null)
             {
@@ -29,8 +30,19 @@ namespace Host
                 s.AppendLine("score " + g.Point + ", " + (g.LimitType == MapData.LimitMode.Time
                     ? "time left " + g.TimeRemain.ToString("0.0") : "moves left " + g.MoveRemain)
                     + (play.isGameStarted ? ", playing" : "") + (play.isGamePaused ? ", paused" : "")
-                    + (play.isGameEnded ? ", ended" : ""));
+                    + (play.isGameEnded ? ", ended" : "") + (play.isGameFreezed ? ", frozen" : ""));
                 Board(s, play.mapController);
+                Focus(s, play);
+            }
+            List<LevelSelectItem> levels = new List<LevelSelectItem>();
+            foreach (GameObject root in Engine.Roots())
+            {
+                levels.AddRange(root.GetComponentsInChildren<LevelSelectItem>());
+            }
+            levels.Sort((a, b) => a.ID - b.ID);
+            foreach (LevelSelectItem l in levels)
+            {
+                s.AppendLine("level " + (l.ID + 1) + (l.touchCollider.enabled ? "" : " locked") + ", stars " + Active(l.starSprites));
             }
             MapEditorController editor = Object.FindObjectOfType<MapEditorController>();
             if (editor != null)
@@ -58,6 +70,11 @@ namespace Host
                 }
             }
             return s.ToString();
+        }
+
+        static int Active(Component[] list)
+        {
+            return System.Array.FindAll(list, c => c.gameObject.activeSelf).Length;
         }
 
         static void Text(StringBuilder s, Transform t, string text)
@@ -128,6 +145,29 @@ namespace Host
                 lines.Add(line.ToString());
             }
             return string.Join(" | ", lines);
+        }
+
+        /// <summary>The hint's two cells, the selected item, and while the screen is dimmed the cells and objects shown above it.</summary>
+        static void Focus(StringBuilder s, GameplayController play)
+        {
+            MapController map = play.mapController;
+            if (map.helpAction1 != null || map.helpAction2 != null)
+            {
+                s.AppendLine("hint: swap " + map.helpGrid1.PositionX + "," + map.helpGrid1.PositionY + " with " + map.helpGrid2.PositionX + "," + map.helpGrid2.PositionY);
+            }
+            if (play.boosterController.selectedItem != null)
+            {
+                s.AppendLine("selected " + play.boosterController.selectedItem.name);
+            }
+            GameScreenController screen = play.gameScreenController;
+            if (screen.blackScreen.gameObject.activeSelf)
+            {
+                int up = (int)OrderSortingInScene.TUTORIAL;
+                List<string> raised = map.GridList.FindAll(g => g.gameObject.layer == up || (g.GetTile() != null && g.GetTile().gameObject.layer == up))
+                    .ConvertAll(g => g.PositionX + "," + g.PositionY);
+                s.AppendLine("dimmed; raised cells: " + string.Join(" ", raised) + "; highlighted: "
+                    + string.Join(" ", screen.highlightedObjects.FindAll(o => o.layer == up && o.GetComponent<Tile>() == null).ConvertAll(o => (o.transform.parent != null ? o.transform.parent.name + "/" : "") + o.name)));
+            }
         }
 
         static IEnumerable<string> Cols()
