@@ -137,7 +137,7 @@ namespace Host
         /// <summary>The objective counters in the order HUDController and ObjectiveSummary index them.</summary>
         static GameObject[] ObjectiveCounters()
         {
-            return new[]
+            GameObject[] counters =
             {
                 Prefab("BackplaneCounter", typeof(ObjectiveHUDBackplane)),
                 Prefab("TreasureCounter", typeof(ObjectiveHUDTreasure)),
@@ -145,6 +145,28 @@ namespace Host
                 Prefab("ArcadeCounter", typeof(ObjectiveHUDArcade)),
                 Prefab("RushCounter", typeof(ObjectiveHUDRush)),
             };
+            counters[0].GetComponent<ObjectiveHUDBackplane>().successImage = Obj("successImage", counters[0].transform, false);
+            counters[3].GetComponent<ObjectiveHUDArcade>().successImage = Obj("successImage", counters[3].transform, false);
+            ObjectiveHUDTreasure treasure = counters[1].GetComponent<ObjectiveHUDTreasure>();
+            Transform[] slots = Children("Treasure", 3, treasure.transform);
+            treasure.treasureContainers = System.Array.ConvertAll(slots, c => c.gameObject);
+            treasure.treasureSprite = System.Array.ConvertAll(slots, c => c.GetComponent<tk2dSprite>());
+            treasure.treasureCounter = System.Array.ConvertAll(slots, c => Obj<TMPro.TextMeshPro>("Count", c));
+            treasure.successImages = System.Array.ConvertAll(slots, c => Obj("successImage", c, false));
+            treasure.HUDCounter = new int[3];
+            treasure.containerLength = 6;
+            // The formation's pattern: a 5 x 5 map of grids, each holding a tile.
+            ObjectiveHUDGemFormation formation = counters[2].GetComponent<ObjectiveHUDGemFormation>();
+            formation.successImage = Obj("successImage", formation.transform, false);
+            formation.formationMap = Obj<MapController>("FormationMap", formation.transform);
+            formation.formationMap.GridList = new List<Grid>();
+            for (int i = 0; i < 25; i++)
+            {
+                Grid grid = Obj<Grid>("Grid", formation.formationMap.transform);
+                grid.SetTile(Obj<Tile>("Tile", grid.transform));
+                formation.formationMap.GridList.Add(grid);
+            }
+            return counters;
         }
 
         static T Popup<T>(string name, Transform parent) where T : Component
@@ -206,6 +228,7 @@ namespace Host
 
             popups.popupGoals = Popup<PopupControllerGoals>("Goals", p);
             popups.popupGoals.objectiveSummary = Summary(popups.popupGoals.transform, counters);
+            popups.popupGoals.objectiveSummary.isInGoalPopup = true;
             popups.popupComplete = Popup<PopupControllerComplete>("Complete", p);
             popups.popupComplete.stars = Children("Star", 3, popups.popupComplete.transform);
             popups.popupFailedChallenge = Popup<PopupControllerFailedChallenge>("Failed", p);

@@ -43,8 +43,38 @@ namespace Host
                 {
                     Text(s, t.transform, t.text);
                 }
+                Objectives(s, root);
             }
             return s.ToString();
+        }
+
+        /// <summary>The objective's marks: goals met (checkmark or cross), counters done, the formation's pattern.</summary>
+        static void Objectives(StringBuilder s, GameObject root)
+        {
+            foreach (ObjectiveSummary o in root.GetComponentsInChildren<ObjectiveSummary>())
+            {
+                Text(s, o.transform, "score " + o.statusScore.spriteName + ", objective " + o.statusObjective.spriteName);
+            }
+            foreach (Transform t in root.GetComponentsInChildren<Transform>())
+            {
+                if (t.name == "successImage")
+                {
+                    Text(s, t, "done");
+                }
+            }
+            foreach (ObjectiveHUDGemFormation f in root.GetComponentsInChildren<ObjectiveHUDGemFormation>())
+            {
+                StringBuilder rows = new StringBuilder("pattern");
+                for (int y = 4; y >= 0; y--)
+                {
+                    rows.Append(' ');
+                    for (int x = 0; x < 5; x++)
+                    {
+                        rows.Append(f.formationMap.GridList[x * 5 + y].GetTile().tileData.tileType == TileData.TileType.NORMAL_GEM ? 'R' : '.');
+                    }
+                }
+                Text(s, f.transform, rows.ToString());
+            }
         }
 
         static void Text(StringBuilder s, Transform t, string text)
