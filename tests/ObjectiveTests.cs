@@ -42,6 +42,7 @@ namespace Tests
             Assert.Equal("b1", Row(failed[2], 0).Substring(16, 2));
             Assert.Single(Regex.Matches(Row(failed[2], 0), "b"));
             Assert.Contains("BackplaneCounter(Clone)/textInfomation: x2", failed[2]);
+            Assert.Contains("Summary/textLimit: You have 0 moves.", failed[2]);
             Assert.Contains("Failed/Summary: score checkmark, objective cross", failed[2]);
         }
 
