@@ -104,8 +104,8 @@ public class ObjectiveCheckerArcade : IObjectiveChecker {
         }
 
         if (t == starTile) {
-          // Health is zeroed so ExecuteTile removes the star, as the treasure checker does; it is
-          // executed like a matched tile: its neighbours are affected.
+          // Health is zeroed so ExecuteTile removes the star, as the treasure checker does.
+          // Executed like a matched tile: its effect runs and its neighbours are affected.
           t.tileData.tileHealth = 0;
           mapController.ExecuteTile(t, grid, ignoreEffect: false, affectNearby: true);
           mapController.tileManager.OnTileCleared(t);
