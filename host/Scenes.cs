@@ -189,6 +189,7 @@ namespace Host
             mode.optionMenu = Obj("Options", mode.transform, false);
             mode.audioSFXToggle = Toggle("SFXToggle", mode.optionMenu.transform, popups.gameObject, "OnSFXToggle");
             mode.audioBGMToggle = Toggle("BGMToggle", mode.optionMenu.transform, popups.gameObject, "OnBGMToggle");
+            mode.removeAdsButton = Label(Button("RemoveAds", mode.transform, popups.gameObject, "RemoveAds").gameObject, "Remove ads");
 
             PopupControllerLevelSelect select = popups.popupControllerLevelSelect = Popup<PopupControllerLevelSelect>("LevelSelect", p);
             select.levelList = Obj<QuickDynamicList>("LevelList", select.transform);
@@ -219,6 +220,7 @@ namespace Host
             pause.audioBGMToggle = Toggle("BGMToggle", pause.transform, popups.gameObject, "OnBGMToggle");
             popups.popupRate = Popup<PopupControllerRate>("Rate", p);
             popups.popupInvite = Popup<PopupControllerInvite>("Invite", p);
+            Invite(popups.popupInvite.gameObject);
             popups.popupTutorial = Popup<PopupTutorial>("Tutorial", p);
             popups.popupTutorial.tutorialDatabase = Obj<TutorialDatabase>("TutorialDatabase", p);
             popups.popupTutorial.tutorialDatabase.tutorialDatabase = Tutorials();
@@ -244,7 +246,32 @@ namespace Host
             GetCoinController coins = popups.popupGetCoin.getCoinController = Obj<GetCoinController>("CoinOffers", popups.popupGetCoin.transform);
             coins.getCoinVideo = Obj<GetCoinItem>("VideoOffer", coins.transform);
             coins.getCoinVideo.reward = 20;
+            coins.getCoinVideo.name = "Watch a video";
+            coins.getCoinVideo.description = "+20 coins";
+            coins.getCoinVideo.type = GetCoinItem.RewardType.WATCH_VIDEO;
             coins.getCoinItemPrefab = Prefab("CoinOffer", typeof(GetCoinItem)).GetComponent<GetCoinItem>();
+        }
+
+        static GameObject Label(GameObject go, string text)
+        {
+            Obj<TMPro.TextMeshPro>("Label", go.transform).text = text;
+            return go;
+        }
+
+        /// <summary>The invite list: select all, send, and the row prefab (name, picture, tick).</summary>
+        static void Invite(GameObject popup)
+        {
+            ObraNor.InviteHandler invite = popup.AddComponent<ObraNor.InviteHandler>();
+            invite.stateSprites = System.Array.ConvertAll(new[] { "unchecked", "partial", "checked" }, n => { UnityEngine.Sprite s = UnityEngine.Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero); s.name = n; return s; });
+            invite.loadingPanel = Label(Obj("Loading", popup.transform), "Loading friends...");
+            invite.btnSlctAll = Label(Button("SelectAll", popup.transform, popup, "TglSelectAllClickHandler").gameObject, "Select all");
+            invite.selectAllSprite = invite.btnSlctAll.AddComponent<SpriteRenderer>();
+            invite.btnInvite = Label(Button("SendInvites", popup.transform, popup, "SendInvites").gameObject, "Send");
+            invite.btnInvite.SetActive(false);
+            invite.itemInvitePref = Prefab("ItemInvite", typeof(ObraNor.ListItemInvite)).GetComponent<ObraNor.ListItemInvite>();
+            invite.itemInvitePref.tglBtn = Toggle("Tick", invite.itemInvitePref.transform, null, null);
+            invite.invTitle = "Dots Switch";
+            invite.invMessage = "Come and play Dots Switch with me!";
         }
 
         /// <summary>Id 1: the swap tutorial of level 2; id 2: the staff skill tutorial of level 5.</summary>
@@ -294,11 +321,19 @@ namespace Host
         {
             Camera camera = Obj<Camera>("Main Camera");
             camera.tag = "MainCamera";
-            GameObject managers = Obj("Managers");
-            Managers(managers);
-            Obj<GamePopupManager>("Popups", managers.transform);
+            GameObject game = Obj("Game");
+            game.AddComponent<Game>();
+            Managers(game);
+            // Idle: the popups' black screen pauses it.
+            GameplayController play = Obj<GameplayController>("GameplayController");
+            GamePopupManager popups = Obj<GamePopupManager>("Popups");
+            Popups(popups, ObjectiveCounters());
             HomeSceneController home = Obj<HomeSceneController>("Home");
-            AutoFill(camera.gameObject, managers, home.gameObject);
+            home.btnFacebookLogin = Label(Button("Login", home.transform, home.gameObject, "LoginFacebook").gameObject, "Log in with Facebook");
+            home.btnFacebookLogout = Label(Button("Logout", home.transform, home.gameObject, "LogoutFacebook").gameObject, "Log out");
+            home.audioSFXToggle = Toggle("SFXToggle", home.transform, home.gameObject, "OnSFXToggle");
+            home.audioBGMToggle = Toggle("BGMToggle", home.transform, home.gameObject, "OnBGMToggle");
+            AutoFill(camera.gameObject, game, play.gameObject, popups.gameObject, home.gameObject);
         }
     }
 }

@@ -43,6 +43,18 @@ namespace Host
                 {
                     Text(s, t.transform, t.text);
                 }
+                foreach (UnityEngine.UI.Text t in root.GetComponentsInChildren<UnityEngine.UI.Text>())
+                {
+                    Text(s, t.transform, t.text);
+                }
+            }
+            s.AppendLine("toggles:");
+            foreach (GameObject root in Engine.Roots())
+            {
+                foreach (tk2dUIToggleButton t in root.GetComponentsInChildren<tk2dUIToggleButton>())
+                {
+                    Text(s, t.transform, t.IsOn ? "on" : "off");
+                }
             }
             return s.ToString();
         }

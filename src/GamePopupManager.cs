@@ -380,6 +380,7 @@ public class GamePopupManager : MonoBehaviour {
 	}
 
 	public void OpenCoinShop() {
+		ShowPopup(popupGetCoin,false);
 	}
 
 	public void OpenAchievement() {

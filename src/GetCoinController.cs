@@ -18,6 +18,10 @@ public class GetCoinController: MonoBehaviour
 
 	public void Start () 
     {
+        foreach (Soomla.Store.VirtualCurrencyPack pack in new IAPStoreAssets().GetCurrencyPacks())
+        {
+            AddBuyCoinItem(pack);
+        }
         AddVideoAdsOffer();
 	}
     

@@ -12,8 +12,6 @@ public class HomeSceneController : MonoBehaviour {
 		RefreshHomeButtons();
 
 		AudioController.PlayBGM("bgm_menu",false);
-		// Not linked to FB.Login here; OnFBLoggedIn has no callers in this file, and login buttons
-		// are set only from RefreshHomeButtons.
 		AdsManager.HideBanner ();
 	}
 	
@@ -40,10 +38,11 @@ public class HomeSceneController : MonoBehaviour {
 	}
 
 	public void ShowGetCoin() {
+		GamePopupManager.Instance.ShowPopup(GamePopupManager.Instance.popupGetCoin,false);
 	}
 
 	public void LoginFacebook() {
-		SocialManager.instance.Login(null);
+		SocialManager.instance.Login((u, b, s) => OnFBLoggedIn(null));
 	}
 
 	/// <summary>

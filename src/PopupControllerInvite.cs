@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Invite popup; starting the invite does nothing.
+/// Invite popup; starting the invite hands on to ObraNor.InviteHandler.
 /// </summary>
 public class PopupControllerInvite : MonoBehaviour, IPopupController
 {
@@ -12,6 +12,7 @@ public class PopupControllerInvite : MonoBehaviour, IPopupController
 
     public void StartInviteProcess()
     {
+        ObraNor.InviteHandler.instance.StartInviting();
     }
 
     public float OnShow()

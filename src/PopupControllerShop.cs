@@ -23,6 +23,7 @@ public class PopupControllerShop : MonoBehaviour, IPopupController
 
 	public void GetFreeCoin()
 	{
+		GamePopupManager.Instance.ShowPopup(GamePopupManager.Instance.popupGetCoin, true);
 	}
 
 	public float OnShow() {

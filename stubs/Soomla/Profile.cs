@@ -1,6 +1,6 @@
 // Stands in for the Soomla Profile plugin (social sign-in and actions). A plain stand-in with no
-// network: each call logs one line; login fails, so nobody is ever logged in, and social actions
-// fail as not logged in.
+// network: each call logs one line; Facebook login and logout hand on to the FB stand-in (which logs
+// in a fixed user); other providers are never logged in; social actions fail when not logged in.
 using System;
 
 namespace Soomla.Profile
@@ -51,29 +51,45 @@ namespace Soomla.Profile
 
         public static void Login(Provider provider)
         {
-            Log("Login " + provider + ": failed, no network");
+            Log("Login " + provider);
             ProfileEvents.OnLoginStarted?.Invoke(provider, false, "");
-            ProfileEvents.OnLoginFailed?.Invoke(provider, "no network", false, "");
+            if (provider == Provider.FACEBOOK)
+                FB.Login("public_profile");
+            if (LoggedIn(provider))
+                ProfileEvents.OnLoginFinished?.Invoke(new UserProfile(), false, "");
+            else
+                ProfileEvents.OnLoginFailed?.Invoke(provider, "no sign-in for " + provider, false, "");
         }
 
         public static void Logout(Provider provider)
         {
             Log("Logout " + provider);
             ProfileEvents.OnLogoutStarted?.Invoke(provider);
+            if (provider == Provider.FACEBOOK)
+                FB.Logout();
             ProfileEvents.OnLogoutFinished?.Invoke(provider);
+        }
+
+        static bool LoggedIn(Provider provider)
+        {
+            return provider == Provider.FACEBOOK && FB.IsLoggedIn;
         }
 
         public static bool IsLoggedIn(Provider provider)
         {
-            Log("IsLoggedIn " + provider + ": false");
-            return false;
+            Log("IsLoggedIn " + provider + ": " + LoggedIn(provider));
+            return LoggedIn(provider);
         }
 
         public static void UpdateStatus(Provider provider, string status, string payload)
         {
-            Log("UpdateStatus " + provider + " \"" + status + "\": failed, not logged in");
+            bool done = LoggedIn(provider);
+            Log("UpdateStatus " + provider + " \"" + status + "\"" + (done ? "" : ": failed, not logged in"));
             ProfileEvents.OnSocialActionStarted?.Invoke(provider, SocialActionType.UPDATE_STATUS, payload);
-            ProfileEvents.OnSocialActionFailed?.Invoke(provider, SocialActionType.UPDATE_STATUS, "not logged in", payload);
+            if (done)
+                ProfileEvents.OnSocialActionFinished?.Invoke(provider, SocialActionType.UPDATE_STATUS, payload);
+            else
+                ProfileEvents.OnSocialActionFailed?.Invoke(provider, SocialActionType.UPDATE_STATUS, "not logged in", payload);
         }
 
         public static void Like(Provider provider, string pageId)
