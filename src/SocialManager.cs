@@ -79,7 +79,10 @@ public class SocialManager : MonoBehaviour
     {
         if (callback != null)
         {
-            Soomla.Profile.ProfileEvents.OnLoginFinished += callback;
+            // Runs once: a callback left subscribed would run again at every later login.
+            Action<Soomla.Profile.UserProfile, bool, string> once = null;
+            once = (u, b, s) => { Soomla.Profile.ProfileEvents.OnLoginFinished -= once; callback(u, b, s); };
+            Soomla.Profile.ProfileEvents.OnLoginFinished += once;
         }
         Soomla.Profile.SoomlaProfile.Login(Soomla.Profile.Provider.FACEBOOK);
     }
