@@ -219,6 +219,8 @@ namespace Host
             pause.audioSFXToggle = Toggle("SFXToggle", pause.transform, popups.gameObject, "OnSFXToggle");
             pause.audioBGMToggle = Toggle("BGMToggle", pause.transform, popups.gameObject, "OnBGMToggle");
             popups.popupRate = Popup<PopupControllerRate>("Rate", p);
+            popups.popupRate.textTitle = Obj<TMPro.TextMeshPro>("Title", popups.popupRate.transform);
+            popups.popupRate.textTitle.text = "Enjoying Dots Switch? Rate us!";
             popups.popupInvite = Popup<PopupControllerInvite>("Invite", p);
             Invite(popups.popupInvite.gameObject);
             popups.popupTutorial = Popup<PopupTutorial>("Tutorial", p);

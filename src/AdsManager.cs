@@ -48,8 +48,7 @@ public class AdsManager : MonoBehaviour
             RequestBanner();
             RequestInterstitial();
         }
-        // This runs even when ads are disabled. With no banner created, ShowBanner's exception is
-        // swallowed.
+        // This runs even when ads are disabled; ShowBanner then shows nothing.
         ShowBanner();
     }
 
@@ -129,7 +128,7 @@ public class AdsManager : MonoBehaviour
     /// </summary>
     public static void ShowInterstitial()
     {        
-        if ((DateTime.Now - lastShowTime).TotalMinutes >= INTERSTITIAL_DELAY)
+        if (!AdsDisabled && (DateTime.Now - lastShowTime).TotalMinutes >= INTERSTITIAL_DELAY)
         {            
             try
             {
@@ -146,7 +145,7 @@ public class AdsManager : MonoBehaviour
         try
         {
             // Any exception, including a null banner before RequestBanner succeeds, is swallowed.
-            if (banner.IsLoaded)
+            if (!AdsDisabled && banner.IsLoaded)
             {                
                 banner.ShowOnLoad = true;
                 banner.Show();                

@@ -17,6 +17,7 @@ public class PopupControllerModeSelect : MonoBehaviour, IPopupController
 	public void RefreshButtons() {
 		audioBGMToggle.IsOn = !AudioController.IsBGMMuted();
 		audioSFXToggle.IsOn = !AudioController.IsSFXMuted();
+		removeAdsButton.SetActive(Soomla.Store.StoreInventory.GetItemBalance(IAPStoreAssets.NoAds.ID) == 0);
 	}
 
 	public void ChallengeButton() {

@@ -115,6 +115,8 @@ public class StoreManager : MonoBehaviour {
 	}
 
 	void OnMarketPurchase(VirtualItem item, string payload, Dictionary<string, string> extra) {
+		Game.achievementManager.addValue(AchievementManager.PROPERTY_BUY, 1);
+		Game.achievementManager.checkAchievements(null);
 	}
 
 	void OnCurrencyBalanceChanged(VirtualCurrency currency, int newBalance, int amountAdded) {
