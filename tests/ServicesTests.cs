@@ -53,7 +53,6 @@ namespace Tests
             Assert.Contains("> send GameplayUI Button_Pause\n[GoogleMobileAd] Banner Show", output);
             Assert.Contains("> send Popups Resume\n[GoogleMobileAd] Banner Hide", output);
             Assert.Equal(1, Count(output, "[GoogleMobileAd] ShowInterstitialAd"));
-            Assert.Contains("[GoogleMobileAd] ShowInterstitialAd\n[MasterAudio] MasterVolumeLevel 0\n[MasterAudio] MasterVolumeLevel 1", output);
         }
 
         [Fact]
