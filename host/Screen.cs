@@ -69,6 +69,18 @@ namespace Host
                     Text(s, g.transform, g.SelectedIndex >= 0 && g.SelectedIndex < g.toggleBtns.Length ? g.toggleBtns[g.SelectedIndex].name : "none");
                 }
                 Objectives(s, root);
+                foreach (UnityEngine.UI.Text t in root.GetComponentsInChildren<UnityEngine.UI.Text>())
+                {
+                    Text(s, t.transform, t.text);
+                }
+            }
+            s.AppendLine("toggles:");
+            foreach (GameObject root in Engine.Roots())
+            {
+                foreach (tk2dUIToggleButton t in root.GetComponentsInChildren<tk2dUIToggleButton>())
+                {
+                    Text(s, t.transform, t.IsOn ? "on" : "off");
+                }
             }
             return s.ToString();
         }
