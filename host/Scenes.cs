@@ -275,6 +275,7 @@ namespace Host
                 Button("Buy", item.transform, item.gameObject, "BuyButtonClick");
             }
             Button("Close", popups.popupShop.transform, popups.popupShop.gameObject, "Close");
+            Button("FreeCoins", popups.popupShop.transform, popups.popupShop.gameObject, "GetFreeCoin");
             Button("ShopButton", select.transform, popups.gameObject, "OpenItemShop");
 
             popups.popupGetCoin = Popup<PopupControllerGetCoin>("GetCoin", p);

@@ -76,13 +76,15 @@ namespace Tests
             Assert.Contains("\"HAMMER\": 1", saved);
             Assert.Contains("\"soomla.balance.currency_coin\": 20", saved);
 
-            // From the level select's shop button; the coin box follows the purchase; close.
-            s = Shows(HostRun.Run("wait 5\nsend ModeSelect ChallengeButton\nwait 3\nclick LevelSelect/ShopButton\nwait 2\nclick Spiral/Buy\nwait 1\nshow\nclick Shop/Close\nwait 2\nshow\n",
-                Save("{\"FirstPlay\": 0, \"soomla.balance.currency_coin\": 300}")));
+            // From the level select's shop button; the coin box follows the purchase; to the
+            // get-coin popup and back by its shop button; close.
+            s = Shows(HostRun.Run("wait 5\nsend ModeSelect ChallengeButton\nwait 3\nclick LevelSelect/ShopButton\nwait 2\nclick Spiral/Buy\nwait 1\nshow\n"
+                + "click Shop/FreeCoins\nwait 2\nclick GetCoin/ShopButton\nwait 2\nshow\nclick Shop/Close\nwait 2\nshow\n", Save("{\"FirstPlay\": 0, \"soomla.balance.currency_coin\": 300}")));
             Assert.Contains("popup Shop", s[0]);
             Assert.Contains("Coins/counter: 50", s[0]);
             Assert.Contains("Spiral/itemCount: Have: 1", s[0]);
-            Assert.Contains("popup LevelSelect", s[1]);
+            Assert.Contains("popup Shop", s[1]);
+            Assert.Contains("popup LevelSelect", s[2]);
         }
 
         [Fact]
