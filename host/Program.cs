@@ -14,7 +14,6 @@ namespace Host
         public TitleScreenManager.StartScene Start = TitleScreenManager.StartScene.TITLE;
         public int Pack;
         public int Level;
-        public int Levels = Scenes.ChallengeLevels;
         public int Seed = 1;
         public string Save;
         public string Commands;
@@ -32,7 +31,6 @@ namespace Host
                     case "--start": o.Start = (TitleScreenManager.StartScene)Enum.Parse(typeof(TitleScreenManager.StartScene), v, true); break;
                     case "--pack": o.Pack = int.Parse(v); break;
                     case "--level": o.Level = int.Parse(v); break;
-                    case "--levels": o.Levels = int.Parse(v); break;
                     case "--seed": o.Seed = int.Parse(v); break;
                     case "--save": o.Save = v; break;
                     case "--commands": o.Commands = v; break;

@@ -28,10 +28,10 @@ namespace Host
         /// the levels that have no map of their own share maps 1 to 10; after its last level the next
         /// level is pack 1 "Rush" (the only other pack; Rush, one level with no next, links nowhere).
         /// </summary>
-        public static List<LevelPackData> LevelDatabase(int levels = ChallengeLevels)
+        public static List<LevelPackData> LevelDatabase()
         {
-            LevelPackData challenge = new LevelPackData { packName = "Challenge", levelLimit = levels, levelList = new List<LevelData>(), backToLevelSelect = true, LinkedPackID = 1 };
-            for (int i = 0; i < levels; i++)
+            LevelPackData challenge = new LevelPackData { packName = "Challenge", levelLimit = ChallengeLevels, levelList = new List<LevelData>(), backToLevelSelect = true, LinkedPackID = 1 };
+            for (int i = 0; i < ChallengeLevels; i++)
             {
                 string map = (i + 1).ToString();
                 if (!System.IO.File.Exists(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", "Maps", map + ".txt")))
@@ -71,7 +71,7 @@ namespace Host
             GameObject game = Obj("Game");
             Game g = game.AddComponent<Game>();
             g.levelManagerInstance = Obj<LevelManager>("LevelManager", game.transform);
-            g.levelManagerInstance.packDatabase = LevelDatabase(o.Levels);
+            g.levelManagerInstance.packDatabase = LevelDatabase();
             Managers(game);
 
             // Prefabs

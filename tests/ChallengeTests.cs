@@ -204,15 +204,15 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("", "HUD/textLevel: 12\n", "moves left 10")]
-        [InlineData("--levels 11", "HUD/textLevel: 1\n", "RushCounter")] // the last level: the next is Rush's first
-        public void TheNextLevelFollowsInThePackThenInTheLinkedPack(string options, string label, string mode)
+        [InlineData(10, "HUD/textLevel: 12\n", "moves left 10")]
+        [InlineData(189, "HUD/textLevel: 1\n", "RushCounter")] // the last level: the next is Rush's first
+        public void TheNextLevelFollowsInThePackThenInTheLinkedPack(int level, string label, string mode)
         {
             string save = HostRun.NewSave();
-            string show = Level(10, Win + "send Popups NextLevel\nwait 3\nshow\n", save, options)[1];
+            string show = Level(level, Win + "send Popups NextLevel\nwait 3\nshow\n", save)[1];
             Assert.Contains(label, show);
             Assert.Contains(mode, show);
-            Assert.Equal(options == "", File.ReadAllText(save).Contains("challenge_12_unlocked"));
+            Assert.Equal(level == 10, File.ReadAllText(save).Contains("challenge_" + (level + 2) + "_unlocked"));
         }
     }
 }
