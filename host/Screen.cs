@@ -30,6 +30,7 @@ namespace Host
                     ? "time left " + g.TimeRemain.ToString("0.0") : "moves left " + g.MoveRemain)
                     + (play.isGameStarted ? ", playing" : "") + (play.isGamePaused ? ", paused" : "")
                     + (play.isGameEnded ? ", ended" : ""));
+                s.AppendLine("DBG proc=" + play.mapController.isProcessing + " icpt=" + play.gameInterceptorCount + " delay=" + play.executionDelay + " drop=" + play.dropFlag + "/" + play.dropDiagonalFlag + " casc=" + play.cascadeFlag + " pg=" + play.mapController.processingGrids.Count + " eg=" + play.mapController.emptyGrids.Count + " ct=" + play.mapController.tileManager.cascadingTiles.Count + " fin=" + play.mapController.canRunFinishTurn);
                 Board(s, play.mapController);
             }
             s.AppendLine("texts:");

@@ -46,7 +46,7 @@ public class CombineMagicXLightning {
                     LeanTween.delayedCall(0.1f, delegate() {
                         TileData.TileType randomLightningType = TileData.TileType.LIGHTNING_GEM_DIAGONAL_TOPLEFT;
                         // Random.Range over ints excludes the max.
-                        int lightningType = Random.Range(0, 2);
+                        int lightningType = Random.Range(0, 4);
                         switch (lightningType)
                         {
                             case 0:
