@@ -75,9 +75,7 @@ public class TileManagerMatch3
                     float rate = randomTileType[type];
                     if ((Random.Range(0.0f, 100.0f) < rate))
                     {
-                        newData = type;
-                        // This assigns the dictionary key object itself, so setting its color or
-                        // health changes that entry for every later spawn.
+                        newData = new TileData(type.tileType, type.tileColor, type.tileHealth, type.tileMiscData);
                         if (newData.tileColor == TileData.TileColor.RANDOM)
                         {
                             newData.tileColor = GetRandomTileColor();
