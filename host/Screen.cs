@@ -99,6 +99,9 @@ namespace Host
                 s.AppendLine();
             }
             s.AppendLine("  " + string.Concat(Cols()));
+            List<string> border = new List<string>(System.Array.ConvertAll(map.mapBorder.GetComponentsInChildren<tk2dSprite>(), b => b.spriteName));
+            s.AppendLine("border: edges " + border.FindAll(n => n.StartsWith("border")).Count + ", fillers " + border.FindAll(n => n.StartsWith("filler")).Count
+                + ", corners " + border.FindAll(n => n.StartsWith("corner") && !n.EndsWith("_rev")).Count + ", inner corners " + border.FindAll(n => n.EndsWith("_rev")).Count);
         }
 
         /// <summary>The hint's two cells, the selected item, and while the screen is dimmed the cells and objects shown above it.</summary>
