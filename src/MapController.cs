@@ -455,7 +455,7 @@ public class MapController : MonoBehaviour {
 	{
 		bool isExecute = false;
 		// Input is processed once first; the loop below then keeps going until every queued
-		// cascading tile has been executed or dropped.
+		// cascading tile has been executed or dropped, or only moving ones are left.
 		isExecute |= gameInputProcessor.ProcessInput(GridList, GameEnum.ProcessType.CASCADE);
 		//Execute cascading gem
 		while (tileManager.cascadingTiles.Count>0)
@@ -463,8 +463,8 @@ public class MapController : MonoBehaviour {
 			Tile tile = null;
 			for (int i = 0; i < tileManager.cascadingTiles.Count; i++)
 			{
-				// Tiles still moving are skipped but stay queued, so the while loop keeps polling
-				// them until they stop.
+				// Tiles still moving are skipped but stay queued; only frames end a move, so they
+				// are polled again in the next cascade pass.
 				if (tileManager.cascadingTiles[i].isMoving)
 				{
 					continue;
@@ -489,6 +489,11 @@ public class MapController : MonoBehaviour {
 				tileManager.cascadingTiles.Remove(tile);
 				ExecuteTile(tile, tile.grid);
 				isExecute = true;
+			}
+			else
+			{
+				isExecute = true;
+				break;
 			}
 		}
 		return isExecute;
