@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Special gems, their combinations and the obstacles on maps 21-30 (levels 20-29; all gems
+    /// Special gems, their combinations and the obstacles on maps 21-31 (levels 20-30; all gems
     /// preset), played through the host by real swaps. Each show is taken while the effect's cells
     /// are still empty, before the board drops and refills.
     /// </summary>
@@ -140,6 +140,16 @@ namespace Tests
             string[] all = Play(23, "swap 3 4 3 3\nwait 1.6\nshow\n");
             Assert.Equal("b8", Cell(all[2], 7, 9));
             Assert.Equal(79, Count(all[2], ""));
+        }
+
+        [Fact]
+        public void AMagicCombinationWhoseGemsMatchAsTheyTurnStillEndsItsTurn()
+        {
+            // The lightning swapped onto the magic gem's cell completes a row of four yellows, which
+            // then turn into lightnings and match while the first of them is transforming.
+            System.Threading.Tasks.Task<string[]> run = System.Threading.Tasks.Task.Run(() => Play(30, "swap 2 3 2 2\nwait 25\nshow\n"));
+            Assert.True(run.Wait(60000), "the host froze");
+            Assert.Contains("hint: swap", run.Result[2]);
         }
 
         [Fact]
