@@ -53,7 +53,7 @@ namespace Tests
         [InlineData(29, "5 9 5 8", 5, 8, "MB")] // 5 in a line and 2 across: the magic gem wins
         public void MatchesMakeTheSpecialOfTheirShape(int level, string swap, int x, int y, string made)
         {
-            Assert.Equal(made, Cell(Play(level, "swap " + swap + "\nwait 0.4\nshow\n")[2], x, y));
+            Assert.Equal(made, Cell(Play(level, "swap " + swap + "\nwait 0.3\nshow\n")[2], x, y));
         }
 
         [Theory]
@@ -69,7 +69,7 @@ namespace Tests
         {
             // The lightning at (0,5) is matched: its beam runs to the edge over a hole, a stone and
             // a frosted gem, and hits the bomb at (3,5), whose blast spares a frosted gem and a treasure.
-            string[] line = Play(21, "swap 2 6 2 5\nwait 1\nshow\n");
+            string[] line = Play(21, "swap 2 6 2 5\nwait 1.1\nshow\n");
             Assert.Equal("R-", Cell(line[1], 0, 5));
             Empty(line[2], 0, 3, 5, 5);
             Assert.Equal(new[] { ".", "S1", "G.", "" }, Enumerable.Range(4, 4).Select(x => Cell(line[2], x, 5)));
@@ -105,12 +105,12 @@ namespace Tests
         public void SwappingTwoSpecialsCombinesThem()
         {
             // Bomb x bomb: a 5 x 5 blast around the cell swapped into, cut by the board's corner.
-            string[] bombs = Play(22, "swap 0 1 1 1\nwait 1\nshow\n");
+            string[] bombs = Play(22, "swap 0 1 1 1\nwait 1.1\nshow\n");
             Empty(bombs[2], 0, 3, 0, 3);
             Assert.All(new[] { Cell(bombs[2], 4, 0), Cell(bombs[2], 0, 4), Cell(bombs[2], 3, 4) }, c => Assert.NotEqual("", c));
 
             // Bomb x lightning: three rows wide, edge to edge.
-            string[] wide = Play(22, "swap 3 5 4 5\nwait 0.6\nshow\n");
+            string[] wide = Play(22, "swap 3 5 4 5\nwait 0.8\nshow\n");
             Empty(wide[2], 0, 7, 4, 6);
             Assert.All(Enumerable.Range(0, 8), x => Assert.True(Cell(wide[2], x, 3) != "" && Cell(wide[2], x, 7) != ""));
 
@@ -137,7 +137,7 @@ namespace Tests
             Assert.All(new[] { "Y-", "Y|", @"Y\", "Y/" }, k => Assert.Contains(k, Board(lit[2]).Split(',')));
 
             // Magic x magic: every gem on the board.
-            string[] all = Play(23, "swap 3 4 3 3\nwait 1.6\nshow\n");
+            string[] all = Play(23, "swap 3 4 3 3\nwait 1.8\nshow\n");
             Assert.Equal("b8", Cell(all[2], 7, 9));
             Assert.Equal(79, Count(all[2], ""));
         }
@@ -157,7 +157,7 @@ namespace Tests
         {
             // A match beside them: the lock and the frost go, the stone wears, the stone on a
             // backplane breaks and leaves the plane, the plane under the match loses a layer.
-            string[] mods = Play(24, "swap 2 1 2 0\nwait 0.3\nshow\nwait 1.7\nshow\nswap 6 8 6 9\nwait 2\nshow\n");
+            string[] mods = Play(24, "swap 2 1 2 0\nwait 0.22\nshow\nwait 1.78\nshow\nswap 6 8 6 9\nwait 2\nshow\n");
             Assert.Equal(new[] { "#R.", "*G.", "S2", "R.b2", "S1b1", "U0" }, new[] { Cell(mods[1], 0, 0), Cell(mods[1], 0, 1), Cell(mods[1], 1, 1), Cell(mods[1], 1, 0), Cell(mods[1], 3, 0), Cell(mods[1], 6, 6) });
             Assert.Equal(new[] { "R.", "G.", "S1", "R.b1", "S0b1" }, new[] { Cell(mods[2], 0, 0), Cell(mods[2], 0, 1), Cell(mods[2], 1, 1), Cell(mods[2], 1, 0), Cell(mods[2], 3, 0) });
             Assert.Equal("S1", Cell(mods[3], 1, 1));
