@@ -91,12 +91,12 @@ namespace Tests
         [Fact]
         public void TheTimeGemAddsTenSecondsAndSpawnsInAnyColour()
         {
+            // The time gem at (0,0) is matched half a second before the second show.
             string[] timed = Play(28, "swap 2 1 2 0\nwait 0.5\nshow\n");
-            float before = float.Parse(Regex.Match(timed[1], @"time left ([\d.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
-            float after = float.Parse(Regex.Match(timed[2], @"time left ([\d.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
-            Assert.InRange(after - before, 9, 10);
+            float[] left = timed.Skip(1).Select(t => float.Parse(Regex.Match(t, @"time left ([\d.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            Assert.InRange(left[1] - left[0], 9, 10);
 
-            // The two magic gems clear the board; the refill brings time gems of their own colours.
+            // The two magic gems clear the board; the refill brings time gems of more than one colour.
             string[] refilled = Play(28, "swap 6 5 6 4\nwait 5\nshow\n", "--seed 3");
             Assert.True(Regex.Matches(Board(refilled[2]), "[RGBOYP]t").Select(m => m.Value).Distinct().Count() > 1, Board(refilled[2]));
         }
