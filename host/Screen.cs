@@ -159,6 +159,9 @@ namespace Host
                 s.AppendLine();
             }
             s.AppendLine("  " + string.Concat(Cols()));
+            List<string> border = new List<string>(System.Array.ConvertAll(map.mapBorder.GetComponentsInChildren<tk2dSprite>(), b => b.spriteName));
+            s.AppendLine("border: edges " + border.FindAll(n => n.StartsWith("border")).Count + ", fillers " + border.FindAll(n => n.StartsWith("filler")).Count
+                + ", corners " + border.FindAll(n => n.StartsWith("corner") && !n.EndsWith("_rev")).Count + ", inner corners " + border.FindAll(n => n.EndsWith("_rev")).Count);
         }
 
         /// <summary>The editor's board, the item to place, the palette and the panels shown (o: a selected cell).</summary>
