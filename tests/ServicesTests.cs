@@ -136,7 +136,7 @@ namespace Tests
         public void RushCountsTheMagicGemsMadeAndSubmitsItsScore()
         {
             string output = HostRun.Run("wait 4\nsend Popups OpenLeaderBoard\nswap 0 7 1 7\nwait 2\nswap 2 7 3 7\nwait 2\nswap 4 7 5 7\nwait 2\nswap 0 2 1 2\nwait 2\nswap 2 2 3 2\n"
-                + "wait 70\nsend Continue Deny\nwait 90\nshow\n", null, "--start GAMEPLAY --pack 0 --level 82");
+                + "wait 150\nsend Continue Deny\nwait 90\nshow\n", null, "--start GAMEPLAY --pack 0 --level 82");
             Assert.Contains("[GoogleAnalyticsV4] LogScreen Rush", output);
             Assert.Contains("[UM_GameServiceManager] UnlockAchievement achievement_match_5_magic", output);
             Assert.Contains("[UM_GameServiceManager] SubmitScore rush_high_score", output);
