@@ -25,7 +25,7 @@ namespace Tests
 
         static string[] Shows(string output)
         {
-            return output.Split("> show").Skip(1).ToArray();
+            return HostRun.Shows(output).Skip(1).ToArray();
         }
 
         static string Poll(int times, string seconds)
@@ -33,16 +33,10 @@ namespace Tests
             return string.Concat(Enumerable.Repeat("wait " + seconds + "\nshow\n", times));
         }
 
-        /// <summary>The tile (colour and kind) that the board of a show has at x y.</summary>
-        static string Tile(string show, int x, int y)
-        {
-            return Regex.Match(show, "^" + y + " (.{40})", RegexOptions.Multiline).Groups[1].Value.Substring(x * 5 + 1, 2);
-        }
-
         /// <summary>The cells (x * 10 + y) whose grid holds no tile, the hole aside.</summary>
         static HashSet<int> Empty(string show)
         {
-            return Cells(i => Tile(show, i / 10, i % 10) == "  ");
+            return Cells(i => HostRun.Tile(show, i / 10, i % 10) == "  ");
         }
 
         static HashSet<int> Cells(Func<int, bool> where)
@@ -106,11 +100,11 @@ namespace Tests
         {
             string save = Save("{\"" + key + "\": 1}");
             string[] s = Shows(HostRun.Run(Start + "show\nclick " + booster + "\ntap 3 3\n" + Poll(50, "0.05") + "wait 3\nshow\nclick " + booster + "\nwait 2\nshow\n", save, Level));
-            string colour = Tile(s[0], 3, 3);
+            string colour = HostRun.Tile(s[0], 3, 3);
             HashSet<int> cleared = Cells(i => booster == "Hammer" ? i == 33
                 : booster == "Dynamite" ? Math.Abs(i / 10 - 3) <= 1 && Math.Abs(i % 10 - 3) <= 1
                 : booster == "Rocket" ? i / 10 == 3 || i % 10 == 3
-                : Tile(s[0], i / 10, i % 10) == colour);
+                : HostRun.Tile(s[0], i / 10, i % 10) == colour);
             Assert.Contains(s, show => Empty(show).SetEquals(cleared));
             Assert.Contains("moves left 20", s[^2]);
             Assert.Contains(booster + "/counterDisplay: 00", s[^2]);

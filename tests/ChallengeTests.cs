@@ -17,20 +17,9 @@ namespace Tests
         const string Play = "wait 5\nsend Goals OnClick\nwait 3\n";
         const string Win = "swap 2 0 2 1\nwait 6\n";
 
-        static string[] Shows(string output)
-        {
-            return Regex.Split(output, "> show");
-        }
-
         static string[] Level(int level, string commands, string save = null, string options = "")
         {
-            return Shows(HostRun.Run(Play + commands, save, options + " --start GAMEPLAY --level " + level));
-        }
-
-        /// <summary>The board cell at x, y as show prints it, e.g. "Y*".</summary>
-        static string Cell(string show, int x, int y)
-        {
-            return show.Split('\n').First(l => l.StartsWith(y + "  ")).Substring(2 + 5 * x, 5).Trim();
+            return HostRun.Shows(HostRun.Run(Play + commands, save, options + " --start GAMEPLAY --level " + level));
         }
 
         [Fact]
@@ -38,7 +27,7 @@ namespace Tests
         {
             string save = HostRun.NewSave();
             string run = HostRun.Run(Menu + "send ModeSelect ShowOption\nwait 1\nclick SFXToggle\nkey escape\nwait 1\nshow\nsend ModeSelect RushButton\nwait 3\nshow\n", save);
-            string[] s = Shows(run);
+            string[] s = HostRun.Shows(run);
             Assert.DoesNotContain("Application.Quit", run);
             Assert.Contains("popup ModeSelect", s[1]);
             Assert.Contains("RushCounter", s[2]);
@@ -46,11 +35,11 @@ namespace Tests
 
             run = HostRun.Run(Menu + "send ModeSelect ChallengeButton\nwait 3\nshow\n", save);
             Assert.Contains("SetBusVolumeByName SFX 0", run);
-            Assert.Contains("popup Goals", Shows(run)[1]);
-            Assert.Contains("HUD/textLevel: 1\n", Shows(run)[1]);
+            Assert.Contains("popup Goals", HostRun.Shows(run)[1]);
+            Assert.Contains("HUD/textLevel: 1\n", HostRun.Shows(run)[1]);
 
             run = HostRun.Run(Menu + "send ModeSelect ChallengeButton\nwait 2\nshow\nkey escape\nwait 2\nshow\nkey escape\nwait 2\n", save);
-            s = Shows(run);
+            s = HostRun.Shows(run);
             Assert.Contains("popup LevelSelect", s[1]);
             Assert.Contains("level 2 locked, stars 0", s[1]);
             Assert.Contains("popup ModeSelect", s[2]);
@@ -71,8 +60,8 @@ namespace Tests
         public void AnInvalidSwapSwingsBack()
         {
             string[] s = Level(12, "swap 0 9 1 9\nshow\nwait 1\nshow\n");
-            Assert.Equal(("O.", "B."), (Cell(s[1], 0, 9), Cell(s[1], 1, 9)));
-            Assert.Equal(("B.", "O."), (Cell(s[2], 0, 9), Cell(s[2], 1, 9)));
+            Assert.Equal(("O.", "B."), (HostRun.Tile(s[1], 0, 9), HostRun.Tile(s[1], 1, 9)));
+            Assert.Equal(("B.", "O."), (HostRun.Tile(s[2], 0, 9), HostRun.Tile(s[2], 1, 9)));
             Assert.Contains("score 0, moves left 20, playing", s[2]);
         }
 
@@ -81,7 +70,7 @@ namespace Tests
         {
             string save = HostRun.NewSave();
             string run = HostRun.Run(Play + Win + "show\nkey escape\nwait 3\nshow\n", save, "--start GAMEPLAY --level 10");
-            string[] s = Shows(run);
+            string[] s = HostRun.Shows(run);
             Assert.Contains("PostEndingPhase", run);
             Assert.Contains("popup Complete, stars 3\ncoins 30\nscore 4530, moves left 9", s[1]);
             Assert.Contains("Complete/textBestScore: 4530", s[1]);
@@ -142,7 +131,7 @@ namespace Tests
             HostRun.Run(Menu + "send ModeSelect ShowOption\nwait 1\nclick SFXToggle\nsend ModeSelect ChallengeButton\nwait 3\nquit\n", save);
             HostRun.Run(Play + Win, save, "--start GAMEPLAY --level 10");
             string run = HostRun.Run(Menu + "send ModeSelect ChallengeButton\nwait 2\nshow\nclick LevelItem(Clone) 10\nclick LevelItem(Clone) 12\nwait 3\nshow\n", save);
-            string[] s = Shows(run);
+            string[] s = HostRun.Shows(run);
             Assert.Contains("SetBusVolumeByName SFX 0", run);
             Assert.Contains("not clickable: LevelItem(Clone)", run);
             Assert.Contains("popup LevelSelect\ncoins 30\n", s[1]);
@@ -189,7 +178,7 @@ namespace Tests
         {
             string show = Level(12, "swap " + swap + "\nwait 0.3\nshow\n")[1];
             Assert.Contains("score " + score + ", moves left 19", show);
-            Assert.Equal(made == "" ? "Y." : made, Cell(show, x, y));
+            Assert.Equal(made == "" ? "Y." : made, HostRun.Tile(show, x, y));
         }
 
         [Theory]

@@ -31,6 +31,18 @@ namespace Tests
             return Path.Combine(Path.GetTempPath(), "match3-" + Guid.NewGuid().ToString("N") + ".txt");
         }
 
+        /// <summary>The output cut at each `show`: [0] is what came before the first.</summary>
+        public static string[] Shows(string output)
+        {
+            return output.Split("> show");
+        }
+
+        /// <summary>The tile (colour and kind) that a show's board has at x, y, e.g. "Y*"; "  " where none.</summary>
+        public static string Tile(string show, int x, int y)
+        {
+            return System.Text.RegularExpressions.Regex.Match(show, "^" + y + " (.{40})", System.Text.RegularExpressions.RegexOptions.Multiline).Groups[1].Value.Substring(x * 5 + 1, 2);
+        }
+
         /// <summary>The text of the last `show` in the output.</summary>
         public static string LastShow(string output)
         {

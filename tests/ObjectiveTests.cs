@@ -15,7 +15,7 @@ namespace Tests
 
         static string[] Play(int level, string commands, string save = null)
         {
-            return HostRun.Run(Goals + commands, save, "--start GAMEPLAY --pack 0 --level " + level).Split("> show");
+            return HostRun.Shows(HostRun.Run(Goals + commands, save, "--start GAMEPLAY --pack 0 --level " + level));
         }
 
         static string Row(string show, int y)
@@ -192,7 +192,7 @@ namespace Tests
             string save = HostRun.NewSave();
             string swap = CoinSwap(HostRun.LastShow(HostRun.Run(start)));
             string output = HostRun.Run(start + swap + "wait 3\nshow\nwait 60\nshow\nsend Continue WatchVideo\nwait 3\nshow\nwait 40\nshow\n", save);
-            string[] shows = output.Split("> show");
+            string[] shows = HostRun.Shows(output);
             Assert.Contains("time left 5", shows[1]);
             Assert.Contains("$", shows[1]);
             Assert.Contains("RushCounter(Clone)/displayText: x0", shows[1]);

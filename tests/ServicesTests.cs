@@ -60,7 +60,7 @@ namespace Tests
         {
             string output = HostRun.Run("wait 3\nsend Goals OnClick\nwait 4\nswap 3 3 4 3\nwait 8\nshow\nsend Continue WatchVideo\nwait 3\nshow\nswap 2 0 3 0\nwait 15\nshow\n"
                 + "send Popups OpenCoinShop\nwait 1\nsend VideoOffer OnButtonClicked\nwait 1\nshow\n", null, Level82);
-            string[] shows = output.Split("> show");
+            string[] shows = HostRun.Shows(output);
             Assert.Contains("popup Continue", shows[1]);
             Assert.Contains("moves left 0", shows[1]);
             Assert.DoesNotContain("popup", shows[2]);
@@ -78,7 +78,7 @@ namespace Tests
             string output = HostRun.Run("wait 5\nshow\nsend Home LoginFacebook\nshow\nsend Popups ShareFB\nsend Home LogoutFacebook\nshow\nsend Popups ShareFB\nsend Home LogoutFacebook\n"
                 + "send Home LoginFacebook\nsend Popups ShareTwitter\nsend Popups LikePage\nsend Popups ShareScreenshot\nwait 1\nsend Popups SendFeedback\nsend Home ShowRate\n"
                 + "send Home ShowGetCoin\nwait 1\nshow\nkey escape\nwait 1\nshow\n", null, Home);
-            string[] shows = output.Split("> show");
+            string[] shows = HostRun.Shows(output);
             Assert.Contains("scene HomeScene", shows[1]);
             Assert.Contains("Login/Label: Log in with Facebook", shows[1]);
             Assert.Contains("Home/SFXToggle: on", shows[1]);
@@ -103,7 +103,7 @@ namespace Tests
         {
             string output = HostRun.Run("wait 5\nsend Popups InviteFriend\nwait 1\nshow\nkey escape\nwait 1\nsend Home LoginFacebook\nsend Popups InviteFriend\nwait 1\nshow\n"
                 + "click Tick\nsend Invite SendInvites\nsend Invite TglSelectAllClickHandler\nsend Invite SendInvites\n", null, Home);
-            string[] shows = output.Split("> show");
+            string[] shows = HostRun.Shows(output);
             Assert.Contains("Loading/Label: Loading friends...", shows[1]);
             Assert.DoesNotContain("txtName", shows[1]);
             Assert.Contains("ItemInvite(Clone)/txtName: Anna Stand-in\n  ItemInvite(Clone)/txtName: Ben Stand-in\n  ItemInvite(Clone)/txtName: Carla Stand-in", shows[2]);
