@@ -121,7 +121,7 @@ namespace Host
             spawner.rowNum = GameConsts.MAP_HEIGHT;
 
             HUDController hud = Obj<HUDController>("HUD", master.transform);
-            hud.imageStars = new[] { Sprite("star1", hud.transform).GetComponent<tk2dSprite>(), Sprite("star2", hud.transform).GetComponent<tk2dSprite>(), Sprite("star3", hud.transform).GetComponent<tk2dSprite>() };
+            hud.imageStars = Sprites("star", 3, hud.transform);
             hud.objectiveCounterPrefabs = ObjectiveCounters();
 
             BoosterController boosters = play.boosterController = Obj<BoosterController>("Boosters", master.transform);
@@ -250,7 +250,7 @@ namespace Host
             pause.audioBGMToggle = Toggle("BGMToggle", pause.transform, popups.gameObject, "OnBGMToggle");
             popups.popupRate = Popup<PopupControllerRate>("Rate", p);
             popups.popupRate.textTitle = Obj<TMPro.TextMeshPro>("Title", popups.popupRate.transform);
-            popups.popupRate.textTitle.text = "Enjoying Dots Switch? Rate us!";
+            popups.popupRate.textTitle.text = "Enjoying the game? Rate us!";
             popups.popupInvite = Popup<PopupControllerInvite>("Invite", p);
             Invite(popups.popupInvite.gameObject);
             popups.popupTutorial = Popup<PopupTutorial>("Tutorial", p);
@@ -307,8 +307,8 @@ namespace Host
             invite.btnInvite.SetActive(false);
             invite.itemInvitePref = Prefab("ItemInvite", typeof(ObraNor.ListItemInvite)).GetComponent<ObraNor.ListItemInvite>();
             invite.itemInvitePref.tglBtn = Toggle("Tick", invite.itemInvitePref.transform, null, null);
-            invite.invTitle = "Dots Switch";
-            invite.invMessage = "Come and play Dots Switch with me!";
+            invite.invTitle = "Match3";
+            invite.invMessage = "Come and play with me!";
         }
 
         /// <summary>

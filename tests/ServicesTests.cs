@@ -37,8 +37,8 @@ namespace Tests
             Assert.Contains("VideoOffer/textName: Watch a video", coins);
             Assert.Contains("CoinOffer(Clone)/textName: 300 Coins\n  CoinOffer(Clone)/textDescription: 0.99", coins);
             Assert.Contains("CoinOffer(Clone)/textName: 8000 Coins\n  CoinOffer(Clone)/textDescription: 9.99", coins);
-            Assert.Contains("Billing: purchase com.jalbetix.dotsswitch.coins_1 cancelled", output);
-            Assert.Contains("Billing: purchase com.jalbetix.dotsswitch.no_ads cancelled", output);
+            Assert.Matches(@"Billing: purchase \S+\.coins_1 cancelled", output);
+            Assert.Matches(@"Billing: purchase \S+\.no_ads cancelled", output);
             Assert.Contains("Billing: restore, nothing to restore", output);
             string menu = HostRun.LastShow(output);
             Assert.Contains("popup ModeSelect", menu);
@@ -84,14 +84,14 @@ namespace Tests
             Assert.Contains("Home/SFXToggle: on", shows[1]);
             Assert.Contains("Logout/Label: Log out", shows[2]);
             Assert.Contains("Login/Label: Log in with Facebook", shows[3]);
-            Assert.Equal(2, Count(output, "SoomlaProfile.UpdateStatus FACEBOOK \"Try out this fun game Dots Switch"));
+            Assert.Equal(2, Count(output, "SoomlaProfile.UpdateStatus FACEBOOK \"Try out this fun game"));
             Assert.Contains("SoomlaProfile.UpdateStatus TWITTER \"Enjoy this great game!\"", output);
             Assert.Contains("[GoogleAnalyticsV4] LogEvent Social/Click/facebook-share/1", output);
             Assert.Contains("SoomlaProfile.Like FACEBOOK", output);
             Assert.Contains("Unlocked achievement_like_page", output);
-            Assert.Contains("[UM_ShareUtility] ShareMedia Dots Switch: Check out this cool game", output);
+            Assert.Matches(@"\[UM_ShareUtility\] ShareMedia .*: Check out this cool game: Match3", output);
             Assert.Contains("Application.OpenURL mailto:", output);
-            Assert.Contains("Application.OpenURL https://play.google.com/store/apps/details?id=com.jalbetix.dotsswitch\nUnlocked achievement_rate", output);
+            Assert.Contains("Application.OpenURL https://play.google.com/store/apps/details?id=com.example.match3\nUnlocked achievement_rate", output);
             Assert.Equal(5, Count(output, "[UM_NotificationController] ScheduleLocalNotification"));
             Assert.Contains("popup GetCoin", shows[4]);
             Assert.DoesNotContain("popup", shows[5]);
@@ -109,7 +109,7 @@ namespace Tests
             Assert.Contains("ItemInvite(Clone)/txtName: Anna Stand-in\n  ItemInvite(Clone)/txtName: Ben Stand-in\n  ItemInvite(Clone)/txtName: Carla Stand-in", shows[2]);
             Assert.DoesNotContain("Loading friends", shows[2]);
             Assert.Contains("ItemInvite(Clone)/Tick: off", shows[2]);
-            Assert.Contains("> send Invite SendInvites\n[Facebook] AppRequest \"Dots Switch\" \"Come and play Dots Switch with me!\" to friend1\n", output);
+            Assert.Contains("> send Invite SendInvites\n[Facebook] AppRequest \"Match3\" \"Come and play with me!\" to friend1\n", output);
             Assert.Contains("to friend1,friend2,friend3\n[GoogleAnalyticsV4] LogEvent Social/Click/invite-facebook-successful/1", output);
         }
 
@@ -148,7 +148,7 @@ namespace Tests
         [Fact]
         public void RatePromptComesAtTheThirdWinAndKeepsTheAnswer()
         {
-            string save = HostRun.NewSave(), prompt = "Rate/Title: Enjoying Dots Switch? Rate us!";
+            string save = HostRun.NewSave(), prompt = "Rate/Title: Enjoying the game? Rate us!";
             string first = HostRun.Run("wait 3\n" + Win + Again + "show\n" + Again + "show\nsend Rate NotNow\nshow\n" + Again + "show\n", save, Level81);
             string[] shows = first.Split("> show");
             Assert.DoesNotContain(prompt, shows[1]);
@@ -239,7 +239,7 @@ namespace Tests
                 System.Console.SetOut(console);
             }
             string output = log.ToString(), after = output.Substring(output.IndexOf("> send Popups RemoveAds"));
-            Assert.Contains("Billing: purchase com.jalbetix.dotsswitch.no_ads paid", after);
+            Assert.Matches(@"Billing: purchase \S+\.no_ads paid", after);
             Assert.Contains("Unlocked achievement_buying", after);
             Assert.Contains("[GoogleMobileAd] Banner Hide", after);
             Assert.DoesNotContain("Remove ads", after.Substring(0, after.IndexOf("> send ModeSelect")));

@@ -23,8 +23,8 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static string productName { get { return "Dots Switch"; } }
-        public static string bundleIdentifier { get { return "com.jalbetix.dotsswitch"; } }
+        public static string productName { get { return "Match3"; } }
+        public static string bundleIdentifier { get { return "com.example.match3"; } }
         public static int targetFrameRate { get; set; } = -1;
         public static int loadedLevel { get { return Engine.SceneIndex(Engine.CurrentScene); } }
         public static string loadedLevelName { get { return Engine.CurrentScene; } }
