@@ -56,6 +56,7 @@ public class Game : MonoBehaviour {
     void Start()
     {
       InitSoomlaGROW();
+      gameServicesManager.StartServices();
     }
 
     private void InitSoomlaGROW()
