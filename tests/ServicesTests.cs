@@ -127,7 +127,7 @@ namespace Tests
             Assert.Contains("[UM_GameServiceManager] ShowLeaderBoardsUI", first);
             Assert.Contains("[GoogleAnalyticsV4] LogScreen Level - challenge_81", first);
             Assert.Contains("[MasterAudio] PlaySound sfx_pass", first);
-            string second = HostRun.Run("wait 3\nsend Popups OpenAchievement\nwait 1\n" + Win, save, Level81);
+            string second = HostRun.Run("wait 3\n" + Win, save, Level81); // signed in at start, as last session ended
             Assert.DoesNotContain("Unlocked", second);
             Assert.Contains("[UM_GameServiceManager] SubmitScore challenge_level 81", second);
         }
