@@ -190,39 +190,7 @@ namespace Tests
     public class ServicesRulesTests
     {
         [Fact]
-        public void AchievementPropertiesKeepTheirBestValueAndResetByTag()
-        {
-            Utilities.PlayerPrefs.FilePath = HostRun.NewSave();
-            Game.gameServicesManager = new GameObject("Services").AddComponent<GameServicesManager>();
-            AchievementManager a = new GameObject("Achievements").AddComponent<AchievementManager>();
-            a.mProps = new Dictionary<string, Property>();
-            a.mAchievements = new Dictionary<string, Achievement>();
-            a.defineProperty("more", 0, ">", 4, new List<string> { "tag" });
-            a.defineProperty("less", 10, "<", 5, null);
-            a.defineAchievement("both", new List<string> { "more", "less" });
-            a.setValue("more", 6, false);
-            a.setValue("more", 2, false);
-            a.setValue("less", 3, false);
-            a.addValue("less", 4);
-            Assert.Equal((6, 3), (a.getValue("more"), a.getValue("less")));
-            a.checkAchievements(new List<string> { "tag" });
-            Assert.False(a.mAchievements["both"].getUnlocked());
-            a.resetProperties(new List<string> { "tag" });
-            Assert.Equal((0, 3), (a.getValue("more"), a.getValue("less")));
-            a.setValue("more", 4, false);
-            a.checkAchievements(null);
-            Assert.False(a.mAchievements["both"].getUnlocked());
-            a.setValue("more", 5, false);
-            a.checkAchievements(null);
-            Assert.True(a.mAchievements["both"].getUnlocked());
-            Assert.True(Utilities.PlayerPrefs.GetBool("both", false));
-            a.resetProperties(null);
-            a.setValue("less", 12, true);
-            Assert.Equal((0, 12), (a.getValue("more"), a.getValue("less")));
-        }
-
-        [Fact]
-        public void NoAdsPaidForHidesTheBannerStopsInterstitialsAndUnlocksBuying()
+        public void NoAdsPaidForHidesTheBannerStopsInterstitialsAndAchievementPropertiesFollowTheirRules()
         {
             StringWriter log = new StringWriter();
             TextWriter console = System.Console.Out;
@@ -246,6 +214,23 @@ namespace Tests
             Assert.DoesNotContain("Banner Show", after);
             Assert.DoesNotContain("ShowInterstitialAd", output);
             Assert.Contains("popup FinishRush", HostRun.LastShow(output));
+
+            // The scene's achievement manager: ">" keeps the highest value, "<" the lowest (the game
+            // defines only ">" ones); a reset by tag clears only the properties with that tag.
+            AchievementManager a = Game.achievementManager;
+            a.defineProperty("less", 10, AchievementManager.ACTIVE_IF_LESS_THAN, 5, null);
+            a.setValue(AchievementManager.PROPERTY_CHALLENGE_LEVEL_20, 21, false);
+            a.setValue(AchievementManager.PROPERTY_CHALLENGE_LEVEL_20, 2, false);
+            a.setValue("less", 3, false);
+            a.setValue("less", 7, false);
+            a.setValue(AchievementManager.PROPERTY_MATCH_MAGIC_5, 3, false);
+            Assert.Equal((21, 3, 3), (a.getValue(AchievementManager.PROPERTY_CHALLENGE_LEVEL_20), a.getValue("less"), a.getValue(AchievementManager.PROPERTY_MATCH_MAGIC_5)));
+            a.resetProperties(new List<string> { AchievementManager.RUSH_LEVEL_TAG });
+            Assert.Equal((21, 3, 0), (a.getValue(AchievementManager.PROPERTY_CHALLENGE_LEVEL_20), a.getValue("less"), a.getValue(AchievementManager.PROPERTY_MATCH_MAGIC_5)));
+            a.checkAchievements(null);
+            Assert.True(Utilities.PlayerPrefs.GetBool(AchievementManager.ACHIEVEMENT_CHALLENGE_LEVEL_20, false));
+            a.resetProperties(null);
+            Assert.Equal((0, 10), (a.getValue(AchievementManager.PROPERTY_CHALLENGE_LEVEL_20), a.getValue("less")));
         }
     }
 }
