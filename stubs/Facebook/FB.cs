@@ -38,7 +38,6 @@ public static class FB
     public static readonly string[] FriendNames = { "Anna Stand-in", "Ben Stand-in", "Carla Stand-in" };
 
     public static bool IsLoggedIn { get; private set; }
-    public static string UserId { get { return IsLoggedIn ? "1" : ""; } }
 
     public static void Login(string scope = "", Facebook.FacebookDelegate callback = null)
     {

@@ -68,10 +68,8 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.method == methodName); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
         public void CancelInvoke() { Engine.CancelInvokes(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
         public bool IsInvoking() { return Engine.IsInvoking(this, null); }

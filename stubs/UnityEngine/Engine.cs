@@ -46,7 +46,7 @@ namespace UnityEngine
         static bool busy, building, quitDone;
         static int tick;
 
-        class Invocation { public MonoBehaviour owner; public string name; public float at, rate; }
+        class Invocation { public MonoBehaviour owner; public string name; public float at; }
 
         public static string CurrentScene { get; private set; }
         public static bool QuitRequested { get; set; }
@@ -341,9 +341,9 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        internal static void AddInvoke(MonoBehaviour owner, string name, float time, float rate)
+        internal static void AddInvoke(MonoBehaviour owner, string name, float time)
         {
-            invokes.Add(new Invocation { owner = owner, name = name, at = Time.time + time, rate = rate });
+            invokes.Add(new Invocation { owner = owner, name = name, at = Time.time + time });
         }
         internal static void CancelInvokes(MonoBehaviour owner, string name)
         {
@@ -358,7 +358,7 @@ namespace UnityEngine
             foreach (Invocation i in invokes.ToArray())
             {
                 if (!invokes.Contains(i) || Time.time + Eps < i.at) continue;
-                if (i.rate > 0) i.at += i.rate; else invokes.Remove(i);
+                invokes.Remove(i);
                 MethodInfo m = FindMethod(i.owner.GetType(), i.name);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
                 else Call(i.owner, m, null);

@@ -182,6 +182,5 @@ namespace UnityEngine
             foreach (GameObject g in Engine.Objects()) if (g.activeInHierarchy && g.tag == tag) return g;
             return null;
         }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int fingerId { get; set; }
         public int tapCount { get; set; }
     }
 
@@ -41,7 +40,6 @@ namespace UnityEngine
         }
 
         public static int touchCount { get { return frameTouches.Count; } }
-        public static Touch GetTouch(int index) { return frameTouches[index]; }
         public static Touch[] touches { get { return frameTouches.ToArray(); } }
 
         public static Vector3 mousePosition { get; private set; }
@@ -51,12 +49,8 @@ namespace UnityEngine
             return false;
         }
         public static bool GetMouseButtonDown(int button) { return Mouse(button, TouchPhase.Began, TouchPhase.Began); }
-        public static bool GetMouseButton(int button) { return Mouse(button, TouchPhase.Moved, TouchPhase.Stationary) || GetMouseButtonDown(button); }
-        public static bool GetMouseButtonUp(int button) { return Mouse(button, TouchPhase.Ended, TouchPhase.Canceled); }
 
         public static bool GetKeyDown(KeyCode key) { return frameKeys.Contains(key); }
-        public static bool GetKey(KeyCode key) { return frameKeys.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
     }
 
     public struct Resolution
@@ -80,7 +74,6 @@ namespace UnityEngine
 
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 8f;
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
 
         // The camera tagged MainCamera, else the first enabled camera on an active object.
         public static Camera main

@@ -12,9 +12,7 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = Engine.FrameTime;
         public static float timeScale { get; set; } = 1f;
     }
 
@@ -26,8 +24,6 @@ namespace UnityEngine
         public static string productName { get { return "Match3"; } }
         public static string bundleIdentifier { get { return "com.example.match3"; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static int loadedLevel { get { return Engine.SceneIndex(Engine.CurrentScene); } }
-        public static string loadedLevelName { get { return Engine.CurrentScene; } }
 
         public static void LoadLevel(string name) { Engine.LoadScene(name); }
         public static void LoadLevel(int index) { Engine.LoadScene(Engine.SceneName(index)); }
@@ -149,8 +145,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
     }
     public class MeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer

@@ -20,7 +20,6 @@ namespace UnityEngine
         }
 
         public virtual string name { get { return objName; } set { objName = value; } }
-        public int GetInstanceID() { return id; }
 
         internal static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
 
