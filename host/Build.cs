@@ -27,13 +27,6 @@ namespace Host
             return Obj(name, parent, active).AddComponent<T>();
         }
 
-        public static T Obj<T>(string name, Transform parent, Action<T> set) where T : Component
-        {
-            T c = Obj<T>(name, parent);
-            set(c);
-            return c;
-        }
-
         static readonly List<GameObject> unfilled = new List<GameObject>();
 
         /// <summary>A prefab asset: out of the scene; the game instantiates copies. The next AutoFill fills it.</summary>
