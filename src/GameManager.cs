@@ -78,8 +78,7 @@ public class GameManager : MonoBehaviour {
 			Instance.MoveRemain = loadedMapData.GetLimitCount();
 		}
 		for(int i = 0 ; i < 3 ; i++) {
-			// Star thresholds come out as 0, 5000 and 10000 regardless of the map.
-			StarRequire[i] = i * 5000;
+			StarRequire[i] = loadedMapData.GetStarRequire(i);
 		}
 	}
 

@@ -570,14 +570,15 @@ public class MapController : MonoBehaviour {
 		{
 			helpAction1.cancel();
 			helpAction1 = null;
-			// The tween is cancelled mid-swing, so the tile is eased back to its grid centre.
-			helpGrid1.MoveTileToCenter(0.1f, Tile.MoveFinishType.NO_ACTION);
+			// The tween is cancelled mid-swing, so the tile is eased back to its grid centre; SWAP
+			// starts no turn when it gets there.
+			helpGrid1.MoveTileToCenter(0.1f, Tile.MoveFinishType.SWAP);
 		}
 		if (helpAction2!=null)
 		{
 			helpAction2.cancel();
 			helpAction2 = null;
-			helpGrid2.MoveTileToCenter(0.1f, Tile.MoveFinishType.NO_ACTION);
+			helpGrid2.MoveTileToCenter(0.1f, Tile.MoveFinishType.SWAP);
 		}
 	}
 	

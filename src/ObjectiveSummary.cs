@@ -38,7 +38,7 @@ public class ObjectiveSummary : MonoBehaviour
         StringBuilder limitBuilder = new StringBuilder("You have ");
         if (GameManager.Instance.GetLimitType() == MapData.LimitMode.Time)
         {
-            limitBuilder.Append(GameManager.Instance.TimeRemain).Append(" seconds.");
+            limitBuilder.Append(Mathf.Max(0, (int)GameManager.Instance.TimeRemain)).Append(" seconds.");
         }
         else
         {

@@ -37,6 +37,7 @@ namespace Tests
             Assert.Contains("SetBusVolumeByName SFX 0", run);
             Assert.Contains("popup Goals", HostRun.Shows(run)[1]);
             Assert.Contains("HUD/textLevel: 1\n", HostRun.Shows(run)[1]);
+            Assert.Contains("Summary/textScore: Get 1000 points", HostRun.Shows(run)[1]);
 
             run = HostRun.Run(Menu + "send ModeSelect ChallengeButton\nwait 2\nshow\nkey escape\nwait 2\nshow\nkey escape\nwait 2\n", save);
             s = HostRun.Shows(run);
@@ -59,7 +60,8 @@ namespace Tests
         [Fact]
         public void AnInvalidSwapSwingsBack()
         {
-            string[] s = Level(12, "swap 0 9 1 9\nshow\nwait 1\nshow\n");
+            // Made while the hint swings (after ten idle seconds): easing it back starts no turn.
+            string[] s = Level(12, "wait 11\nswap 0 9 1 9\nshow\nwait 1\nshow\n");
             Assert.Equal(("O.", "B."), (HostRun.Tile(s[1], 0, 9), HostRun.Tile(s[1], 1, 9)));
             Assert.Equal(("B.", "O."), (HostRun.Tile(s[2], 0, 9), HostRun.Tile(s[2], 1, 9)));
             Assert.Contains("score 0, moves left 20, playing", s[2]);
@@ -108,6 +110,11 @@ namespace Tests
                 Assert.Contains("popup Complete, stars 3\ncoins 330\nscore 2060, moves left 4", s[3]);
             }
             Assert.Contains("popup LevelSelect", s[4]);
+            if (then == "key escape")
+            {
+                // Timed out: the whole seconds left, none below 0.
+                Assert.Contains("Summary/textLimit: You have 0 seconds.", Level(14, "wait 11\n" + then + "\nwait 4\nshow\n")[1]);
+            }
         }
 
         [Fact]

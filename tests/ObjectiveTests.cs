@@ -43,7 +43,7 @@ namespace Tests
             Assert.Single(Regex.Matches(Row(failed[2], 0), "b"));
             Assert.Contains("BackplaneCounter(Clone)/textInfomation: x2", failed[2]);
             Assert.Contains("Summary/textLimit: You have 0 moves.", failed[2]);
-            Assert.Contains("Failed/Summary: score checkmark, objective cross", failed[2]);
+            Assert.Contains("Failed/Summary: score cross, objective cross", failed[2]);
         }
 
         [Fact]
@@ -63,7 +63,7 @@ namespace Tests
             string[] failed = Play(42, Fail);
             Assert.Contains("popup Failed", failed[2]);
             Assert.Contains("Treasure2/Count: x1", failed[2]);
-            Assert.Contains("Failed/Summary: score checkmark, objective cross", failed[2]);
+            Assert.Contains("Failed/Summary: score cross, objective cross", failed[2]);
         }
 
         [Fact]
@@ -80,7 +80,7 @@ namespace Tests
             string[] failed = Play(44, Fail);
             Assert.Contains("popup Failed", failed[2]);
             Assert.Contains("FormationCounter(Clone)/textInfomation: x1", failed[2]);
-            Assert.Contains("Failed/Summary: score checkmark, objective cross", failed[2]);
+            Assert.Contains("Failed/Summary: score cross, objective cross", failed[2]);
         }
 
         [Fact]
@@ -121,7 +121,7 @@ namespace Tests
             string[] arcade = Play(47, "swap 2 0 3 0\nwait 3\nsend Continue Deny\nwait 5\nshow\n");
             Assert.Contains("TR", Row(arcade[2], 7));
             Assert.Contains("popup Failed", arcade[2]);
-            Assert.Contains("Failed/Summary: score checkmark, objective cross", arcade[2]);
+            Assert.Contains("Failed/Summary: score cross, objective cross", arcade[2]);
         }
 
         static char At(char[,] c, int x, int y)
