@@ -166,9 +166,9 @@ public class InputProcessorMatch3 : IGameInputProcessor {
 			}
 			
 			
-			// A grid can appear twice in matchedList here, because the rescan finds the origin as
-			// a neighbour again.
-			matchedList.AddRange(additionalList);
+			// The rescan finds the origin and its run again as neighbours: only the grids not yet
+			// in matchedList are added, so none is executed twice.
+			matchedList.AddRange(additionalList.FindAll(g => !matchedList.Contains(g)));
 			
 			if(tempMatchGrid != null) {
 				Tile specifiedTile = tempMatchGrid.GetTile();

@@ -212,7 +212,12 @@ public class MapController : MonoBehaviour {
 	public bool UpgradeTile(Tile tile, int lengthCount, int dirCount, Grid.Direction swapDirection= Grid.Direction.UNKNOWN, Grid.Direction matchDirection = Grid.Direction.UNKNOWN)
 	{
 		bool isPointTile = false;
-		tile.OnUpgrade();
+		// A special moved into the match fires before it turns; in a plain match it is executed
+		// as it is, which fires it once.
+		if (lengthCount >= 3 || dirCount >= 2)
+		{
+			tile.OnUpgrade();
+		}
 		if (lengthCount >= 4)
 		{
 			tile.TransformInto(new TileData(TileData.TileType.MAGIC_GEM, tile.tileData.tileColor));

@@ -6,7 +6,7 @@ namespace Tests
 {
     /// <summary>
     /// Special gems, their combinations and the obstacles on maps 21-31 (levels 20-30; all gems
-    /// preset), played through the host by real swaps. Each show is taken while the effect's cells
+    /// preset) and the tests' own maps 181-182, played through the host by real swaps. Each show is taken while the effect's cells
     /// are still empty, before the board drops and refills.
     /// </summary>
     public class SpecialsTests
@@ -86,6 +86,9 @@ namespace Tests
             Empty(corner[2], 6, 7, 1, 1);
             Assert.Equal("P.", Cell(corner[2], 5, 1));
             Assert.Equal("Y.", Cell(corner[2], 7, 2));
+
+            // A lightning moved into a plain match of 3 fires once: the stone of 3 at the row's end wears to 2.
+            Assert.Equal("S2", Cell(Play(180, "swap 3 0 4 0\nwait 1\nshow\n")[2], 0, 0));
         }
 
         [Fact]
@@ -167,6 +170,11 @@ namespace Tests
             Assert.Equal(2, Regex.Matches(Board(mods[3]), "U").Count);
             Assert.Equal(3, Regex.Matches(Board(mods[4]), "U").Count);
             Assert.Equal("U1", Cell(mods[4], 6, 5));
+
+            // An L made by a falling gem clears each of its cells once: the planes of 2 under it and
+            // the frost of 2 beside it keep a layer, as under an L made by a swap.
+            string[] fallen = Play(181, "swap 0 4 1 4\nwait 3\nshow\n");
+            Assert.Equal(new[] { "R*b1", "P.b1", "*B." }, new[] { Cell(fallen[2], 0, 0), Cell(fallen[2], 0, 1), Cell(fallen[2], 1, 0) });
 
             // The monster moves onto a gem at the turn's end and leaves frost behind it.
             string[] monster = Play(25, "swap 2 1 2 0\nwait 2\nshow\n");
