@@ -312,7 +312,7 @@ public class AchievementManager : MonoBehaviour {
 	// Alerts the developer if a prop has not been registered
 	private void checkPropertyExists(string theProp) {
 		string missed = string.Empty;
-		if (mProps[theProp] == null)
+		if (!mProps.ContainsKey(theProp))
 			missed = theProp;
 
 		if (missed.Length > 0) 
@@ -323,7 +323,7 @@ public class AchievementManager : MonoBehaviour {
 	private void checkPropertyExists(List<string> theProp) {
 		string missed = string.Empty;
 		for (int i = 0; i < theProp.Count; i++) {
-			if (mProps[theProp[i]] == null)
+			if (!mProps.ContainsKey(theProp[i]))
 				missed = theProp[i]; 
 		}
 		

@@ -64,14 +64,15 @@ public class GamePopupManager : MonoBehaviour {
 
 	/// <summary>
 	/// The top popup hides first, and the new one shows only after that hide time. With replacing,
-	/// the top slot is overwritten; otherwise the new popup is pushed. The return value is always
-	/// 0.
+	/// the top slot is overwritten; otherwise the new popup is pushed. Returns the time after which
+	/// the new popup shows: that hide time, or 0 on an empty stack.
 	/// </summary>
 	public float ShowPopup(IPopupController popup, bool replacing=true) {
 		float delay = 0;
 		SetBlackScreenVisible(popup.NeedBlackScreen());
 		if (popupStack.Count > 0) {
 			float time = popupStack[popupStack.Count-1].OnHide();
+			delay = time;
 			// Counts a running transition; BackKeyHandler swallows the back key while this is
 			// above zero. Every increment must be matched by the decrement in the delayed
 			// callback.
@@ -338,8 +339,7 @@ public class GamePopupManager : MonoBehaviour {
 
 	public void InviteFriend() {
 		AnalyticsManager.SendEvent("invite-facebook-friends","Social");
-		// ShowPopup always returns 0, so the invite process starts at once, not after the popup
-		// has shown.
+		// The invite process starts once the popup has shown.
 		float time = Instance.ShowPopup(Instance.popupInvite,false);
 		LeanTween.delayedCall(time,()=>{
 			Instance.popupInvite.StartInviteProcess();

@@ -30,6 +30,7 @@ public class HomeSceneController : MonoBehaviour {
 	}
 
 	public void ShowMoreApp() {
+		GamePopupManager.Instance.MoreApp();
 	}
 
 	public void ShowRate() {

@@ -77,7 +77,7 @@ namespace Tests
         {
             string output = HostRun.Run("wait 5\nshow\nsend Home LoginFacebook\nshow\nsend Popups ShareFB\nsend Home LogoutFacebook\nshow\nsend Popups ShareFB\nsend Home LogoutFacebook\n"
                 + "send Home LoginFacebook\nsend Popups ShareTwitter\nsend Popups LikePage\nsend Popups ShareScreenshot\nwait 1\nsend Popups SendFeedback\nsend Home ShowRate\n"
-                + "send Home ShowGetCoin\nwait 1\nshow\nkey escape\nwait 1\nshow\n", null, Home);
+                + "send Home ShowGetCoin\nwait 1\nshow\nkey escape\nwait 1\nshow\nsend Home ShowMoreApp\nwait 1\nshow\n", null, Home);
             string[] shows = HostRun.Shows(output);
             Assert.Contains("scene HomeScene", shows[1]);
             Assert.Contains("Login/Label: Log in with Facebook", shows[1]);
@@ -96,20 +96,27 @@ namespace Tests
             Assert.Contains("popup GetCoin", shows[4]);
             Assert.DoesNotContain("popup", shows[5]);
             Assert.Contains("Logout/Label: Log out", shows[5]);
+            Assert.Contains("popup MoreApp", shows[6]);
         }
 
         [Fact]
-        public void InviteListsTheFriendsAfterLoginAndSendsToTheTickedOnes()
+        public void InviteLogsInListsTheFriendsAndSendsToTheTickedOnes()
         {
-            string output = HostRun.Run("wait 5\nsend Popups InviteFriend\nwait 1\nshow\nkey escape\nwait 1\nsend Home LoginFacebook\nsend Popups InviteFriend\nwait 1\nshow\n"
-                + "click Tick\nsend Invite SendInvites\nsend Invite TglSelectAllClickHandler\nsend Invite SendInvites\n", null, Home);
-            string[] shows = HostRun.Shows(output);
-            Assert.Contains("Loading/Label: Loading friends...", shows[1]);
-            Assert.DoesNotContain("txtName", shows[1]);
-            Assert.Contains("ItemInvite(Clone)/txtName: Anna Stand-in\n  ItemInvite(Clone)/txtName: Ben Stand-in\n  ItemInvite(Clone)/txtName: Carla Stand-in", shows[2]);
-            Assert.DoesNotContain("Loading friends", shows[2]);
-            Assert.Contains("ItemInvite(Clone)/Tick: off", shows[2]);
-            Assert.Contains("> send Invite SendInvites\n[Facebook] AppRequest \"Match3\" \"Come and play with me!\" to friend1\n", output);
+            const string friends = "ItemInvite(Clone)/txtName: Anna Stand-in\n  ItemInvite(Clone)/txtName: Ben Stand-in\n  ItemInvite(Clone)/txtName: Carla Stand-in";
+            // Home scene, logged out: the invite logs in with the game's permissions first.
+            string[] home = HostRun.Shows(HostRun.Run("wait 5\nsend Popups InviteFriend\nwait 1\nshow\n", null, Home));
+            Assert.Contains("[Facebook] Login public_profile,user_friends,publish_actions", home[0]);
+            Assert.Contains(friends, home[1]);
+
+            // The default start (game scene, the mode select open): the list is asked for once the invite popup shows.
+            string output = HostRun.Run("wait 5\nsend SocialManager Login\nsend Popups InviteFriend\nwait 1\nshow\n"
+                + "click Tick#0\nclick Tick#1\nsend Invite SendInvites\nsend Invite TglSelectAllClickHandler\nsend Invite SendInvites\n");
+            string show = HostRun.Shows(output)[1];
+            Assert.Contains("popup Invite", show);
+            Assert.Contains(friends, show);
+            Assert.DoesNotContain("Loading friends", show);
+            Assert.Contains("ItemInvite(Clone)/Tick: off", show);
+            Assert.Contains("> send Invite SendInvites\n[Facebook] AppRequest \"Match3\" \"Come and play with me!\" to friend1,friend2\n", output);
             Assert.Contains("to friend1,friend2,friend3\n[GoogleAnalyticsV4] LogEvent Social/Click/invite-facebook-successful/1", output);
         }
 

@@ -82,8 +82,9 @@ namespace ObraNor
 
         private void StartInvite()
         {
-            // There are three cases: rows already built here, rows left by an earlier instance
-            // that are recreated, or nothing loaded yet, which requires a login to fetch.
+            // There are four cases: rows already built here, rows left by an earlier instance
+            // that are recreated, or nothing loaded yet, which is fetched when logged in and
+            // after a login otherwise.
             if (everythingLoaded)
             {
                 btnInvite.SetActive(true);
@@ -96,6 +97,10 @@ namespace ObraNor
             else if (FB.IsLoggedIn)
             {
                 LoadInvitableFriends();
+            }
+            else
+            {
+                FB.Login(SocialManager.FACEBOOK_LOGIN_PERMISSON, LoginCallback);
             }
 
 
