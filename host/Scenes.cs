@@ -77,24 +77,7 @@ namespace Host
             // Prefabs
             GameObject gridPrefab = Prefab("Grid", typeof(Grid));
             gridPrefab.AddComponent<BoxCollider2D>().size = new Vector2(GameConsts.GRID_SIZE, GameConsts.GRID_SIZE);
-            GameObject tilePrefab = Prefab("Tile", typeof(Tile));
-            tilePrefab.GetComponent<Tile>().overlayColor = new Color[] { Color.white, Color.black };
-            GameObject dummy = Prefab("SpriteDummy", typeof(tk2dClippedSprite), typeof(MeshRenderer));
-            GameObject effect = Prefab("AnimEffect", typeof(SpriteEffectController));
-            List<GameObject> bundles = new List<GameObject>();
-            foreach (string name in new[] { "antimage_tele", "bonusBullet", "enchanted-Bullet", "enchanted-line", "enchanted-spread", "enchantedRotate", "explosion", "explosion_screen", "explosion_screen_rainbow", "gemClock", "ice_bomb_text", "kill_star", "light_strike", "magicBullet", "magicBulletMini", "magic_disappear", "monster_transform", "shiny_border" })
-            {
-                bundles.Add(Prefab(name, typeof(tk2dSprite), typeof(MeshRenderer)));
-            }
-            Obj<TMPro.TextMeshPro>("Count", bundles.Find(b => b.name == "ice_bomb_text").transform);
-            ObjectManager objects = Obj<ObjectManager>("ObjectManager");
-            objects.tilePrefab = tilePrefab;
-            objects.mapBorderPrefab = Prefab("MapBorder", typeof(tk2dSprite), typeof(MeshRenderer));
-            objects.animEffectPrefab = effect;
-            objects.spriteDummyPrefab = dummy;
-            objects.spriteDummyCount = 10;
-            objects.bundleEffectPrefabs = bundles.ToArray();
-            objects.Holder = Obj("Holder", objects.transform).transform;
+            ObjectManager objects = Objects();
 
             // The camera rig: the game area in front of the camera, the menu area above it.
             GameManager manager = Obj<GameManager>("GameManager");
@@ -138,6 +121,30 @@ namespace Host
 
             AutoFill(camera.gameObject, game, objects.gameObject, manager.gameObject, master, popups.gameObject, effects.gameObject);
             spawner.SpawnGrids();
+        }
+
+        /// <summary>The object pool with its prefabs: tile, map border, sprite effect, sprite dummy and the bundle effects.</summary>
+        static ObjectManager Objects()
+        {
+            GameObject tilePrefab = Prefab("Tile", typeof(Tile));
+            tilePrefab.GetComponent<Tile>().overlayColor = new Color[] { Color.white, Color.black };
+            GameObject dummy = Prefab("SpriteDummy", typeof(tk2dClippedSprite), typeof(MeshRenderer));
+            GameObject effect = Prefab("AnimEffect", typeof(SpriteEffectController));
+            List<GameObject> bundles = new List<GameObject>();
+            foreach (string name in new[] { "antimage_tele", "bonusBullet", "enchanted-Bullet", "enchanted-line", "enchanted-spread", "enchantedRotate", "explosion", "explosion_screen", "explosion_screen_rainbow", "gemClock", "ice_bomb_text", "kill_star", "light_strike", "magicBullet", "magicBulletMini", "magic_disappear", "monster_transform", "shiny_border" })
+            {
+                bundles.Add(Prefab(name, typeof(tk2dSprite), typeof(MeshRenderer)));
+            }
+            Obj<TMPro.TextMeshPro>("Count", bundles.Find(b => b.name == "ice_bomb_text").transform);
+            ObjectManager objects = Obj<ObjectManager>("ObjectManager");
+            objects.tilePrefab = tilePrefab;
+            objects.mapBorderPrefab = Prefab("MapBorder", typeof(tk2dSprite), typeof(MeshRenderer));
+            objects.animEffectPrefab = effect;
+            objects.spriteDummyPrefab = dummy;
+            objects.spriteDummyCount = 10;
+            objects.bundleEffectPrefabs = bundles.ToArray();
+            objects.Holder = Obj("Holder", objects.transform).transform;
+            return objects;
         }
 
         /// <summary>The objective counters in the order HUDController and ObjectiveSummary index them.</summary>
@@ -403,10 +410,7 @@ namespace Host
         {
             Camera camera = Obj<Camera>("Main Camera");
             camera.tag = "MainCamera";
-            ObjectManager objects = Obj<ObjectManager>("ObjectManager");
-            objects.tilePrefab = Prefab("Tile", typeof(Tile));
-            objects.tilePrefab.GetComponent<Tile>().overlayColor = new Color[] { Color.white, Color.black };
-            objects.Holder = Obj("Holder", objects.transform).transform;
+            ObjectManager objects = Objects();
             Obj<GamePopupManager>("Popups"); // TouchInputHandler tells it of touches; no popup here
             GameObject editor = Obj("MapEditor");
             TouchInputHandler touch = Obj<TouchInputHandler>("TouchInput", editor.transform);

@@ -9,9 +9,9 @@ namespace Tests
     {
         static readonly string Maps = Path.Combine(AppContext.BaseDirectory, "Resources", "Maps");
 
-        // Two holes, backplane 2, frost 2, lock 2, a blue gem, a red bomb, a stone of 3; 20 moves, 5 gem types, stars.
+        // Two holes, backplane 2, frost 2, lock 2, a blue gem, a red bomb, a red lightning, a stone of 3; 20 moves, 5 gem types, stars.
         const string Board = "click Shape\nclick Item#0\ntap 0 9\ntap 7 9\nclick Obstacle\nclick Item#2\ntap 3 3\nclick Item#5\ntap 4 4\n"
-            + "click Item#8\ntap 5 5\nclick Gem\nclick Item#3\ntap 0 0\nclick Item#1\ntap 1 0\nclick Item#17\ntap 1 0\nclick Item#10\ntap 2 2\n"
+            + "click Item#8\ntap 5 5\nclick Gem\nclick Item#3\ntap 0 0\nclick Item#1\ntap 1 0\nclick Item#17\ntap 1 0\nclick Item#18\ntap 2 0\nclick Item#10\ntap 2 2\n"
             + "click Move\ntype LimitCount 20\ntype GemCount 5\ntype Star1 100\ntype Star2 200\ntype Star3 300\n";
         const string SaveResetLoad = "click Save\nshow\nclick Reset\nshow\nclick Load\nshow\n";
 
@@ -31,7 +31,7 @@ namespace Tests
                     + "click Formation\ntype FormationCount 2\ntap 0 0 FormationCells\ntap 1 1 FormationCells\ntap 4 2 FormationCells\ntype Name 92\n" + SaveResetLoad
                     + "click Backplane\ntype Name 93\nclick Save\n", options: "--scene MapEditorScene"));
                 Assert.Equal(6, shows.Length);
-                Assert.Contains("0  B.   R*  ", shows[0]);
+                Assert.Contains("0  B.   R*   R|  ", shows[0]);
                 Assert.Contains("collectors: ..o..o..", shows[0]);
                 Assert.Contains("Treasure2: [1]", shows[0]);
                 Assert.Contains("formation (y 4..0): ..... | ..... | ....o | .o... | o....", shows[3]);
@@ -48,7 +48,7 @@ namespace Tests
                 Assert.Contains("HUD/textLevel: 93", play);
                 Assert.Contains("moves left 20, playing", play);
                 Assert.Matches(@"9   \.  .{30}  \.  \n", play);
-                Assert.Matches(@"\n0  B\.   R\*.*\n", play);
+                Assert.Matches(@"\n0  B\.   R\*   R\|.*\n", play);
                 Assert.Matches(@"\n5 .{25}#", play);
             }
             finally
