@@ -486,7 +486,10 @@ namespace Host
         static tk2dUIToggleButtonGroup Group(string name, Transform parent, GameObject target, string method, params string[] toggles)
         {
             tk2dUIToggleButtonGroup group = Obj<tk2dUIToggleButtonGroup>(name, parent);
-            group.toggleBtns = System.Array.ConvertAll(toggles, t => Toggle(t, group.transform, target, method));
+            group.toggleBtns = System.Array.ConvertAll(toggles, t => Toggle(t, group.transform, null, null));
+            group.SelectedIndex = -1; // none on until a click or the editor's reset picks one
+            group.sendMessageTarget = target;
+            group.SendMessageOnChangeMethodName = method;
             return group;
         }
 

@@ -39,6 +39,7 @@ namespace Tests
                 foreach (int saved in new[] { 0, 3 })
                 {
                     Assert.Contains("LimitCount: [0]", shows[saved + 1]);
+                    Assert.DoesNotMatch(@"collectors:|formation \(", shows[saved + 1]);
                     Assert.DoesNotContain("B.", shows[saved + 1]);
                     Assert.Equal(shows[saved], shows[saved + 2]);
                 }

@@ -60,10 +60,13 @@ public class tk2dUIToggleButton : MonoBehaviour
     }
 }
 
-// Exactly one toggle of the group is on: the one at SelectedIndex.
+// The toggle at SelectedIndex is on, the others off (all off at -1). A change of SelectedIndex, by
+// a click or from code, sends the change message.
 public class tk2dUIToggleButtonGroup : MonoBehaviour
 {
     public tk2dUIToggleButton[] toggleBtns = new tk2dUIToggleButton[0];
+    public GameObject sendMessageTarget;
+    public string SendMessageOnChangeMethodName = "";
     [SerializeField] int selectedIndex;
 
     public int SelectedIndex
@@ -71,9 +74,12 @@ public class tk2dUIToggleButtonGroup : MonoBehaviour
         get { return selectedIndex; }
         set
         {
+            bool changed = selectedIndex != value;
             selectedIndex = value;
             for (int i = 0; i < toggleBtns.Length; i++)
                 toggleBtns[i].IsOn = i == value;
+            if (changed && sendMessageTarget != null && !string.IsNullOrEmpty(SendMessageOnChangeMethodName))
+                sendMessageTarget.SendMessage(SendMessageOnChangeMethodName, this);
         }
     }
 
