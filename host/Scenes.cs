@@ -501,6 +501,7 @@ namespace Host
             game.levelManagerInstance.packDatabase = LevelDatabase();
             Obj<AutoFillDatabase>("AutoFillDatabase", game.transform).database = game.levelManagerInstance;
             Obj<RepairMaps>("RepairMaps", game.transform);
+            game.gameServicesManagerInstance = Obj<GameServicesManager>("GameServicesManager", game.transform);
         }
     }
 }

@@ -74,6 +74,8 @@ namespace Tests
             Assert.Equal("1,3,0,0,1,1,1,1,1,1,1,1", repaired[3]);
             Assert.Equal(shipped[2].Replace("11,2,1", "11,1,1"), repaired[2]);
             Assert.Equal(shipped.Take(2), repaired.Take(2));
+            // It starts without an exception (later, RepairMaps throws on each level that has no map of its own).
+            Assert.DoesNotContain("Exception", output.Split("> wait")[0]);
             // AutoFillDatabase named level 181's map "182", so map 2 is found once, as level 1's.
             Assert.Contains("Found 1\n", output);
             Assert.DoesNotContain("Found 181", output);
