@@ -108,7 +108,7 @@ namespace Tests
             Assert.Single(Regex.Matches(treasure[2], "TR"));
             Assert.DoesNotContain("TG", treasure[2]);
 
-            // Formation: the pattern is given at (3,4); a green square swings back and costs no move.
+            // Formation: the pattern is given at (3,3); a green square swings back and costs no move.
             string[] formation = Play(45, "swap 2 7 3 7\nwait 2\nshow\nswap 4 4 5 4\nwait 3\nshow\n");
             Assert.Contains("FormationCounter(Clone): pattern ..... ..... ..... RR... RR...", formation[1]);
             Assert.Contains("moves left 3", formation[2]);
