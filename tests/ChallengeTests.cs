@@ -7,7 +7,7 @@ namespace Tests
 {
     /// <summary>
     /// Challenge levels from the menu to their result. Maps (level = map - 1): 11 ten moves, won by the
-    /// match on row 0 (swap 2 0 2 1); 12 a few cells, no move left after that match; 13 one Y shape
+    /// match on row 0 (swap 2 0 2 1); 12 two areas, no move left after that match; 13 one Y shape
     /// of each kind and a magic gem; 14 one move, the same win or a match elsewhere (swap 5 9 5 8);
     /// 15 as 11 with 10 seconds; 16 the row-0 match fires a lightning.
     /// </summary>
@@ -157,8 +157,11 @@ namespace Tests
             Assert.DoesNotContain("hint:", s[1]);
             Assert.Contains("hint: swap 2,0 with 2,1", s[2]);
             Assert.Contains("/text: Great!", s[3]);
-            s = Level(11, "swap 2 0 2 1\nwait 1.9\nshow\n");
+            s = Level(11, "swap 2 0 2 1\nwait 1.9\nshow\nwait 12\nshow\n");
             Assert.Contains("score 30, moves left 9, playing, frozen", s[1]);
+            // The reshuffle leads to a move, which the hint shows.
+            Assert.Contains("score 30, moves left 9, playing\n", s[2]);
+            Assert.Contains("hint: swap", s[2]);
         }
 
         // The rules the level rests on.
