@@ -106,6 +106,7 @@ public class CommonEffects
 			Tile tile = grid.GetTile();
 			if (tile != null && tile.isShielded)
 			{
+				grid2 = grid;
 				break;
 			}
 			if (grid.gridData.gridType != GridData.GridType.NULL_GRID)

@@ -75,6 +75,8 @@ public class InputControlMatch3 : IGameInputControl {
 			Grid grid = obj.GetComponent<Grid>();
 			if(grid != null && CanSelectGrid(grid)) {
 				touchedGrid = grid;
+			} else {
+				touchedGrid = null;
 			}
 			activatedThisTurn = false;
 		} else if(inState == GameEnum.InputState.MOVE) {
@@ -161,7 +163,10 @@ public class InputControlMatch3 : IGameInputControl {
 		Tile tile1 = grid1.GetTile();
 		Tile tile2 = grid2.GetTile();
 		
-		
+		// Both grids are emptied first, as in SwapTiles, so that a tile moved into an empty grid
+		// is not also left in the grid it came from.
+		grid1.SetTile(null);
+		grid2.SetTile(null);
 		
 		if(tile1 != null) {
 			grid2.SetTile(tile1);

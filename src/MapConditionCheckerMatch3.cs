@@ -413,7 +413,8 @@ public class MapConditionCheckerMatch3 : IMapConditionChecker
 			Grid.Direction testDir = GameConsts.DIRECTIONS_MATCHABLE [i];
 			if (testDir != comeDir) {
 				// A wildcard takes whatever colour is on either side, so it only needs two equal
-				// tiles in a row from targetGrid; the scan never walks beyond the second cell.
+				// tiles in a row from targetGrid, or one on each side of it; the scan never walks
+				// beyond the second cell.
 				Grid firstTestTarget = targetGrid.GetGridInDir (testDir);
 				Grid secondTestTarget = (firstTestTarget != null) ? firstTestTarget.GetGridInDir (testDir) : null;
 
@@ -439,6 +440,12 @@ public class MapConditionCheckerMatch3 : IMapConditionChecker
 						return true;
 					}
 				}
+			}
+			Grid oneSide = targetGrid.GetGridInDir (GameConsts.DIRECTIONS_MATCHABLE [i]);
+			Grid otherSide = targetGrid.GetGridInDir (testDir);
+			if (GameConsts.DIRECTIONS_MATCHABLE [i] != comeDir && testDir != comeDir && oneSide != null && otherSide != null
+				&& Tile.checkSameColor (oneSide.GetTile (), otherSide.GetTile ())) {
+				return true;
 			}
 			// matchCount stays 0 in this method, so these tallies never change the result; only
 			// the early returns do.

@@ -155,7 +155,7 @@ public class MapData {
 
 	public void SetMaxGemType(int num) {
 		try {
-			if (num > 2) {
+			if (num >= 2) {
 				GameSetting[3] = num;
 			}
 		} catch {}

@@ -46,8 +46,8 @@ public class ObjectiveSummary : MonoBehaviour
         }
         textLimit.text = limitBuilder.ToString();
 
-        // Strictly greater, so a score equal to the threshold shows as not met.
-        scoreComplete = GameManager.Instance.Point > GameManager.Instance.GetStarRequire(0);
+        // A score equal to the threshold meets the goal, as its text says.
+        scoreComplete = GameManager.Instance.Point >= GameManager.Instance.GetStarRequire(0);
         statusScore.SetSprite(scoreComplete ? "checkmark" : "cross");
         statusScore.color = scoreComplete ? possitiveColor : negativeColor;
 
@@ -67,7 +67,10 @@ public class ObjectiveSummary : MonoBehaviour
         MapData mapData = GameManager.Instance.loadedMapData;
 
         if (objectiveCounter != null)
+        {
             DestroyImmediate(objectiveCounter);
+            objectiveHUD = null;
+        }
 
         // Prefab and description indexes follow the order Backplane, Treasure, GemOrdering,
         // Arcade.
@@ -107,7 +110,7 @@ public class ObjectiveSummary : MonoBehaviour
                 break;
         }
 
-        // An unmatched type keeps the previous HUD reference.
+        // An unmatched type has no counter, so no HUD is updated.
         if (objectiveHUD != null)
             objectiveHUD.UpdateDisplay(isInGoalPopup);
 
