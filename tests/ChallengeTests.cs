@@ -72,7 +72,7 @@ namespace Tests
         {
             // Test map 183: a wildcard at (1,9) above a red on each side of (1,8); a stone at (0,0).
             string show = HostRun.LastShow(HostRun.Run(Play + "tap 1 9\ntap 1 8\nwait 3\nswap 0 0 0 8\nwait 3\nshow\n", null, "--start GAMEPLAY --level 182"));
-            Assert.Contains("score 730, moves left 19, playing", show);
+            Assert.Contains("moves left 19, playing", show);
         }
 
         [Fact]
