@@ -55,12 +55,11 @@ public class MapEditorController : MonoBehaviour {
     public void SaveMapData()
     {
         try{
-            // Any exception from building or writing the data ends the save here with nothing
-            // reported.
+            // Any exception from building or writing the data ends the save here and is logged.
             GenerateMapData();
             MapSerializer.SerializeMapData(MapSerializer.GetMapDir(mapEditorUI.GetMapName().ToString()), currentMapData);
-        }catch{
-
+        }catch(System.Exception e){
+            Debug.LogException(e);
         }
     }
 
@@ -432,8 +431,8 @@ public class MapEditorController : MonoBehaviour {
         //how many types of gems are going to be used?
         mapEditorUI.textMaxGemType.Text = data.GetMaxGemType().ToString();
 
-        // The game mode comes from the editor's text field, not from the loaded data, so objective
-        // panels are restored only while that field reads 0.
+        // The game mode field takes the loaded mode, so objective panels are restored for mode 0.
+        mapEditorUI.textMode.Text = ((int)data.GetGameMode()).ToString();
         if(mapEditorUI.GetGameMode() == 0)
         {
             //subobjective

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Reads and writes the editor's input fields. Unparsable numbers fall back to 0, except the
-/// formation count, which falls back to 1.
+/// max gem type, which falls back to 6, and the formation count, which falls back to 1.
 /// </summary>
 public class MapEditorUI : MonoBehaviour {
 
@@ -79,9 +79,9 @@ public class MapEditorUI : MonoBehaviour {
 
     public int GetMaxGemType()
     {
-        // int.TryParse sets the out value to 0 on failure, so unparsable text returns 0, not 6.
         int value = 6;
-        int.TryParse(textMaxGemType.Text, out value);
+        if (!int.TryParse(textMaxGemType.Text, out value))
+            value = 6;
         return value;
     }
 

@@ -68,7 +68,9 @@ public class MapSerializer {
 			Line3 = Line3.Remove(Line3.Length - 1);
 			Line3 += "\t";
 		}
-		Line3 = Line3.Remove(Line3.Length - 1);
+		if (Line3.Length > 0) {
+			Line3 = Line3.Remove(Line3.Length - 1);
+		}
 
 		lineData[0] = Line0;
 		lineData[1] = Line1;

@@ -9,11 +9,12 @@ namespace Tests
     {
         static readonly string Maps = Path.Combine(AppContext.BaseDirectory, "Resources", "Maps");
 
-        // Two holes, backplane 2, frost 2, lock 2, a blue gem, a red bomb, a red lightning, a stone of 3; 20 moves, 5 gem types, stars.
-        const string Board = "click Shape\nclick Item#0\ntap 0 9\ntap 7 9\nclick Obstacle\nclick Item#2\ntap 3 3\nclick Item#5\ntap 4 4\n"
+        // Two holes, backplane 2, frost 2, lock 2, a blue gem, a red bomb, a red lightning, a stone of 3; mode 0, 20 moves, 5 gem types, stars.
+        const string Board = "type Mode 0\nclick Shape\nclick Item#0\ntap 0 9\ntap 7 9\nclick Obstacle\nclick Item#2\ntap 3 3\nclick Item#5\ntap 4 4\n"
             + "click Item#8\ntap 5 5\nclick Gem\nclick Item#3\ntap 0 0\nclick Item#1\ntap 1 0\nclick Item#17\ntap 1 0\nclick Item#18\ntap 2 0\nclick Item#10\ntap 2 2\n"
             + "click Move\ntype LimitCount 20\ntype GemCount 5\ntype Star1 100\ntype Star2 200\ntype Star3 300\n";
-        const string SaveResetLoad = "click Save\nshow\nclick Reset\nshow\nclick Load\nshow\n";
+        // The mode typed before the load gives way to the map's.
+        const string SaveResetLoad = "click Save\nshow\nclick Reset\nshow\ntype Mode 1\nclick Load\nshow\n";
 
         /// <summary>What each `show` printed, without its time line.</summary>
         static string[] Shows(string output)
@@ -26,10 +27,11 @@ namespace Tests
         {
             try
             {
-                string[] shows = Shows(HostRun.Run(Board
+                string output = HostRun.Run(Board
                     + "click Treasure\ntype Treasure1 2\ntype Treasure2 1\ntap 2 0 Collectors\ntap 5 0 Collectors\ntype Name 91\n" + SaveResetLoad
                     + "click Formation\ntype FormationCount 2\ntap 0 0 FormationCells\ntap 1 1 FormationCells\ntap 4 2 FormationCells\ntype Name 92\n" + SaveResetLoad
-                    + "click Backplane\ntype Name 93\nclick Save\n", options: "--scene MapEditorScene"));
+                    + "click Backplane\ntype GemCount\ntype Name 93\nclick Save\ntype Name none/94\nclick Save\n", options: "--scene MapEditorScene");
+                string[] shows = Shows(output);
                 Assert.Equal(6, shows.Length);
                 Assert.Contains("0  B.   R*   R|  ", shows[0]);
                 Assert.Contains("collectors: ..o..o..", shows[0]);
@@ -44,6 +46,9 @@ namespace Tests
                     Assert.Equal(shows[saved], shows[saved + 2]);
                 }
                 Assert.Equal("1,2,1,0,0,0,1,0,0,1,0,0", File.ReadAllLines(Path.Combine(Maps, "91.txt"))[3]);
+                // An empty gem count saves the default 6; a save that cannot write says so.
+                Assert.Equal("0\t1\t20\t6\t100\t200\t300", File.ReadAllLines(Path.Combine(Maps, "93.txt"))[0]);
+                Assert.Contains("Exception: DirectoryNotFoundException", output);
 
                 string play = HostRun.LastShow(HostRun.Run("wait 5\nsend Goals OnClick\nwait 4\nshow\n", options: "--start GAMEPLAY --pack 0 --level 92"));
                 Assert.Contains("HUD/textLevel: 93", play);

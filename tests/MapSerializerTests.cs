@@ -22,10 +22,12 @@ namespace Tests
                 string name = Path.GetFileNameWithoutExtension(shipped);
                 Assert.DoesNotContain("Exception", HostRun.Run("type Name " + name + "\nclick Load\nclick Save\n", options: "--scene MapEditorScene --dir \"" + dir + "\""));
                 string map = File.ReadAllText(shipped);
-                // The editor writes the mode typed (none: 0), not the map's, and an Arcade objective only in another mode.
+                string saved = File.ReadAllText(Path.Combine(dir, "Maps", name + ".txt"));
+                // The editor keeps the map's mode and settings, and writes an Arcade objective only in another mode.
+                Assert.Equal((name, map.Split('\n')[0]), (name, saved.Split('\n')[0]));
                 if (map.StartsWith("0\t") && !map.EndsWith("\n3\n"))
                 {
-                    Assert.Equal((name, map), (name, File.ReadAllText(Path.Combine(dir, "Maps", name + ".txt"))));
+                    Assert.Equal((name, map), (name, saved));
                 }
             }
             Directory.Delete(dir, true);
