@@ -31,14 +31,13 @@ public class CurrencyManager : MonoBehaviour {
     public void Credit(Currency type, int amount)
     {
       Soomla.Store.VirtualCurrency currency = GetCurrency(type);
-      // Always credits the coin item whatever type is passed; the looked-up currency goes unused.
-      Soomla.Store.StoreInventory.GiveItem(IAPStoreAssets.Coin.ItemId, amount);
+      Soomla.Store.StoreInventory.GiveItem(currency.ItemId, amount);
     }
 
     public void Dedit(Currency type, int amount)
     {
       Soomla.Store.VirtualCurrency currency = GetCurrency(type);
-      Soomla.Store.StoreInventory.TakeItem(IAPStoreAssets.Coin.ItemId, amount);
+      Soomla.Store.StoreInventory.TakeItem(currency.ItemId, amount);
     }
 
     public bool IsSufficient(Currency type, int amount)
