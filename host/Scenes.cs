@@ -288,6 +288,7 @@ namespace Host
             popups.popupGetCoin = Popup<PopupControllerGetCoin>("GetCoin", p);
             Button("ShopButton", popups.popupGetCoin.transform, popups.popupGetCoin.gameObject, "OpenShop");
             GetCoinController coins = popups.popupGetCoin.getCoinController = Obj<GetCoinController>("CoinOffers", popups.popupGetCoin.transform);
+            coins.itemSize = new Vector2(0, -2);
             coins.getCoinVideo = Obj<GetCoinItem>("VideoOffer", coins.transform);
             coins.getCoinVideo.reward = 20;
             coins.getCoinVideo.name = "Watch a video";

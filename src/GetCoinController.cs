@@ -29,8 +29,7 @@ public class GetCoinController: MonoBehaviour
     {
         getCoinVideo.RefreshItemInfo();
         getCoinVideo.gameObject.SetActive(true);
-        // The video offer also takes index 0, so it shares the first slot with the first coin
-        // pack.
+        // The video offer takes index 0; the coin packs follow it from index 1.
         SetItemPosition(getCoinVideo, 0);
         RecalculatePosition();
         Refresh();
@@ -42,7 +41,7 @@ public class GetCoinController: MonoBehaviour
         getCoinVideo.SetEnable(AdsManager.Instance.videoAdsManager.IsVideoAvailable());
         for(int i=0;i<getCoinItemList.Count;i++)
         {
-            SetItemPosition(getCoinItemList[i], i);
+            SetItemPosition(getCoinItemList[i], i + 1);
             if (getCoinItemList[i].type == GetCoinItem.RewardType.BUY)
             {
                 RefreshItemPrice(getCoinItemList[i]);
@@ -60,7 +59,7 @@ public class GetCoinController: MonoBehaviour
         item.type = GetCoinItem.RewardType.BUY;
         item.getCoinController = this;
         item.RefreshItemInfo();
-        SetItemPosition(item, getCoinItemList.Count);
+        SetItemPosition(item, getCoinItemList.Count + 1);
         getCoinItemList.Add(item);
         RefreshItemPrice(item);
     }

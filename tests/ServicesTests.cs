@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -206,7 +207,7 @@ namespace Tests
             try
             {
                 Host.Program.Run(Host.Options.Parse(new[] { "--save", HostRun.NewSave() }), new StringReader(
-                    "wait 5\nsend Popups RemoveAds\nshow\nsend ModeSelect RushButton\nwait 70\nsend Continue Deny\nwait 90\nshow\n"));
+                    "wait 5\nsend Popups RemoveAds\nshow\nsend ModeSelect RushButton\nwait 70\nsend Continue Deny\nwait 90\nshow\nsend Popups OpenCoinShop\nwait 1\n"));
             }
             finally
             {
@@ -221,6 +222,8 @@ namespace Tests
             Assert.DoesNotContain("Banner Show", after);
             Assert.DoesNotContain("ShowInterstitialAd", output);
             Assert.Contains("popup FinishRush", HostRun.LastShow(output));
+            // The get-coin list: the video offer first, the coin packs one step apart below it.
+            Assert.Equal(new[] { 0f, -2f, -4f }, new[] { "VideoOffer", "CoinOffer(Clone)#0", "CoinOffer(Clone)#1" }.Select(n => Host.Commands.Find(n).transform.localPosition.y));
 
             // The scene's achievement manager: ">" keeps the highest value, "<" the lowest (the game
             // defines only ">" ones); a reset by tag clears only the properties with that tag.
