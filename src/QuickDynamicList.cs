@@ -119,7 +119,7 @@ public class QuickDynamicList : MonoBehaviour
 		if (!Mathf.Approximately(contentLength, scrollableArea.ContentLength))
 		{
 			// When everything fits, all items are recycled and rebuilt from the top.
-			if (contentLength < scrollableArea.VisibleAreaLength)
+			if (contentLength <= scrollableArea.VisibleAreaLength)
 			{
 				scrollableArea.Value = 0;
 				for (int i = 0; i < cachedContentItems.Count; ++i)
@@ -132,7 +132,7 @@ public class QuickDynamicList : MonoBehaviour
 				newFirstCachedItem = 0;
 			}
 			scrollableArea.ContentLength = contentLength;
-			if (scrollableArea.ContentLength > 0)
+			if (scrollableArea.ContentLength > scrollableArea.VisibleAreaLength)
 			{
 				// Keeps the same pixel offset after the length changes.
 				scrollableArea.Value = scrollOffset / (scrollableArea.ContentLength - scrollableArea.VisibleAreaLength);
