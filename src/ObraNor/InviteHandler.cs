@@ -195,6 +195,13 @@ namespace ObraNor
             Debug.Log(result.Text);
             // Expects a "data" list whose entries have "id", "name" and "picture" keys.
             Dictionary<string, object> jsonObject = Json.Deserialize(result.Text) as Dictionary<string, object>;
+            // An error or a body with no "data" list loads nothing; the panel is hidden so it does
+            // not show loading for ever.
+            if (result.Error != null || jsonObject == null || !jsonObject.ContainsKey("data"))
+            {
+                loadingPanel.SetActive(false);
+                return;
+            }
 
             List<object> data = jsonObject["data"] as List<object>;
             for (int i = 0; i < data.Count; i++)
@@ -368,8 +375,10 @@ namespace ObraNor
                 ListItemInvite item = (ListItemInvite)Instantiate(itemInvitePref);
                 item.AssignValues(listInvites[i].fId, listInvites[i].picUrl, listInvites[i].txtName.text, listInvites[i].imgPic.sprite);
                 item.transform.SetParent(listInviteContainer.transform, false);
+                item.transform.localPosition = new Vector3(itemInvitePref.transform.localPosition.x, i * -itemInviteSpacing, 0);
                 listInvites[i] = item;
             }
+            listInviteScrollArea.ContentLength = listInviteScrollArea.MeasureContentLength();
             everythingLoaded = true;
         }
         #endregion
