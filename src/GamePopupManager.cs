@@ -109,7 +109,11 @@ public class GamePopupManager : MonoBehaviour {
 			if (popupStack.Count > 0) {
 				LeanTween.delayedCall(time,()=>{
 					// Reads the top when the delay fires, not when it was queued, so a push or pop
-					// in between decides which popup is shown.
+					// in between decides which popup is shown; a stack emptied in between shows none.
+					if (popupStack.Count == 0) {
+						isAnimating-=1;
+						return;
+					}
 					LeanTween.delayedCall(popupStack[popupStack.Count-1].OnShow(),()=>{
 						isAnimating-=1;
 					});

@@ -37,7 +37,7 @@ public class GameScreenController : MonoBehaviour {
 				});
             }
         }
-		isShowingBlackScreen = show;
+		isShowingBlackScreen = blackScreenCounter > 0;
         // Input stays blocked for the fade duration. The callback runs when the fade ends.
         if (freezeGame) {
             GameplayController.instance.gameInterceptorCount++;

@@ -33,9 +33,11 @@ public class GameServicesManager : MonoBehaviour {
 		SA_Singleton<UM_GameServiceManager>.Instance.Connect();
 
         //A sikeres bejelentkezes event-je
+		UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
 		UM_GameServiceManager.OnPlayerConnected += OnPlayerConnected;
 
         //A sikertelen bejelentkezes event-je
+		UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
 		UM_GameServiceManager.OnPlayerDisconnected += OnPlayerDisconnected;
         
 	}

@@ -126,10 +126,10 @@ public class GetCoinItem : MonoBehaviour
 	private IEnumerator LoadIcon(string URL)
 	{
 		// Only URLs whose last dot is four characters from the end are accepted, as in "icon.png";
-		// any other URL becomes null before the request.
+		// any other URL is skipped with no request.
 		if(URL.LastIndexOf('.') != URL.Length - 4)
 		{
-			URL = null;
+			yield break;
 		}
 		
 		WWW imgurl = new WWW(URL);
@@ -148,6 +148,7 @@ public class GetCoinItem : MonoBehaviour
 		else
 		{
 			Debug.Log(imgurl.error);
+			imgurl.Dispose();
 		}
 	}
 

@@ -140,8 +140,8 @@ public class SocialManager : MonoBehaviour
         // ReadPixels has to run after the frame is rendered; waiting for the end of the frame
         // captures the finished screen rather than a partly drawn one.
         yield return new WaitForEndOfFrame();
-        int width = Screen.currentResolution.width;
-        int height = Screen.currentResolution.height;
+        int width = Screen.width;
+        int height = Screen.height;
 
         // RGB24 keeps no alpha channel. ReadPixels copies from the active render target into the
         // texture, starting at its corner 0,0.

@@ -63,8 +63,8 @@ public class TitleScreenManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// The loading text pulses its alpha between 1 and 0.5 every 0.3 s with no end. After a fixed 2
-    /// s the loading UI is hidden and the game moves on to the menu.
+    /// The loading text pulses its alpha between 1 and 0.5 every 0.3 s until, after a fixed 2 s,
+    /// the loading UI is hidden and the game moves on to the menu.
     /// </summary>
     void StartLoadingScheme()
     {
@@ -87,6 +87,8 @@ public class TitleScreenManager : MonoBehaviour {
     void HideLoadingScheme()
     {
         loadingBlinkText.gameObject.SetActive(false);
+        // Ends the endless blink, so it does not overwrite the alpha once the text is hidden.
+        LeanTween.cancel(loadingBlinkText.gameObject);
         // The text object is deactivated before the fade runs, so the fade is not visible.
         LeanTween.value(loadingBlinkText.gameObject, loadingBlinkText.color.a, 0f, 0.3f).setOnUpdate
                 (
