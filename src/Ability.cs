@@ -70,13 +70,13 @@ public class Ability : UsableItem
 	public override void OnSelect()
 	{
 		this.itemSprite.localScale = new Vector3(1.2f, 1.2f, 1f);
-		GameObjectUtilities.SetSortingLayer(this.itemSprite.gameObject, 12, true);
+		GameObjectUtilities.SetSortingLayer(this.itemSprite.gameObject, GameConsts.LAYER_HIGHLIGHTED, true);
 	}
 
 	public override void OnDeselect()
 	{
 		this.itemSprite.localScale = Vector3.one;
-		GameObjectUtilities.SetSortingLayer(this.itemSprite.gameObject, 0, true);
+		GameObjectUtilities.SetSortingLayer(this.itemSprite.gameObject, GameConsts.LAYER_NORMAL, true);
 	}
 
 	public override bool Activate(Grid g = null)
@@ -107,7 +107,7 @@ public class Ability : UsableItem
 			this.Deselect();
 			this.UpdateDisplay();
 			GameplayController.instance.mapController.HideHelp();
-			GameplayController.instance.helpDelay = 10f;
+			GameplayController.instance.helpDelay = GameConsts.TIME_DELAY_BEFORE_SHOWING_HELP;
 		}
 		// Runs even when activation failed, so the sprite returns home and the processing phase
 		// restarts in either case.
