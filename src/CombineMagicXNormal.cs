@@ -19,7 +19,7 @@ public class CombineMagicXNormal
 				if (!grid.isGemProtect)
 				{
 					Tile tile = grid.GetTile();
-					if (!(tile != null))
+					if (tile == null)
 					{
 						continue;
 					}
@@ -40,20 +40,19 @@ public class CombineMagicXNormal
 		List<Tile> elegibleTileList = GetElegibleTileList(mapController, color);
 		DataUtility.RandomlySwapElementInList(elegibleTileList);
 		Vector3 position = startGrid.transform.position;
-		Tile tile2 = startGrid.GetTile();
-		if (tile2 != null)
+		Tile startTile = startGrid.GetTile();
+		if (startTile != null)
 		{
 			// The start tile is executed right away, so it is dropped from the list to keep it
 			// from being executed a second time.
-			if (elegibleTileList.Contains(tile2))
+			if (elegibleTileList.Contains(startTile))
 			{
-				elegibleTileList.Remove(tile2);
+				elegibleTileList.Remove(startTile);
 			}
-			tile2.SetValue(5);
-			tile2.isOnClearingProcess = false;
-			mapController.ExecuteTile(tile2, tile2.grid, tile2.tileData.tileType == TileData.TileType.MAGIC_GEM, true);
+			startTile.SetValue(5);
+			startTile.isOnClearingProcess = false;
+			mapController.ExecuteTile(startTile, startTile.grid, startTile.tileData.tileType == TileData.TileType.MAGIC_GEM, true);
 		}
-		Vector3 vector = position;
 		float timeEachStep = 0.15f;
 		float delayTime = 0f;
 		Transform flyThroughObject = ObjectManager.Instance.GetBundleEffect("magicBullet", false).transform;
@@ -77,12 +76,12 @@ public class CombineMagicXNormal
 				GameplayController.instance.mapController.ExecuteTile(t, t.grid, false, true);
 				// Pitch rises by 0.3 per tile and is capped at 3, which is reached from the eighth
 				// tile on (1 + 7*0.3 = 3.1).
-				float num2 = 1f + (float)id * 0.3f;
-				if (num2 > 3f)
+				float pitch = 1f + id * 0.3f;
+				if (pitch > 3f)
 				{
-					num2 = 3f;
+					pitch = 3f;
 				}
-				AudioController.PlaySFX("sfx_magic", num2);
+				AudioController.PlaySFX("sfx_magic", pitch);
 			});
 			delayTime += timeEachStep;
 		}
@@ -106,11 +105,11 @@ public class CombineMagicXNormal
 	/// </summary>
 	public static List<Tile> GetElegibleTileList(MapController mapController, TileData.TileColor color)
 	{
-		List<Tile> list = new List<Tile>();
-		List<int> iDList = MapUtilities.GetIDList(mapController.gravity);
-		for (int i = 0; i < iDList.Count; i++)
+		List<Tile> elegibleTileList = new List<Tile>();
+		List<int> idList = MapUtilities.GetIDList(mapController.gravity);
+		for (int i = 0; i < idList.Count; i++)
 		{
-			Grid grid = mapController.GridList[iDList[i]];
+			Grid grid = mapController.GridList[idList[i]];
 			if (grid.isGemProtect)
 			{
 				continue;
@@ -118,10 +117,10 @@ public class CombineMagicXNormal
 			Tile tile = grid.GetTile();
 			if (tile != null && tile.isColored && tile.tileData.tileColor == color && !tile.isOnClearingProcess)
 			{
-				list.Add(tile);
+				elegibleTileList.Add(tile);
 				tile.isOnClearingProcess = true;
 			}
 		}
-		return list;
+		return elegibleTileList;
 	}
 }
