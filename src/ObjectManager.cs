@@ -68,9 +68,9 @@ public class  ObjectManager : MonoBehaviour {
 		PreCreateSpriteDummy();
 	}
 
-	void PreCreateSpriteEffect(int num)
+	void PreCreateSpriteEffect(int count)
 	{
-		for(int i = 0; i < num; i++)
+		for(int i = 0; i < count; i++)
 		{
 			GameObject gObj = GameObject.Instantiate(animEffectPrefab) as GameObject;
 			// The clone keeps the prefab name because ReturnUnknownThings and GetBundleEffect
@@ -83,9 +83,9 @@ public class  ObjectManager : MonoBehaviour {
 		}
 	}
 
-	void PreCreateTile(int num)
+	void PreCreateTile(int count)
 	{
-		for(int i = 0; i < num; i++)
+		for(int i = 0; i < count; i++)
 		{
 			GameObject gObj = GameObject.Instantiate(tilePrefab) as GameObject;
 			gObj.name = tilePrefab.name;
@@ -96,9 +96,9 @@ public class  ObjectManager : MonoBehaviour {
         }
 	}
 
-	void PreCreateMapBorder(int num)
+	void PreCreateMapBorder(int count)
 	{
-		for(int i = 0; i < num; i++)
+		for(int i = 0; i < count; i++)
 		{
 			GameObject gObj = GameObject.Instantiate(mapBorderPrefab) as GameObject;
 			gObj.name = mapBorderPrefab.name;
@@ -201,10 +201,10 @@ public class  ObjectManager : MonoBehaviour {
 		
 		GameObject gObj = GameObject.Instantiate(tilePrefab) as GameObject;
 		gObj.name = tilePrefab.name;
-		Tile seController = gObj.GetComponent<Tile>();
-		TileActiveList.Add(seController);
+		Tile newTile = gObj.GetComponent<Tile>();
+		TileActiveList.Add(newTile);
 
-		return seController;	
+		return newTile;	
 	}
 
 	public tk2dSprite GetMapBorder()
@@ -223,10 +223,10 @@ public class  ObjectManager : MonoBehaviour {
 		
 		GameObject gObj = GameObject.Instantiate(mapBorderPrefab) as GameObject;
 		gObj.name = mapBorderPrefab.name;
-		tk2dSprite seController = gObj.GetComponent<tk2dSprite>();
-		MapBorderActiveList.Add(seController);
+		tk2dSprite newBorder = gObj.GetComponent<tk2dSprite>();
+		MapBorderActiveList.Add(newBorder);
 
-		return seController;	
+		return newBorder;	
 	}
 
 	/// <summary>
@@ -276,20 +276,20 @@ public class  ObjectManager : MonoBehaviour {
 	{
 		if(spriteDummyList.Count > 0)
 		{
-			tk2dBaseSprite gObj = spriteDummyList[0];
-			spriteDummyList.Remove(gObj);
-            gObj.transform.localScale = new Vector3(1, 1, 1);
-            gObj.transform.eulerAngles = Vector3.zero;
-			gObj.color = Color.white;
+			tk2dBaseSprite dummy = spriteDummyList[0];
+			spriteDummyList.Remove(dummy);
+            dummy.transform.localScale = new Vector3(1, 1, 1);
+            dummy.transform.eulerAngles = Vector3.zero;
+			dummy.color = Color.white;
 			
-			return gObj;
+			return dummy;
 		}
 		
-		GameObject seController = GameObject.Instantiate(spriteDummyPrefab) as GameObject;
-		seController.name = spriteDummyPrefab.name;
-		tk2dBaseSprite sController = seController.GetComponent<tk2dBaseSprite>();
+		GameObject gObj = GameObject.Instantiate(spriteDummyPrefab) as GameObject;
+		gObj.name = spriteDummyPrefab.name;
+		tk2dBaseSprite newDummy = gObj.GetComponent<tk2dBaseSprite>();
 
-		return sController;	
+		return newDummy;	
 	}
 
 	public void ReturnSpriteDummyToPool(tk2dBaseSprite sDummy)
