@@ -39,7 +39,7 @@ public class TileSpawnerGravity : ITileSpawner
 	{
 		groupStartIDListList = new List<List<int>>();
 		idListList = new List<List<int>>();
-		for (int i=0; i<(int)Grid.DIR_NUM; i++) {
+		for (int i=0; i<Grid.DIR_NUM; i++) {
 			groupStartIDListList.Add(MapUtilities.GetGroupStartIDList((Grid.Direction)i));
 			idListList.Add(MapUtilities.GetIDList((Grid.Direction)i));
 		}
@@ -181,11 +181,11 @@ public class TileSpawnerGravity : ITileSpawner
 				
 				//Position (Z = -2f)
 				//auto calculate transform position
-				int xx = (processingGroup.Count - i + iCounter);
-				// xx grows by one per spawned tile, so tiles start stacked beyond the edge in
-				// spawn order; with 5 cells, i=2 and iCounter=0 gives xx=3, i=3 gives 3 again, and
+				int stepsOut = (processingGroup.Count - i + iCounter);
+				// stepsOut grows by one per spawned tile, so tiles start stacked beyond the edge in
+				// spawn order; with 5 cells, i=2 and iCounter=0 gives stepsOut=3, i=3 gives 3 again, and
 				// each cell is 1.28 units.
-				Vector2 dis = Grid.GetMapStepWithDirection(opDir) * (float)xx * 1.28f;
+				Vector2 dis = Grid.GetMapStepWithDirection(opDir) * stepsOut * GameConsts.GRID_SIZE;
 				
 				tile.transform.localPosition = new Vector3(dis.x, dis.y, -2f);
 				
@@ -201,9 +201,9 @@ public class TileSpawnerGravity : ITileSpawner
 				}
 				else
 				{
-					// Delay scales with the starting distance, so farther tiles land later; xx=3
+					// Delay scales with the starting distance, so farther tiles land later; stepsOut=3
 					// gives 0.3 times the direction modifier before the move time is added.
-					dropTime = xx * 0.1f * Grid.GetDropTimeModifierWithDirection(direction);
+					dropTime = stepsOut * 0.1f * Grid.GetDropTimeModifierWithDirection(direction);
 					dropTime += grid.MoveTileToCenter(dropTime, Tile.MoveFinishType.BOUNCE);
 				}
 				
@@ -273,7 +273,7 @@ public class TileSpawnerGravity : ITileSpawner
 				//Position (Z = -2f)
 				//auto calculate transform position
 				//opDir 조심해!!!!
-				Vector2 dis = Grid.GetMapStepWithDirection(opDir) * (float)(processingGroup.Count - groupIndex + iCount) * 1.28f;
+				Vector2 dis = Grid.GetMapStepWithDirection(opDir) * (processingGroup.Count - groupIndex + iCount) * GameConsts.GRID_SIZE;
 
 				tile.transform.localPosition = new Vector3(dis.x, dis.y, -2f);
 				
@@ -362,9 +362,9 @@ public class TileSpawnerGravity : ITileSpawner
 		
 		Grid findGrid = null;
 		
-		// Starts at 1 for the first neighbour and rises per empty cell passed, so xx is the number
+		// Starts at 1 for the first neighbour and rises per empty cell passed, so fallSteps is the number
 		// of cells the tile falls.
-		int xx = 1;
+		int fallSteps = 1;
 		
 		while (currentGrid != null) //find lowest gem
 		{
@@ -381,7 +381,7 @@ public class TileSpawnerGravity : ITileSpawner
 				}
 	
 				currentGrid = currentGrid.GetGridInDir(opDir);
-				xx++;
+				fallSteps++;
 			} else { //Has Gem
 				// A held or undroppable tile blocks everything behind it in the line.
 				if (currentGrid.isHoldGemInside || !currentGrid.GetTile().isDroppable)
@@ -395,7 +395,7 @@ public class TileSpawnerGravity : ITileSpawner
 				}
 				
 				currentGrid = currentGrid.GetGridInDir(opDir);
-				xx++;
+				fallSteps++;
 			}
 		}
 			
@@ -410,7 +410,7 @@ public class TileSpawnerGravity : ITileSpawner
 			//Add Movement
 			//Direction.UP or Direction.RIGHT : below
 			//Direction.DOWN or Direction.LEFT : above
-			int movedDistance = xx; //if 0, then Same Dist.
+			int movedDistance = fallSteps; //if 0, then Same Dist.
 
 			float dropTime = movedDistance * 0.1f * Grid.GetDropTimeModifierWithDirection(direction);
 			
