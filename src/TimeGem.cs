@@ -28,9 +28,9 @@ public class TimeGem
 	public static float OnClear(Tile tile)
 	{
 		Activate(tile);
-		float number = 0.3f;
-		number = NormalGem.OnClear(tile);
-		return number;
+		float duration = 0.3f;
+		duration = NormalGem.OnClear(tile);
+		return duration;
 	}
 
 	public static void UpdateGraphic(Tile tile)
@@ -42,8 +42,8 @@ public class TimeGem
 	public static void Activate(Tile tile)
 	{
 		AudioController.PlaySFX("sfx_clr");
-		// Acts only for the zero value of the limit type; otherwise only the sound plays.
-		if (GameManager.Instance.GetLimitType() != 0)
+		// Acts only on time-limited levels; otherwise only the sound plays.
+		if (GameManager.Instance.GetLimitType() != MapData.LimitMode.Time)
 		{
 			return;
 		}

@@ -27,7 +27,7 @@ public class Treasure
 	/// </summary>
 	public static float OnClear(Tile tile)
 	{
-		float number = 0.3f;
+		float duration = 0.3f;
 		tk2dBaseSprite spriteDummy = ObjectManager.Instance.GetSpriteDummy();
 		tile.mainRender.CopySprite(spriteDummy);
 		// The collect slot is color minus one, so the first color value maps to slot 0.
@@ -35,7 +35,7 @@ public class Treasure
 		tile.SetTileActive(false);
 		tile.SetTileEnhanceActive(false);
 		tile.SetTileBundleEffect(string.Empty);
-		return number;
+		return duration;
 	}
 
 	public static void UpdateGraphic(Tile tile)
