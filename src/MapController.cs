@@ -611,8 +611,8 @@ public class MapController : MonoBehaviour {
 	/// </summary>
 	public Grid GetGridAtXY(int x, int y)
 	{
-		if (x >= 0 && x < 8 && y >= 0 && y < 10)
-			return GridList[x * 10 + y];
+		if (x >= 0 && x < GameConsts.MAP_WIDTH && y >= 0 && y < GameConsts.MAP_HEIGHT)
+			return GridList[x * GameConsts.MAP_HEIGHT + y];
 		
 		return null;
 	}
