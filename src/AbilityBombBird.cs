@@ -16,25 +16,25 @@ public class AbilityBombBird
 		{
 			return false;
 		}
-		Tile tg = root.GetTile();
-		if (tg != null)
+		Tile tile = root.GetTile();
+		if (tile != null)
         {
-			float time2 = 0f;
+			float delay = 0f;
 
             // lay 1 effect tu object bundle ra
             GameObject eff = ObjectManager.Instance.GetBundleEffect("light_strike");
-            eff.transform.position = tg.transform.position + new Vector3(0f, 0f, 0.1f);
+            eff.transform.position = tile.transform.position + new Vector3(0f, 0f, 0.1f);
             eff.SetActive(true);
-            time2 += 0.4f;
+            delay += 0.4f;
 
             // den time change sprite thi ch oi het cac effects
-            LeanTween.delayedCall(time2, () =>
+            LeanTween.delayedCall(delay, () =>
             {
                 // tra ve object bundle khi dung xong
                 ObjectManager.Instance.ReturnBundleEffect(eff);
 			// thay tile
-			tg.SetValue(5);
-			root.mapController.ExecuteTile(tg, root, false, true);
+			tile.SetValue(5);
+			root.mapController.ExecuteTile(tile, root, false, true);
 
 			// no nhu gem
 			BombGem.Activate(root, 1);
@@ -42,7 +42,7 @@ public class AbilityBombBird
 			GameplayController.instance.gameInterceptorCount++;
 			// Holds the interceptor until 0.3 seconds after the delayed explosion fires, so input
 			// stays blocked through it.
-			LeanTween.delayedCall(time2+0.3f, ()=>{GameplayController.instance.gameInterceptorCount--;});
+			LeanTween.delayedCall(delay+0.3f, ()=>{GameplayController.instance.gameInterceptorCount--;});
 		}
 		else
 		{

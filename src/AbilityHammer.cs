@@ -20,18 +20,18 @@ public class AbilityHammer
 		{
 			return false;
 		}
-		float time2 = 0f;
-		LeanTween.delayedCall(time2, () =>
+		float delay = 0f;
+		LeanTween.delayedCall(delay, () =>
 		{
 			tile.SetValue(5);
 			root.mapController.ExecuteTile(tile, root, false, true);
 		});
-		time2 += 0.3f;
+		delay += 0.3f;
 
 		GameplayController.instance.gameInterceptorCount++;
 		// Releases the interceptor 0.3 seconds after the clear is scheduled, after the tile has left
 		// its grid (0.2 s after the clear), so the board is still processing when it does.
-		LeanTween.delayedCall(time2, ()=>{GameplayController.instance.gameInterceptorCount--;});
+		LeanTween.delayedCall(delay, ()=>{GameplayController.instance.gameInterceptorCount--;});
 		return true;
 	}
 }

@@ -20,20 +20,20 @@ public class AbilityRocket {
 		{
 			return false;
 		}
-        float time2 = 0f;
+        float delay = 0f;
 
         // thay tile voi lua
-        LeanTween.delayedCall(time2, delegate ()
+        LeanTween.delayedCall(delay, delegate ()
         {
             tile.SetValue(5);
             root.mapController.ExecuteTile(tile, root, false, true);
             LightningGem.Activate(root, GameConsts.DIRECTIONS_ADJACENT);
         });
-        time2 += 0.3f;
+        delay += 0.3f;
 
         GameplayController.instance.gameInterceptorCount++;
 		// Input stays blocked for 0.3 seconds while the lightning starts.
-		LeanTween.delayedCall(time2, ()=>{GameplayController.instance.gameInterceptorCount--;});
+		LeanTween.delayedCall(delay, ()=>{GameplayController.instance.gameInterceptorCount--;});
 		return true;
 	}
 }
