@@ -85,7 +85,7 @@ public class StaffSkillBehavior : MonoBehaviour {
         EarthQuake(10);
     }
 
-	private void EarthQuake(int num)
+	private void EarthQuake(int count)
 	{
 		GameplayController.instance.mapController.HideGridSelector();
         GameplayController.instance.mapController.HideHelp();
@@ -101,9 +101,9 @@ public class StaffSkillBehavior : MonoBehaviour {
             }
 		}
 
-		// Drops random entries until at most num remain; with fewer candidates all of them are
+		// Drops random entries until at most count remain; with fewer candidates all of them are
 		// kept.
-		while (selectedTile.Count > num)
+		while (selectedTile.Count > count)
 		{
 			int index = Random.Range(0,selectedTile.Count);
 			selectedTile.RemoveAt(index);

@@ -122,9 +122,9 @@ public class TileManagerMatch3
         }
 	}
 
-    public void SetMaxGemColor(int num)
+    public void SetMaxGemColor(int maxColor)
     {
-        MaxGemColor = num;
+        MaxGemColor = maxColor;
     }
 
     public void AddQueuedTile(TileData data)
