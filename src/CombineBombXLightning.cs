@@ -15,37 +15,37 @@ public class CombineBombXLightning {
         List<Grid.Direction> lightningDir = LightningGem.GetStrikeDirection(LightningTile);
         foreach (Grid.Direction dir in lightningDir)
         {
-            Grid JunctionGirdL = null;
-            Grid JunctionGirdR = null;
+            Grid junctionGridL = null;
+            Grid junctionGridR = null;
             switch (dir)
             {
                 case Grid.Direction.BOTTOM:
                 case Grid.Direction.TOP:
-                    JunctionGirdL = LaterGrid.GetGridInDir(Grid.Direction.LEFT);
-                    JunctionGirdR = LaterGrid.GetGridInDir(Grid.Direction.RIGHT);
+                    junctionGridL = LaterGrid.GetGridInDir(Grid.Direction.LEFT);
+                    junctionGridR = LaterGrid.GetGridInDir(Grid.Direction.RIGHT);
                     break;
                 case Grid.Direction.LEFT:
                 case Grid.Direction.RIGHT:
-                    JunctionGirdL = LaterGrid.GetGridInDir(Grid.Direction.TOP);
-                    JunctionGirdR = LaterGrid.GetGridInDir(Grid.Direction.BOTTOM);
+                    junctionGridL = LaterGrid.GetGridInDir(Grid.Direction.TOP);
+                    junctionGridR = LaterGrid.GetGridInDir(Grid.Direction.BOTTOM);
                     break;
                 case Grid.Direction.BOTTOM_RIGHT:
                 case Grid.Direction.TOP_LEFT:
                     // For diagonals, a side neighbour that is missing falls back to the other
                     // orthogonal neighbour. This keeps a beam on each side near edges.
-                    JunctionGirdL = LaterGrid.GetGridInDir(Grid.Direction.LEFT) != null ? LaterGrid.GetGridInDir(Grid.Direction.LEFT) : LaterGrid.GetGridInDir(Grid.Direction.BOTTOM);
-                    JunctionGirdR = LaterGrid.GetGridInDir(Grid.Direction.TOP) != null ? LaterGrid.GetGridInDir(Grid.Direction.TOP) : LaterGrid.GetGridInDir(Grid.Direction.RIGHT);
+                    junctionGridL = LaterGrid.GetGridInDir(Grid.Direction.LEFT) != null ? LaterGrid.GetGridInDir(Grid.Direction.LEFT) : LaterGrid.GetGridInDir(Grid.Direction.BOTTOM);
+                    junctionGridR = LaterGrid.GetGridInDir(Grid.Direction.TOP) != null ? LaterGrid.GetGridInDir(Grid.Direction.TOP) : LaterGrid.GetGridInDir(Grid.Direction.RIGHT);
                     break;
                 case Grid.Direction.BOTTOM_LEFT:
                 case Grid.Direction.TOP_RIGHT:
-                    JunctionGirdL = LaterGrid.GetGridInDir(Grid.Direction.LEFT) != null ? LaterGrid.GetGridInDir(Grid.Direction.LEFT) : LaterGrid.GetGridInDir(Grid.Direction.TOP);
-                    JunctionGirdR = LaterGrid.GetGridInDir(Grid.Direction.BOTTOM) != null ? LaterGrid.GetGridInDir(Grid.Direction.BOTTOM) : LaterGrid.GetGridInDir(Grid.Direction.RIGHT);
+                    junctionGridL = LaterGrid.GetGridInDir(Grid.Direction.LEFT) != null ? LaterGrid.GetGridInDir(Grid.Direction.LEFT) : LaterGrid.GetGridInDir(Grid.Direction.TOP);
+                    junctionGridR = LaterGrid.GetGridInDir(Grid.Direction.BOTTOM) != null ? LaterGrid.GetGridInDir(Grid.Direction.BOTTOM) : LaterGrid.GetGridInDir(Grid.Direction.RIGHT);
                     break;
             }
-            if (JunctionGirdL != null)
+            if (junctionGridL != null)
             {
-                LightningGem.Activate(JunctionGirdL, dir);
-                Tile tileActivated = JunctionGirdL.GetTile();
+                LightningGem.Activate(junctionGridL, dir);
+                Tile tileActivated = junctionGridL.GetTile();
                 // Tiles at the junction grids are collected once each, leaving out the two
                 // combining gems, and executed after all beams have been started.
                 if (tileActivated != null && !tilesExcludeBeams.Contains(tileActivated) && tileActivated != BombTile && tileActivated != LightningTile)
@@ -53,10 +53,10 @@ public class CombineBombXLightning {
                     tilesExcludeBeams.Add(tileActivated);
                 }
             }
-            if (JunctionGirdR != null)
+            if (junctionGridR != null)
             {
-                LightningGem.Activate(JunctionGirdR, dir);
-                Tile tileActivated = JunctionGirdR.GetTile();
+                LightningGem.Activate(junctionGridR, dir);
+                Tile tileActivated = junctionGridR.GetTile();
                 if (tileActivated != null && !tilesExcludeBeams.Contains(tileActivated) && tileActivated != BombTile && tileActivated != LightningTile)
                 {
                     tilesExcludeBeams.Add(tileActivated);

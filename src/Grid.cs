@@ -392,9 +392,9 @@ public class Grid : MonoBehaviour
 
         if (tile != null)
         {
-            bool _tileDestroyed = tile.Damage();
+            bool tileDestroyed = tile.Damage();
 
-            if (_tileDestroyed)
+            if (tileDestroyed)
             {
                 // A stone piece that breaks does not wear down a lock or backplane on its own
                 // cell, but it still affects its neighbours.
@@ -684,7 +684,7 @@ public class Grid : MonoBehaviour
         // Works because the enum is a 3x3 keypad: a direction and its opposite sum to 10. TOP (8)
         // gives 2 (BOTTOM), TOP_LEFT (7) gives 3 (BOTTOM_RIGHT). CENTER (5) maps to itself and
         // UNKNOWN (0) gives 10, which is outside the enum.
-        return (Direction)((int)DIR_NUM - (int)dir);
+        return (Direction)(DIR_NUM - (int)dir);
     }
 
     /// <summary>

@@ -184,8 +184,8 @@ public class InputControlMatch3 : IGameInputControl {
 		LeanTween.delayedCall(0.15f, () => {
 			// If objectives still report a match after the trial swap, the tiles stay in place and
 			// a drop is scheduled; otherwise both tiles are moved back.
-			bool isTRUEMATCH = GameplayController.instance.UpdateObjectives(true);
-			if(isTRUEMATCH) {
+			bool isTrueMatch = GameplayController.instance.UpdateObjectives(true);
+			if(isTrueMatch) {
 				GameplayController.instance.dropFlag = true;
 				GameplayController.instance.SetExecutionDelay(0.15f);
 			} else {

@@ -307,22 +307,22 @@ public class MapConditionCheckerMatch3 : IMapConditionChecker
 	}
 
 	// Test if a tile in the grid would make color matching
-	public bool TestColorMatch (Tile testIile, Grid targetGrid, Grid.Direction comeDir)
+	public bool TestColorMatch (Tile testTile, Grid targetGrid, Grid.Direction comeDir)
 	{
 		// A missing or uncoloured tile can never start a colour line.
-		if (testIile == null)
+		if (testTile == null)
 			return false;
-		if (!testIile.isColored)
+		if (!testTile.isColored)
 			return false;
 
-		if (testIile.tileData.tileColor != TileData.TileColor.WILDCARD) {
-			return TestColorMatchNormalTile (testIile, targetGrid, comeDir);
+		if (testTile.tileData.tileColor != TileData.TileColor.WILDCARD) {
+			return TestColorMatchNormalTile (testTile, targetGrid, comeDir);
 		} else {
-			return TestColorMatchWildCard (testIile, targetGrid, comeDir);
+			return TestColorMatchWildCard (testTile, targetGrid, comeDir);
 		}
 	}
 
-	bool TestColorMatchNormalTile (Tile testIile, Grid targetGrid, Grid.Direction comeDir)
+	bool TestColorMatchNormalTile (Tile testTile, Grid targetGrid, Grid.Direction comeDir)
 	{
 		bool prepareFlag = false;
 
@@ -349,7 +349,7 @@ public class MapConditionCheckerMatch3 : IMapConditionChecker
 						break;
 					}
 
-					if (Tile.checkSameColor (testIile, targetTile)) {
+					if (Tile.checkSameColor (testTile, targetTile)) {
 						matchCount++;
 					} else {
 						break;
@@ -375,7 +375,7 @@ public class MapConditionCheckerMatch3 : IMapConditionChecker
 						break;
 					}
 
-					if (Tile.checkSameColor (testIile, targetTile)) {
+					if (Tile.checkSameColor (testTile, targetTile)) {
 						matchCount++;
 					} else {
 						break;
@@ -403,7 +403,7 @@ public class MapConditionCheckerMatch3 : IMapConditionChecker
 		return prepareFlag;
 	}
 
-	bool TestColorMatchWildCard (Tile testIile, Grid targetGrid, Grid.Direction comeDir)
+	bool TestColorMatchWildCard (Tile testTile, Grid targetGrid, Grid.Direction comeDir)
 	{
 		int longestChain = 0;
 		int longChainCount = 0;

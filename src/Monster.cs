@@ -77,10 +77,10 @@ public class Monster
         int timeOut = 0;
         while (targetGrid == null && timeOut < 50)
         {
-            Grid grid2 = grid.mapController.GridList[Random.Range(0, grid.mapController.GridList.Count)];
-            if (grid2.gridData.gridType == GridData.GridType.NORMAL_GRID && grid2.gridData.gridModType == GridData.GridModType.NO_GRIDMOD && grid2.GetTile() != null && grid2.GetTile().isColored)
+            Grid candidateGrid = grid.mapController.GridList[Random.Range(0, grid.mapController.GridList.Count)];
+            if (candidateGrid.gridData.gridType == GridData.GridType.NORMAL_GRID && candidateGrid.gridData.gridModType == GridData.GridModType.NO_GRIDMOD && candidateGrid.GetTile() != null && candidateGrid.GetTile().isColored)
             {
-                targetGrid = grid2;
+                targetGrid = candidateGrid;
                 break;
             }
             timeOut++;
