@@ -62,7 +62,7 @@ public class MapBorder : MonoBehaviour {
 		if(!g.HasGridInDir(Grid.Direction.TOP))
 		{
 			tk2dSprite tmpBorder = ObjectManager.Instance.GetMapBorder();
-			tmpBorder.transform.localPosition = new Vector3 (g.transform.localPosition.x, g.transform.localPosition.y+0.64f, -0.9f);
+			tmpBorder.transform.localPosition = new Vector3 (g.transform.localPosition.x, g.transform.localPosition.y+0.64f, GameConsts.BORDER_LOCAL_Z);
 			// With worldPositionStays false, the localPosition set above is kept under this
 			// parent.
 			tmpBorder.transform.SetParent(this.transform, false);
@@ -75,7 +75,7 @@ public class MapBorder : MonoBehaviour {
 			if(g.HasGridInDir(Grid.Direction.LEFT) && !g.HasGridInDir(Grid.Direction.TOP_LEFT))
 			{
 				tk2dSprite tmpFiller = ObjectManager.Instance.GetMapBorder();
-				tmpFiller.transform.localPosition = new Vector3 (g.transform.localPosition.x-0.64f, g.transform.localPosition.y+0.64f, -0.9f);
+				tmpFiller.transform.localPosition = new Vector3 (g.transform.localPosition.x-0.64f, g.transform.localPosition.y+0.64f, GameConsts.BORDER_LOCAL_Z);
 				tmpFiller.transform.SetParent(this.transform, false);
 				
 				tmpFiller.SetSprite("filler_top_left");
@@ -85,7 +85,7 @@ public class MapBorder : MonoBehaviour {
 			if(g.HasGridInDir(Grid.Direction.RIGHT) && !g.HasGridInDir(Grid.Direction.TOP_RIGHT))
 			{
 				tk2dSprite tmpFiller = ObjectManager.Instance.GetMapBorder();
-				tmpFiller.transform.localPosition = new Vector3 (g.transform.localPosition.x+0.64f, g.transform.localPosition.y+0.64f, -0.9f);
+				tmpFiller.transform.localPosition = new Vector3 (g.transform.localPosition.x+0.64f, g.transform.localPosition.y+0.64f, GameConsts.BORDER_LOCAL_Z);
 				tmpFiller.transform.SetParent(this.transform, false);
 				
 				tmpFiller.SetSprite("filler_top_right");
@@ -96,7 +96,7 @@ public class MapBorder : MonoBehaviour {
 		if(!g.HasGridInDir(Grid.Direction.BOTTOM))
 		{
 			tk2dSprite tmpBorder = ObjectManager.Instance.GetMapBorder();
-			tmpBorder.transform.localPosition = new Vector3 (g.transform.localPosition.x, g.transform.localPosition.y-0.64f, -0.9f);
+			tmpBorder.transform.localPosition = new Vector3 (g.transform.localPosition.x, g.transform.localPosition.y-0.64f, GameConsts.BORDER_LOCAL_Z);
 			tmpBorder.transform.SetParent(this.transform, false);
 			
 			tmpBorder.SetSprite("border_bottom");
@@ -105,7 +105,7 @@ public class MapBorder : MonoBehaviour {
 			if(g.HasGridInDir(Grid.Direction.LEFT) && !g.HasGridInDir(Grid.Direction.BOTTOM_LEFT))
 			{
 				tk2dSprite tmpFiller = ObjectManager.Instance.GetMapBorder();
-				tmpFiller.transform.localPosition = new Vector3 (g.transform.localPosition.x-0.64f, g.transform.localPosition.y-0.64f, -0.9f);
+				tmpFiller.transform.localPosition = new Vector3 (g.transform.localPosition.x-0.64f, g.transform.localPosition.y-0.64f, GameConsts.BORDER_LOCAL_Z);
 				tmpFiller.transform.SetParent(this.transform, false);
 				
 				tmpFiller.SetSprite("filler_bottom_left");
@@ -115,7 +115,7 @@ public class MapBorder : MonoBehaviour {
 			if(g.HasGridInDir(Grid.Direction.RIGHT) && !g.HasGridInDir(Grid.Direction.BOTTOM_RIGHT))
 			{
 				tk2dSprite tmpFiller = ObjectManager.Instance.GetMapBorder();
-				tmpFiller.transform.localPosition = new Vector3 (g.transform.localPosition.x+0.64f, g.transform.localPosition.y-0.64f, -0.9f);
+				tmpFiller.transform.localPosition = new Vector3 (g.transform.localPosition.x+0.64f, g.transform.localPosition.y-0.64f, GameConsts.BORDER_LOCAL_Z);
 				tmpFiller.transform.SetParent(this.transform, false);
 				
 				tmpFiller.SetSprite("filler_bottom_right");
@@ -126,7 +126,7 @@ public class MapBorder : MonoBehaviour {
 		if(!g.HasGridInDir(Grid.Direction.LEFT))
 		{
 			tk2dSprite tmpBorder = ObjectManager.Instance.GetMapBorder();
-			tmpBorder.transform.localPosition = new Vector3 (g.transform.localPosition.x-0.64f, g.transform.localPosition.y, -0.9f);
+			tmpBorder.transform.localPosition = new Vector3 (g.transform.localPosition.x-0.64f, g.transform.localPosition.y, GameConsts.BORDER_LOCAL_Z);
 			tmpBorder.transform.SetParent(this.transform, false);
 			
 			tmpBorder.SetSprite("border_left");
@@ -137,7 +137,7 @@ public class MapBorder : MonoBehaviour {
 			if(g.HasGridInDir(Grid.Direction.TOP) && !g.HasGridInDir(Grid.Direction.TOP_LEFT))
 			{
 				tk2dSprite tmpFiller = ObjectManager.Instance.GetMapBorder();
-				tmpFiller.transform.localPosition = new Vector3 (g.transform.localPosition.x-0.64f, g.transform.localPosition.y+0.64f, -0.9f);
+				tmpFiller.transform.localPosition = new Vector3 (g.transform.localPosition.x-0.64f, g.transform.localPosition.y+0.64f, GameConsts.BORDER_LOCAL_Z);
 				tmpFiller.transform.SetParent(this.transform, false);	
 				tmpFiller.SetSprite("filler_left_top");
 				borderList.Add(tmpFiller);
@@ -146,7 +146,7 @@ public class MapBorder : MonoBehaviour {
 			if(g.HasGridInDir(Grid.Direction.BOTTOM) && !g.HasGridInDir(Grid.Direction.BOTTOM_LEFT))
 			{
 				tk2dSprite tmpFiller = ObjectManager.Instance.GetMapBorder();
-				tmpFiller.transform.localPosition = new Vector3 (g.transform.localPosition.x-0.64f, g.transform.localPosition.y-0.64f, -0.9f);
+				tmpFiller.transform.localPosition = new Vector3 (g.transform.localPosition.x-0.64f, g.transform.localPosition.y-0.64f, GameConsts.BORDER_LOCAL_Z);
 				tmpFiller.transform.SetParent(this.transform, false);
 				
 				tmpFiller.SetSprite("filler_left_bottom");
@@ -157,7 +157,7 @@ public class MapBorder : MonoBehaviour {
 		if(!g.HasGridInDir(Grid.Direction.RIGHT))
 		{
 			tk2dSprite tmpBorder = ObjectManager.Instance.GetMapBorder();
-			tmpBorder.transform.localPosition = new Vector3 (g.transform.localPosition.x+0.64f, g.transform.localPosition.y, -0.9f);
+			tmpBorder.transform.localPosition = new Vector3 (g.transform.localPosition.x+0.64f, g.transform.localPosition.y, GameConsts.BORDER_LOCAL_Z);
 			tmpBorder.transform.SetParent(this.transform, false);
 			
 			tmpBorder.SetSprite("border_right");
@@ -166,7 +166,7 @@ public class MapBorder : MonoBehaviour {
 			if(g.HasGridInDir(Grid.Direction.TOP) && !g.HasGridInDir(Grid.Direction.TOP_RIGHT))
 			{
 				tk2dSprite tmpFiller = ObjectManager.Instance.GetMapBorder();
-				tmpFiller.transform.localPosition = new Vector3 (g.transform.localPosition.x+0.64f, g.transform.localPosition.y+0.64f, -0.9f);
+				tmpFiller.transform.localPosition = new Vector3 (g.transform.localPosition.x+0.64f, g.transform.localPosition.y+0.64f, GameConsts.BORDER_LOCAL_Z);
 				tmpFiller.transform.SetParent(this.transform, false);				
 				tmpFiller.SetSprite("filler_right_top");
 				borderList.Add(tmpFiller);
@@ -175,7 +175,7 @@ public class MapBorder : MonoBehaviour {
 			if(g.HasGridInDir(Grid.Direction.BOTTOM) && !g.HasGridInDir(Grid.Direction.BOTTOM_RIGHT))
 			{
 				tk2dSprite tmpFiller = ObjectManager.Instance.GetMapBorder();
-				tmpFiller.transform.localPosition = new Vector3 (g.transform.localPosition.x+0.64f, g.transform.localPosition.y-0.64f, -0.9f);
+				tmpFiller.transform.localPosition = new Vector3 (g.transform.localPosition.x+0.64f, g.transform.localPosition.y-0.64f, GameConsts.BORDER_LOCAL_Z);
 				tmpFiller.transform.SetParent(this.transform, false);
 				
 				tmpFiller.SetSprite("filler_right_bottom");
@@ -195,7 +195,7 @@ public class MapBorder : MonoBehaviour {
 			if(!g.HasGridInDir(Grid.Direction.TOP) && !g.HasGridInDir(Grid.Direction.LEFT) && !g.HasGridInDir(Grid.Direction.TOP_LEFT))
 			{
 				tk2dSprite tmpCorner = ObjectManager.Instance.GetMapBorder();
-				tmpCorner.transform.localPosition = new Vector3 (g.transform.localPosition.x-0.64f, g.transform.localPosition.y+0.64f, -1f);
+				tmpCorner.transform.localPosition = new Vector3 (g.transform.localPosition.x-0.64f, g.transform.localPosition.y+0.64f, GameConsts.CORNER_LOCAL_Z);
 				tmpCorner.transform.SetParent(this.transform, false);
 				
 				tmpCorner.SetSprite("corner_top_left");
@@ -205,7 +205,7 @@ public class MapBorder : MonoBehaviour {
 			if(!g.HasGridInDir(Grid.Direction.TOP) && !g.HasGridInDir(Grid.Direction.RIGHT) && !g.HasGridInDir(Grid.Direction.TOP_RIGHT))
 			{
 				tk2dSprite tmpCorner = ObjectManager.Instance.GetMapBorder();
-				tmpCorner.transform.localPosition = new Vector3 (g.transform.localPosition.x+0.64f, g.transform.localPosition.y+0.64f, -1f);
+				tmpCorner.transform.localPosition = new Vector3 (g.transform.localPosition.x+0.64f, g.transform.localPosition.y+0.64f, GameConsts.CORNER_LOCAL_Z);
 				tmpCorner.transform.SetParent(this.transform, false);
 				tmpCorner.SetSprite("corner_top_right");
 				borderList.Add(tmpCorner);
@@ -214,7 +214,7 @@ public class MapBorder : MonoBehaviour {
 			if(!g.HasGridInDir(Grid.Direction.BOTTOM) && !g.HasGridInDir(Grid.Direction.LEFT) && !g.HasGridInDir(Grid.Direction.BOTTOM_LEFT))
 			{
 				tk2dSprite tmpCorner = ObjectManager.Instance.GetMapBorder();
-				tmpCorner.transform.localPosition = new Vector3 (g.transform.localPosition.x-0.64f, g.transform.localPosition.y-0.64f, -1f);
+				tmpCorner.transform.localPosition = new Vector3 (g.transform.localPosition.x-0.64f, g.transform.localPosition.y-0.64f, GameConsts.CORNER_LOCAL_Z);
 				tmpCorner.transform.SetParent(this.transform, false);
 				
 				tmpCorner.SetSprite("corner_bottom_left");
@@ -224,7 +224,7 @@ public class MapBorder : MonoBehaviour {
 			if(!g.HasGridInDir(Grid.Direction.BOTTOM) && !g.HasGridInDir(Grid.Direction.RIGHT) && !g.HasGridInDir(Grid.Direction.BOTTOM_RIGHT))
 			{
 				tk2dSprite tmpCorner = ObjectManager.Instance.GetMapBorder();
-				tmpCorner.transform.localPosition = new Vector3 (g.transform.localPosition.x+0.64f, g.transform.localPosition.y-0.64f, -1f);
+				tmpCorner.transform.localPosition = new Vector3 (g.transform.localPosition.x+0.64f, g.transform.localPosition.y-0.64f, GameConsts.CORNER_LOCAL_Z);
 				tmpCorner.transform.SetParent(this.transform, false);
 				
 				tmpCorner.SetSprite("corner_bottom_right");
@@ -237,7 +237,7 @@ public class MapBorder : MonoBehaviour {
 			if(g.HasGridInDir(Grid.Direction.TOP) && g.HasGridInDir(Grid.Direction.LEFT))
 			{
 				tk2dSprite tmpCorner = ObjectManager.Instance.GetMapBorder();
-				tmpCorner.transform.localPosition = new Vector3 (g.transform.localPosition.x-0.64f, g.transform.localPosition.y+0.64f, -1f);
+				tmpCorner.transform.localPosition = new Vector3 (g.transform.localPosition.x-0.64f, g.transform.localPosition.y+0.64f, GameConsts.CORNER_LOCAL_Z);
 				tmpCorner.transform.SetParent(this.transform, false);
 				
 				tmpCorner.SetSprite("corner_top_left_rev");
@@ -247,7 +247,7 @@ public class MapBorder : MonoBehaviour {
 			if(g.HasGridInDir(Grid.Direction.TOP) && g.HasGridInDir(Grid.Direction.RIGHT))
 			{
 				tk2dSprite tmpCorner = ObjectManager.Instance.GetMapBorder();
-				tmpCorner.transform.localPosition = new Vector3 (g.transform.localPosition.x+0.64f, g.transform.localPosition.y+0.64f, -1f);
+				tmpCorner.transform.localPosition = new Vector3 (g.transform.localPosition.x+0.64f, g.transform.localPosition.y+0.64f, GameConsts.CORNER_LOCAL_Z);
 				tmpCorner.transform.SetParent(this.transform, false);
 				
 				tmpCorner.SetSprite("corner_top_right_rev");
@@ -257,7 +257,7 @@ public class MapBorder : MonoBehaviour {
 			if(g.HasGridInDir(Grid.Direction.BOTTOM) && g.HasGridInDir(Grid.Direction.LEFT))
 			{
 				tk2dSprite tmpCorner = ObjectManager.Instance.GetMapBorder();
-				tmpCorner.transform.localPosition = new Vector3 (g.transform.localPosition.x-0.64f, g.transform.localPosition.y-0.64f, -1f);
+				tmpCorner.transform.localPosition = new Vector3 (g.transform.localPosition.x-0.64f, g.transform.localPosition.y-0.64f, GameConsts.CORNER_LOCAL_Z);
 				tmpCorner.transform.SetParent(this.transform, false);
 				
 				tmpCorner.SetSprite("corner_bottom_left_rev");
@@ -267,7 +267,7 @@ public class MapBorder : MonoBehaviour {
 			if(g.HasGridInDir(Grid.Direction.BOTTOM) && g.HasGridInDir(Grid.Direction.RIGHT))
 			{
 				tk2dSprite tmpCorner = ObjectManager.Instance.GetMapBorder();
-				tmpCorner.transform.localPosition = new Vector3 (g.transform.localPosition.x+0.64f, g.transform.localPosition.y-0.64f, -1f);
+				tmpCorner.transform.localPosition = new Vector3 (g.transform.localPosition.x+0.64f, g.transform.localPosition.y-0.64f, GameConsts.CORNER_LOCAL_Z);
 				tmpCorner.transform.SetParent(this.transform, false);
 				
 				tmpCorner.SetSprite("corner_bottom_right_rev");
