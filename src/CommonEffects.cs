@@ -131,7 +131,7 @@ public class CommonEffects
 		Vector3 startPos = new Vector3(root.transform.position.x, root.transform.position.y, -10f);
 		Vector3 endPos = new Vector3(endGrid.transform.position.x, endGrid.transform.position.y, -10f);
 		// Pushes the end point past endGrid by 1.28/2*0.8 = 0.512 of the direction step.
-		endPos += (Vector3)(Grid.GetMapStepWithDirection(direction) * 1.28f / 2f * 0.8f);
+		endPos += (Vector3)(Grid.GetMapStepWithDirection(direction) * GameConsts.GRID_SIZE / 2f * 0.8f);
 		GameObject bundleEffect = ObjectManager.Instance.GetBundleEffect("enchanted-Bullet", false);
 		float stepTime = 0.07f * dropTimeModifierWithDirection;
 		float travelTime = Vector3.Distance(startPos, endPos) * stepTime;
@@ -189,7 +189,7 @@ public class CommonEffects
 	{
 		float distance = Vector2.Distance(new Vector2(rootTile.position.x, rootTile.position.y), new Vector2(targetTile.position.x, targetTile.position.y));
 		distance *= mapController.transform.localScale.x;
-		return distance / 1.28f * 0.2f;
+		return distance / GameConsts.GRID_SIZE * 0.2f;
 	}
 
 	/// <summary>

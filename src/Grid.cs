@@ -575,7 +575,7 @@ public class Grid : MonoBehaviour
 
         if (time == 0)
         {
-            tile.transform.localPosition = new Vector3(0, 0, -2f);
+            tile.transform.localPosition = new Vector3(0, 0, GameConsts.TILE_LOCAL_Z);
             FinishMoving(true);
             return 0;
         }
@@ -597,10 +597,10 @@ public class Grid : MonoBehaviour
             // The bounce pushes the piece about 0.1 units away from the cell centre, with y
             // mirrored, then ping-pongs back twice with a squash.
             Vector3 moveback = Vector3.Normalize(new Vector3(tile.transform.localPosition.x, -tile.transform.localPosition.y, 0)) / 10;
-            moveback += new Vector3(0, 0, -2f);
+            moveback += new Vector3(0, 0, GameConsts.TILE_LOCAL_Z);
 
             finishTime = 0;
-            tile.moveAction = LeanTween.moveLocal(tile.gameObject, new Vector3(0, 0, -2f), time).setOnComplete(() =>
+            tile.moveAction = LeanTween.moveLocal(tile.gameObject, new Vector3(0, 0, GameConsts.TILE_LOCAL_Z), time).setOnComplete(() =>
             {
                 tile.moveAction = null;
                 AudioController.PlaySFX("sfx_fall");
@@ -615,7 +615,7 @@ public class Grid : MonoBehaviour
         else if (finishType == Tile.MoveFinishType.GROW)
         {
             finishTime = 0.3f;
-            tile.moveAction = LeanTween.moveLocal(tile.gameObject, new Vector3(0, 0, -2f), time).setEase(LeanTweenType.easeInSine).setOnComplete(() =>
+            tile.moveAction = LeanTween.moveLocal(tile.gameObject, new Vector3(0, 0, GameConsts.TILE_LOCAL_Z), time).setEase(LeanTweenType.easeInSine).setOnComplete(() =>
             {
                 tile.moveAction = null;
                 tile.transform.localScale = new Vector3(0, 0, 1);
@@ -625,7 +625,7 @@ public class Grid : MonoBehaviour
         }
         else if (finishType == Tile.MoveFinishType.NO_ACTION_DIAGONAL)
         {
-            tile.moveAction = LeanTween.moveLocal(tile.gameObject, new Vector3(0, 0, -2f), time).setOnComplete(() =>
+            tile.moveAction = LeanTween.moveLocal(tile.gameObject, new Vector3(0, 0, GameConsts.TILE_LOCAL_Z), time).setOnComplete(() =>
             {
                 tile.moveAction = null;
                 // This branch and the default one check SWAP inside the lambda, so only SWAP skips
@@ -635,7 +635,7 @@ public class Grid : MonoBehaviour
         }
         else
         {
-            tile.moveAction = LeanTween.moveLocal(tile.gameObject, new Vector3(0, 0, -2f), time).setOnComplete(() =>
+            tile.moveAction = LeanTween.moveLocal(tile.gameObject, new Vector3(0, 0, GameConsts.TILE_LOCAL_Z), time).setOnComplete(() =>
             {
                 tile.moveAction = null;
                 FinishMoving(finishType == Tile.MoveFinishType.SWAP);

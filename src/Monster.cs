@@ -106,8 +106,8 @@ public class Monster
             });
         });
         LeanTween.delayedCall(0.4f, () => {
-            monsterTile.transform.localPosition = new Vector3(0, 0, -2f);
-            tileReplacedMonster.transform.localPosition = new Vector3(0, 0, -2f);
+            monsterTile.transform.localPosition = new Vector3(0, 0, GameConsts.TILE_LOCAL_Z);
+            tileReplacedMonster.transform.localPosition = new Vector3(0, 0, GameConsts.TILE_LOCAL_Z);
             monsterTile.gameObject.SetActive(true);
         });
         LeanTween.delayedCall(0.5f, () => {

@@ -187,7 +187,7 @@ public class TileSpawnerGravity : ITileSpawner
 				// each cell is 1.28 units.
 				Vector2 dis = Grid.GetMapStepWithDirection(opDir) * stepsOut * GameConsts.GRID_SIZE;
 				
-				tile.transform.localPosition = new Vector3(dis.x, dis.y, -2f);
+				tile.transform.localPosition = new Vector3(dis.x, dis.y, GameConsts.TILE_LOCAL_Z);
 				
 				grid.SetTile(tile);
 
@@ -203,7 +203,7 @@ public class TileSpawnerGravity : ITileSpawner
 				{
 					// Delay scales with the starting distance, so farther tiles land later; stepsOut=3
 					// gives 0.3 times the direction modifier before the move time is added.
-					dropTime = stepsOut * 0.1f * Grid.GetDropTimeModifierWithDirection(direction);
+					dropTime = stepsOut * GameConsts.SPEED_DROP_TILE_EACH_STEP * Grid.GetDropTimeModifierWithDirection(direction);
 					dropTime += grid.MoveTileToCenter(dropTime, Tile.MoveFinishType.BOUNCE);
 				}
 				
@@ -275,7 +275,7 @@ public class TileSpawnerGravity : ITileSpawner
 				//opDir 조심해!!!!
 				Vector2 dis = Grid.GetMapStepWithDirection(opDir) * (processingGroup.Count - groupIndex + iCount) * GameConsts.GRID_SIZE;
 
-				tile.transform.localPosition = new Vector3(dis.x, dis.y, -2f);
+				tile.transform.localPosition = new Vector3(dis.x, dis.y, GameConsts.TILE_LOCAL_Z);
 				
 				grid.SetTile(tile);
 				
@@ -412,7 +412,7 @@ public class TileSpawnerGravity : ITileSpawner
 			//Direction.DOWN or Direction.LEFT : above
 			int movedDistance = fallSteps; //if 0, then Same Dist.
 
-			float dropTime = movedDistance * 0.1f * Grid.GetDropTimeModifierWithDirection(direction);
+			float dropTime = movedDistance * GameConsts.SPEED_DROP_TILE_EACH_STEP * Grid.GetDropTimeModifierWithDirection(direction);
 			
 			//In Here initial position is set
 			dropTime += rootGrid.MoveTileToCenter(dropTime, Tile.MoveFinishType.BOUNCE);
@@ -494,7 +494,7 @@ public class TileSpawnerGravity : ITileSpawner
 			//Direction.DOWN or Direction.LEFT : above
 			int movedDistance = 1; //if 0, then Same Dist.
 			
-			float dropTime = movedDistance * 0.1f * Grid.GetDropTimeModifierWithDirection(diaOpDir);
+			float dropTime = movedDistance * GameConsts.SPEED_DROP_TILE_EACH_STEP * Grid.GetDropTimeModifierWithDirection(diaOpDir);
 			
 			//In Here initial position is set
 			dropTime += diaGrid.MoveTileToCenter(dropTime, Tile.MoveFinishType.NO_ACTION_DIAGONAL);
@@ -606,7 +606,7 @@ public class TileSpawnerGravity : ITileSpawner
 						
 						tile.transform.SetParent(grid.transform, false);
 
-						tile.transform.localPosition = new Vector3(0, 0, -2f);
+						tile.transform.localPosition = new Vector3(0, 0, GameConsts.TILE_LOCAL_Z);
 						
 						tile.transform.localScale = new Vector3 (0, 0, 1); //FOR GROWING
 						
