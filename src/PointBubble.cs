@@ -15,7 +15,7 @@ public class PointBubble : MonoBehaviour
 	/// </summary>
 	public void ShowPointBubble(int number, Vector3 position)
 	{
-		base.transform.position = position;
+		transform.position = position;
 		textMesh.SetText("{0}", number);
 		Active();
 	}
@@ -25,23 +25,23 @@ public class PointBubble : MonoBehaviour
 	/// </summary>
 	public void ShowPointBubble(string form, int number, Vector3 position)
 	{
-		base.transform.position = position;
+		transform.position = position;
 		textMesh.SetText(form, number);
 		Active();
 	}
 
 	private void Active()
 	{
-		LeanTween.value(base.gameObject, 1f, 0f, moveUpTime).setEase(LeanTweenType.easeInSine).setOnUpdate(delegate(float f)
+		LeanTween.value(gameObject, 1f, 0f, moveUpTime).setEase(LeanTweenType.easeInSine).setOnUpdate(delegate(float f)
 		{
 			textMesh.color = new Color(textMesh.color.r, textMesh.color.g, textMesh.color.b, f);
 		})
 			.setOnComplete((System.Action)delegate
 			{
-				UnityEngine.Object.Destroy(base.gameObject);
+				UnityEngine.Object.Destroy(gameObject);
 			});
 		// The rise target is taken from the position at call time, so ShowPointBubble must set the
 		// position first.
-		LeanTween.move(base.gameObject, new Vector3(base.transform.position.x, base.transform.position.y + moveUpRange, base.transform.position.z), moveUpTime);
+		LeanTween.move(gameObject, new Vector3(transform.position.x, transform.position.y + moveUpRange, transform.position.z), moveUpTime);
 	}
 }
