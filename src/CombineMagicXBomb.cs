@@ -12,7 +12,7 @@ public class CombineMagicXBomb {
     public static void Active(MapController mapController, Tile MagicTile, Tile BombTile) 
     {
         List<Tile> coloredTiles = GetElegibleTileList(mapController, BombTile.tileData.tileColor);
-        Vector3 rootPostion = MagicTile.transform.position;
+        Vector3 rootPosition = MagicTile.transform.position;
         Grid originGrid = BombTile.grid;
         MagicTile.SetValue(5);
         // The last argument is true only when the tile really is a magic gem.
@@ -32,7 +32,7 @@ public class CombineMagicXBomb {
             {
                 Tile targetTile = coloredTiles[i];
                 GameObject miniMagic = ObjectManager.Instance.GetBundleEffect("magicBulletMini", false);
-                miniMagic.transform.position = rootPostion;
+                miniMagic.transform.position = rootPosition;
                 miniMagic.SetActive(true);
                 LeanTween.move(miniMagic, targetTile.transform.position, 0.3f).setEase(LeanTweenType.easeInOutSine).setOnComplete(delegate() {
                     LeanTween.delayedCall(0.3f, delegate() {

@@ -12,7 +12,7 @@ public class CombineMagicXLightning {
     public static void Active(MapController mapController, Tile MagicTile, Tile LightningTile) 
     {
         List<Tile> coloredTiles = GetElegibleTileList(mapController, LightningTile.tileData.tileColor);
-        Vector3 rootPostion = MagicTile.transform.position;
+        Vector3 rootPosition = MagicTile.transform.position;
         Grid originGrid = LightningTile.grid;
         MagicTile.SetValue(5);
         mapController.ExecuteTile(MagicTile, MagicTile.grid, MagicTile.tileData.tileType == TileData.TileType.MAGIC_GEM, true);
@@ -29,7 +29,7 @@ public class CombineMagicXLightning {
             {
                 Tile targetTile = coloredTiles[i];
                 GameObject miniMagic = ObjectManager.Instance.GetBundleEffect("magicBulletMini", false);
-                miniMagic.transform.position = rootPostion;
+                miniMagic.transform.position = rootPosition;
                 miniMagic.SetActive(true);
                 LeanTween.move(miniMagic, targetTile.transform.position, 0.3f).setEase(LeanTweenType.easeInOutSine).setOnComplete(delegate() {
                     LeanTween.delayedCall(0.3f, delegate() {
