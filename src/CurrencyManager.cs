@@ -34,7 +34,7 @@ public class CurrencyManager : MonoBehaviour {
       Soomla.Store.StoreInventory.GiveItem(currency.ItemId, amount);
     }
 
-    public void Dedit(Currency type, int amount)
+    public void Debit(Currency type, int amount)
     {
       Soomla.Store.VirtualCurrency currency = GetCurrency(type);
       Soomla.Store.StoreInventory.TakeItem(currency.ItemId, amount);

@@ -46,7 +46,7 @@ public class PopupControllerContinue : MonoBehaviour, IPopupController
         bool haveEnoughCurrency = Game.currencyManager.IsSufficient(CurrencyManager.Currency.COIN, continueCost);
         if (haveEnoughCurrency)
         {
-            Game.currencyManager.Dedit(CurrencyManager.Currency.COIN, continueCost);
+            Game.currencyManager.Debit(CurrencyManager.Currency.COIN, continueCost);
 
             GameplayController.instance.gameModeController.OnAcceptContinue(true);
         }

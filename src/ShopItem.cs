@@ -39,7 +39,7 @@ public class ShopItem : MonoBehaviour
 	{
 		if(Game.currencyManager.IsSufficient(currency, price))
 		{		
-			Game.currencyManager.Dedit(currency, price);
+			Game.currencyManager.Debit(currency, price);
 			Game.inventoryManager.AddItem(type, amount);
 
 			// The popup closes only after a successful purchase.
