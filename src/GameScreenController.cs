@@ -61,14 +61,14 @@ public class GameScreenController : MonoBehaviour {
     /// the object's Unity layer, which callers pass back to DeHighlightObject.
     /// </summary>
     public int HighlightObject(GameObject obj) {
-        int originalOrder = obj.layer;
-        GameObjectUtilities.SetSortingLayer(obj, 12, true, false);
+        int originalLayer = obj.layer;
+        GameObjectUtilities.SetSortingLayer(obj, GameConsts.LAYER_HIGHLIGHTED, true, false);
         if (!highlightedObjects.Contains(obj)) {
             highlightedObjects.Add(obj);
         }
-        return originalOrder;
+        return originalLayer;
     }
-    public void DeHighlightObject(GameObject obj, int oldLayer = 0) {
+    public void DeHighlightObject(GameObject obj, int oldLayer = GameConsts.LAYER_NORMAL) {
         GameObjectUtilities.SetSortingLayer(obj, oldLayer, true, false);
         highlightedObjects.Remove(obj);
     }
