@@ -104,21 +104,21 @@ public class PopupControllerModeSelect : MonoBehaviour, IPopupController
 	}
 
 	public float OnHide() {
-		float moveTime = GamePopupManager.Instance.HideNameWindow();
+		GamePopupManager.Instance.HideNameWindow();
 
-		float moveTime2 = 0.5f;
+		float moveTime = 0.5f;
 
-		LeanTween.moveLocal(mainMenu, new Vector3(mainMenu.transform.localPosition.x, -18, mainMenu.transform.localPosition.z), moveTime2).setEase(LeanTweenType.easeInSine);
+		LeanTween.moveLocal(mainMenu, new Vector3(mainMenu.transform.localPosition.x, -18, mainMenu.transform.localPosition.z), moveTime).setEase(LeanTweenType.easeInSine);
 		// Deactivation is timed to match the 0.5 second slide-out, which is also the value
 		// returned.
-		LeanTween.delayedCall(moveTime2, () => {
+		LeanTween.delayedCall(moveTime, () => {
 			gameObject.SetActive(false);
 		});
 
 		GamePopupManager.Instance.HideBackground();
 
 
-		return moveTime2;
+		return moveTime;
 	}
 
 	public bool OnBack() {
