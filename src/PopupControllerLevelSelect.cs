@@ -78,7 +78,7 @@ public class PopupControllerLevelSelect : MonoBehaviour, IPopupController
     public void MoveToLevel(LevelPackData pack, int levelID)
     {
         // Scroll position from 0 to 1; level 5 of 20 gives 0.25.
-        float moveToPosition = (float)levelID / (float)pack.levelLimit;
+        float moveToPosition = (float)levelID / pack.levelLimit;
 
         levelList.scrollableArea.Value = moveToPosition;
         levelList.UpdateListGraphics();

@@ -169,8 +169,8 @@ public class QuickDynamicList : MonoBehaviour
 		if (firstCachedItem < 0)
 		{
 			firstCachedItem = newFirstCachedItem;
-			int kanma = Mathf.Min(firstCachedItem + maxVisibleItems, maxItem);
-			for (int i = firstCachedItem; i < kanma; ++i)
+			int endItem = Mathf.Min(firstCachedItem + maxVisibleItems, maxItem);
+			for (int i = firstCachedItem; i < endItem; ++i)
 			{
 				Transform t = unusedContentItems[0];
 				cachedContentItems.Add(t);
