@@ -178,9 +178,9 @@ namespace ObraNor
         {
             //Load the next batch of friends
             friendOffset = PlayerPrefs.GetInt(INVITE_OFFSET_KEY, 0);
-            string qexec = string.Format(loadInvitableFriendsString, friendLimit, friendOffset);
-            Debug.Log(qexec);
-            FB.API(qexec, Facebook.HttpMethod.GET, CallBackLoadInvitableFriends);
+            string query = string.Format(loadInvitableFriendsString, friendLimit, friendOffset);
+            Debug.Log(query);
+            FB.API(query, Facebook.HttpMethod.GET, CallBackLoadInvitableFriends);
 
             //Update the offset that will be used the next time
             friendOffset += friendLimit;
@@ -229,7 +229,7 @@ namespace ObraNor
         }
         private void CreateListItemInvite(string id, string fName, string url = "")
         {
-            ListItemInvite itemInvite = (ListItemInvite)Instantiate(itemInvitePref);
+            ListItemInvite itemInvite = Instantiate(itemInvitePref);
             itemInvite.fId = id;
             itemInvite.picUrl = url;
             itemInvite.txtName.text = fName;
@@ -274,17 +274,17 @@ namespace ObraNor
         {
             List<string> lstToSend = new List<string>();
 
-            foreach (ListItemInvite i in listInvites)
+            foreach (ListItemInvite item in listInvites)
             {
-                if (i.tglBtn.IsOn)
+                if (item.tglBtn.IsOn)
                 {
-                    lstToSend.Add(i.fId);
+                    lstToSend.Add(item.fId);
                 }
             }
 
             // One dialog per 50 ids, rounded up. 120 selected gives dialogs of 50, 50 and 20. None
             // selected gives 0, and nothing is sent.
-            int dialogCount = (int)Mathf.Ceil((float)lstToSend.Count / (float)50);
+            int dialogCount = (int)Mathf.Ceil((float)lstToSend.Count / 50f);
             CallInvites(lstToSend, dialogCount);
         }
 
@@ -372,7 +372,7 @@ namespace ObraNor
         {
             for (int i = 0; i < listInvites.Count; i++)
             {
-                ListItemInvite item = (ListItemInvite)Instantiate(itemInvitePref);
+                ListItemInvite item = Instantiate(itemInvitePref);
                 item.AssignValues(listInvites[i].fId, listInvites[i].picUrl, listInvites[i].txtName.text, listInvites[i].imgPic.sprite);
                 item.transform.SetParent(listInviteContainer.transform, false);
                 item.transform.localPosition = new Vector3(itemInvitePref.transform.localPosition.x, i * -itemInviteSpacing, 0);
