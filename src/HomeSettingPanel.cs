@@ -34,7 +34,7 @@ public class HomeSettingPanel : MonoBehaviour
 		// isShowing flips when the tween starts, so the next accepted toggle goes the other way.
 		isShowing = true;
 		isAnimating = true;
-		LeanTween.scale(background, Vector3.one, speed).setOnComplete((System.Action)delegate
+		LeanTween.scale(background, Vector3.one, speed).setOnComplete(() =>
 		{
 			isAnimating = false;
 		});
@@ -44,7 +44,7 @@ public class HomeSettingPanel : MonoBehaviour
 	{
 		isShowing = false;
 		isAnimating = true;
-		LeanTween.scale(background, Vector3.zero, speed).setOnComplete((System.Action)delegate
+		LeanTween.scale(background, Vector3.zero, speed).setOnComplete(() =>
 		{
 			isAnimating = false;
 		});
