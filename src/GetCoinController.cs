@@ -68,10 +68,10 @@ public class GetCoinController: MonoBehaviour
     {
         // Assumes every BUY item's purchase type is PurchaseWithMarket; any other purchase type
         // makes this cast throw.
-        Soomla.Store.MarketItem m = ((Soomla.Store.PurchaseWithMarket)item.virtualItem.PurchaseType).MarketItem;
+        Soomla.Store.MarketItem marketItem = ((Soomla.Store.PurchaseWithMarket)item.virtualItem.PurchaseType).MarketItem;
         // Shows the store's localized price once the market has reported it, otherwise falls back
         // to the item's own price.
-        item.textDescription.text = m.MarketPriceAndCurrency != null ? m.MarketPriceAndCurrency : item.virtualItem.PurchaseType.GetPrice();
+        item.textDescription.text = marketItem.MarketPriceAndCurrency != null ? marketItem.MarketPriceAndCurrency : item.virtualItem.PurchaseType.GetPrice();
     }
 
     public void RemoveItem(GetCoinItem item)

@@ -132,23 +132,23 @@ public class GetCoinItem : MonoBehaviour
 			yield break;
 		}
 		
-		WWW imgurl = new WWW(URL);
-		yield return imgurl;
-		if (imgurl.error == null)
+		WWW www = new WWW(URL);
+		yield return www;
+		if (www.error == null)
 		{
 			// The 1x1 size is a placeholder; LoadImage resizes the texture to the downloaded
 			// image.
 			Texture2D texture = new Texture2D(1, 1, TextureFormat.RGB24, false);
-			texture.LoadImage(imgurl.bytes);
+			texture.LoadImage(www.bytes);
 			
 			icon = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 			SetSprite(icon);
-			imgurl.Dispose();
+			www.Dispose();
 		}
 		else
 		{
-			Debug.Log(imgurl.error);
-			imgurl.Dispose();
+			Debug.Log(www.error);
+			www.Dispose();
 		}
 	}
 
@@ -173,14 +173,14 @@ public class GetCoinItem : MonoBehaviour
 	/// </summary>
 	public void SetSprite(Sprite newSprite)
 	{
-		float orginalWidth = imageRenderer.sprite.texture.width * imageRenderer.transform.localScale.x;
-		float orginalHeight = imageRenderer.sprite.texture.height * imageRenderer.transform.localScale.y;	
+		float originalWidth = imageRenderer.sprite.texture.width * imageRenderer.transform.localScale.x;
+		float originalHeight = imageRenderer.sprite.texture.height * imageRenderer.transform.localScale.y;	
 
-		float wq = orginalWidth / newSprite.texture.width;
-		float hq = orginalHeight / newSprite.texture.height;
+		float widthScale = originalWidth / newSprite.texture.width;
+		float heightScale = originalHeight / newSprite.texture.height;
 		
 		// This assigns the icon field, not newSprite; both callers pass icon.
 		imageRenderer.sprite = icon;
-		imageRenderer.transform.localScale = new Vector3(wq, hq, 1);
+		imageRenderer.transform.localScale = new Vector3(widthScale, heightScale, 1);
 	}
 }
