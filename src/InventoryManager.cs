@@ -9,21 +9,21 @@ public class InventoryManager : MonoBehaviour {
 	}
 
 	public void AddItem(Booster.BoosterType itemType, int amount) {
-		int item = GetItemCount(itemType);
-		item += amount;
-		Utilities.PlayerPrefs.SetInt(itemType.ToString(), item);
+		int count = GetItemCount(itemType);
+		count += amount;
+		Utilities.PlayerPrefs.SetInt(itemType.ToString(), count);
 	}
 
 	/// <summary>
 	/// Clamps at 0; removing more than is held empties the item without an error.
 	/// </summary>
 	public void SubItem(Booster.BoosterType itemType, int amount) {
-		int item = GetItemCount(itemType);
-		item -= amount;
-		if (item < 0) {
-			item = 0;
+		int count = GetItemCount(itemType);
+		count -= amount;
+		if (count < 0) {
+			count = 0;
 		}
-		Utilities.PlayerPrefs.SetInt(itemType.ToString(), item);
+		Utilities.PlayerPrefs.SetInt(itemType.ToString(), count);
 	}
 	public void SetItem(Booster.BoosterType itemType, int amount) {
 
