@@ -230,19 +230,19 @@ public class GamePopupManager : MonoBehaviour {
 	/// </summary>
 	public float ShowNameWindow(int posY =0) {
 		float time = 0.3f;
-		float p = 0;
+		float localY = 0;
 
 		switch (posY) {
 		case 0:
-			p = -1.1f;
+			localY = -1.1f;
 			break;
 		case 1:
-			p = -5;
+			localY = -5;
 			break;
 		}
 
 		nameWindow.SetActive(true);
-		LeanTween.moveLocal(nameWindow,new Vector3(0,p,0), time).setEase(LeanTweenType.easeOutBack);
+		LeanTween.moveLocal(nameWindow,new Vector3(0,localY,0), time).setEase(LeanTweenType.easeOutBack);
 		nameWindowCount++;
 
 		return time;
