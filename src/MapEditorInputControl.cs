@@ -29,22 +29,22 @@ public class MapEditorInputControl : IGameInputControl
 		}
 		else if (inState == InputState.START)
 		{
-			Grid component = obj.GetComponent<Grid>();
-			if (component != null)
+			Grid grid = obj.GetComponent<Grid>();
+			if (grid != null)
 			{
-				this.mapEditorController.SelectGrid(component);
-				this.LastTouchedGrids.Add(component);
+				this.mapEditorController.SelectGrid(grid);
+				this.LastTouchedGrids.Add(grid);
 			}
 		}
 		else if (inState == InputState.MOVE)
 		{
-			Grid component2 = obj.GetComponent<Grid>();
+			Grid grid = obj.GetComponent<Grid>();
 			// Skipping tiles already in the list means each tile is selected at most once per
 			// stroke, even when the drag passes back over it.
-			if (component2 != null && !this.LastTouchedGrids.Contains(component2))
+			if (grid != null && !this.LastTouchedGrids.Contains(grid))
 			{
-				this.mapEditorController.SelectGrid(component2);
-				this.LastTouchedGrids.Add(component2);
+				this.mapEditorController.SelectGrid(grid);
+				this.LastTouchedGrids.Add(grid);
 			}
 		}
 	}
