@@ -105,9 +105,9 @@ public class MapData {
 		}	
 	}
 
-	public void SetStarRequire(int starLevel, int num) {
+	public void SetStarRequire(int starLevel, int requirement) {
 		try {
-			GameSetting[starLevel + 4] = num;
+			GameSetting[starLevel + 4] = requirement;
 		} catch {}	
 	}
 
@@ -153,10 +153,10 @@ public class MapData {
 		}
 	}
 
-	public void SetMaxGemType(int num) {
+	public void SetMaxGemType(int gemTypes) {
 		try {
-			if (num >= 2) {
-				GameSetting[3] = num;
+			if (gemTypes >= 2) {
+				GameSetting[3] = gemTypes;
 			}
 		} catch {}
 	}
