@@ -273,7 +273,7 @@ public class MapEditorController : MonoBehaviour {
                 tile.SetTileProperties(TileData.TileType.MUD, TileData.TileColor.NONE, 0);
                 break;
             case 12:
-                tile.SetTileProperties(TileData.TileType.MONSTER, TileData.TileColor.NONE, 3);
+                tile.SetTileProperties(TileData.TileType.MONSTER, TileData.TileColor.NONE, GameConsts.MAX_MONSTER_HEALTH);
                 break;
             case 13:
             case 14:
