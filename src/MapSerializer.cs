@@ -175,8 +175,7 @@ public class MapSerializer {
 			dir = MAP_SUBDIR;
 		}
 		
-		string filename = name;
-		return dir + filename;
+		return dir + name;
 	}
 
 	//parse string to int
