@@ -55,26 +55,26 @@ public class HUDController : MonoBehaviour
 			starPercents = new float[3];
 			for (int i = 0; i < 3; i++)
 			{
-				float num = (float)i * 0.15f;
-				starPercents[i] = num;
-				imageStars[i].gameObject.SetActive(value: true);
+				float starPercent = i * GameConsts.RATE_STAR_REQUIRE;
+				starPercents[i] = starPercent;
+				imageStars[i].gameObject.SetActive(true);
 				imageStars[i].transform.eulerAngles = Vector3.zero;
-				imageStars[i].transform.localPosition = new Vector3(num * progressBar.GetBounds().size.x, 0f, 0f);
+				imageStars[i].transform.localPosition = new Vector3(starPercent * progressBar.GetBounds().size.x, 0f, 0f);
 			}
-			textLimitType.text = ((GameManager.Instance.GetLimitType() == MapData.LimitMode.Move) ? "Moves" : "Time");
-			textLimit.gameObject.SetActive(value: true);
-			textLimitType.gameObject.SetActive(value: true);
-			boosterAttacher.SetActive(value: true);
+			textLimitType.text = GameManager.Instance.GetLimitType() == MapData.LimitMode.Move ? "Moves" : "Time";
+			textLimit.gameObject.SetActive(true);
+			textLimitType.gameObject.SetActive(true);
+			boosterAttacher.SetActive(true);
 		}
 		else if (mapData.GetGameMode() == MapData.GameMode.Rush)
 		{
 			SetProgressBarFill(1f);
 			for (int j = 0; j < 3; j++)
 			{
-				imageStars[j].gameObject.SetActive(value: false);
+				imageStars[j].gameObject.SetActive(false);
 			}
 			textLimitType.text = "Time";
-			boosterAttacher.SetActive(value: false);
+			boosterAttacher.SetActive(false);
 		}
 		// The objective counter must exist before UpdateDisplay runs and before it is handed to
 		// mapController.
@@ -108,9 +108,9 @@ public class HUDController : MonoBehaviour
 			objectiveCounter = Object.Instantiate(objectiveCounterPrefabs[0]);
 			objectiveCounter.transform.SetParent(objectiveCounterMountPosition, worldPositionStays: false);
 			objectiveCounter.transform.localPosition = new Vector3(0f, 0f, -1f);
-			ObjectiveHUDBackplane component4 = objectiveCounter.GetComponent<ObjectiveHUDBackplane>();
-			component4.InitDisplay(gameplayController.objectiveManager.objectiveList[0]);
-			objectiveHUD = component4;
+			ObjectiveHUDBackplane backplaneHUD = objectiveCounter.GetComponent<ObjectiveHUDBackplane>();
+			backplaneHUD.InitDisplay(gameplayController.objectiveManager.objectiveList[0]);
+			objectiveHUD = backplaneHUD;
 			break;
 		}
 		case Objective.ObjectiveType.TreasureCollect:
@@ -118,9 +118,9 @@ public class HUDController : MonoBehaviour
 			objectiveCounter = Object.Instantiate(objectiveCounterPrefabs[1]);
 			objectiveCounter.transform.SetParent(objectiveCounterMountPosition, worldPositionStays: false);
 			objectiveCounter.transform.localPosition = new Vector3(0f, 0f, -1f);
-			ObjectiveHUDTreasure component3 = objectiveCounter.GetComponent<ObjectiveHUDTreasure>();
-			component3.InitDisplay(gameplayController.objectiveManager.objectiveList[0]);
-			objectiveHUD = component3;
+			ObjectiveHUDTreasure treasureHUD = objectiveCounter.GetComponent<ObjectiveHUDTreasure>();
+			treasureHUD.InitDisplay(gameplayController.objectiveManager.objectiveList[0]);
+			objectiveHUD = treasureHUD;
 			break;
 		}
 		case Objective.ObjectiveType.GemOrdering:
@@ -128,9 +128,9 @@ public class HUDController : MonoBehaviour
 			objectiveCounter = Object.Instantiate(objectiveCounterPrefabs[2]);
 			objectiveCounter.transform.SetParent(objectiveCounterMountPosition, worldPositionStays: false);
 			objectiveCounter.transform.localPosition = new Vector3(0f, 0f, -1f);
-			ObjectiveHUDGemFormation component2 = objectiveCounter.GetComponent<ObjectiveHUDGemFormation>();
-			component2.InitDisplay(gameplayController.objectiveManager.objectiveList[0]);
-			objectiveHUD = component2;
+			ObjectiveHUDGemFormation formationHUD = objectiveCounter.GetComponent<ObjectiveHUDGemFormation>();
+			formationHUD.InitDisplay(gameplayController.objectiveManager.objectiveList[0]);
+			objectiveHUD = formationHUD;
 			break;
 		}
 		case Objective.ObjectiveType.Arcade:
@@ -138,9 +138,9 @@ public class HUDController : MonoBehaviour
 			objectiveCounter = Object.Instantiate(objectiveCounterPrefabs[3]);
 			objectiveCounter.transform.SetParent(objectiveCounterMountPosition, worldPositionStays: false);
 			objectiveCounter.transform.localPosition = new Vector3(0f, 0f, -1f);
-			ObjectiveHUDArcade component5 = objectiveCounter.GetComponent<ObjectiveHUDArcade>();
-			component5.InitDisplay(gameplayController.objectiveManager.objectiveList[0]);
-			objectiveHUD = component5;
+			ObjectiveHUDArcade arcadeHUD = objectiveCounter.GetComponent<ObjectiveHUDArcade>();
+			arcadeHUD.InitDisplay(gameplayController.objectiveManager.objectiveList[0]);
+			objectiveHUD = arcadeHUD;
 			break;
 		}
 		case Objective.ObjectiveType.Rush:
@@ -148,9 +148,9 @@ public class HUDController : MonoBehaviour
 			objectiveCounter = Object.Instantiate(objectiveCounterPrefabs[4]);
 			objectiveCounter.transform.SetParent(objectiveCounterMountPosition, worldPositionStays: false);
 			objectiveCounter.transform.localPosition = new Vector3(0f, 0f, -1f);
-			ObjectiveHUDRush component = objectiveCounter.GetComponent<ObjectiveHUDRush>();
-			component.InitDisplay(gameplayController.objectiveManager.objectiveList[0]);
-			objectiveHUD = component;
+			ObjectiveHUDRush rushHUD = objectiveCounter.GetComponent<ObjectiveHUDRush>();
+			rushHUD.InitDisplay(gameplayController.objectiveManager.objectiveList[0]);
+			objectiveHUD = rushHUD;
 			break;
 		}
 		}
@@ -164,7 +164,7 @@ public class HUDController : MonoBehaviour
 		}
 		if (updateLimit)
 		{
-			textLimit.text = ((GameManager.Instance.GetLimitType() == MapData.LimitMode.Move) ? GameManager.Instance.MoveRemain.ToString() : ((int)GameManager.Instance.TimeRemain).ToString());
+			textLimit.text = GameManager.Instance.GetLimitType() == MapData.LimitMode.Move ? GameManager.Instance.MoveRemain.ToString() : ((int)GameManager.Instance.TimeRemain).ToString();
 		}
 		if (updatePoint)
 		{
@@ -174,10 +174,10 @@ public class HUDController : MonoBehaviour
 				// The shown score moves a fifth of the gap per call while the gap exceeds 10, then
 				// snaps to the real score. For example, going from 0 to 1000 shows 200, 360, 488,
 				// and so on.
-				int num = realAmount - displayAmount;
-				if (Mathf.Abs(num) > 10)
+				int gap = realAmount - displayAmount;
+				if (Mathf.Abs(gap) > 10)
 				{
-					displayAmount += num / 5;
+					displayAmount += gap / 5;
 					if (displayAmount > realAmount)
 					{
 						displayAmount = realAmount;
@@ -196,24 +196,23 @@ public class HUDController : MonoBehaviour
 	{
 		if (mapData.GetGameMode() == MapData.GameMode.Challenge)
 		{
-			float num = ((GameManager.Instance.GetLimitType() == MapData.LimitMode.Move) ? GameManager.Instance.MoveRemain : GameManager.Instance.TimeRemain);
+			float limitRemain = GameManager.Instance.GetLimitType() == MapData.LimitMode.Move ? GameManager.Instance.MoveRemain : GameManager.Instance.TimeRemain;
 			// Fraction of the limit still remaining. The same value drives the bar and the star
 			// thresholds.
-			float num2 = num / (float)GameManager.Instance.GetLimitCount();
-			SetProgressBarFill(num2);
+			float remainFraction = limitRemain / GameManager.Instance.GetLimitCount();
+			SetProgressBarFill(remainFraction);
 			for (int i = 0; i < 3; i++)
 			{
-				if (num2 < starPercents[i])
+				if (remainFraction < starPercents[i])
 				{
 					// Stars are only hidden here, never shown again; InitHUD reactivates them.
-					imageStars[i].gameObject.SetActive(value: false);
+					imageStars[i].gameObject.SetActive(false);
 				}
 			}
 		}
 		else if (mapData.GetGameMode() == MapData.GameMode.Rush)
 		{
-			float num3 = GameManager.Instance.TimeRemain / (float)GameManager.Instance.GetLimitCount();
-			SetProgressBarFill(num3);
+			SetProgressBarFill(GameManager.Instance.TimeRemain / GameManager.Instance.GetLimitCount());
 		}
 	}
 
@@ -232,13 +231,11 @@ public class HUDController : MonoBehaviour
 	/// </summary>
 	public float HideHUD()
 	{
-		float num = 0f;
-		return num + 0.75f;
+		return 0.75f;
 	}
 
 	public float ShowHUD()
 	{
-		float num = 0f;
-		return num + 0.75f;
+		return 0.75f;
 	}
 }
