@@ -76,13 +76,13 @@ public class Booster : UsableItem
     public override void OnSelect()
     {
         this.itemSprite.localScale = new Vector3(1.2f, 1.2f, 1f);
-        GameObjectUtilities.SetSortingLayer(this.itemSprite.gameObject, 12);
+        GameObjectUtilities.SetSortingLayer(this.itemSprite.gameObject, GameConsts.LAYER_HIGHLIGHTED);
     }
 
     public override void OnDeselect()
     {
         this.itemSprite.localScale = Vector3.one;
-        GameObjectUtilities.SetSortingLayer(this.itemSprite.gameObject, 0);
+        GameObjectUtilities.SetSortingLayer(this.itemSprite.gameObject, GameConsts.LAYER_NORMAL);
     }
 
     /// <summary>
@@ -129,7 +129,7 @@ public class Booster : UsableItem
             Game.inventoryManager.SubItem(this.type, 1);
 
             GameplayController.instance.mapController.HideHelp();
-            GameplayController.instance.helpDelay = 10f;
+            GameplayController.instance.helpDelay = GameConsts.TIME_DELAY_BEFORE_SHOWING_HELP;
         }
 
         // Runs whether or not activation succeeded, so the sprite always returns and the board

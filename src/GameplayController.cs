@@ -75,7 +75,7 @@ public class GameplayController : MonoBehaviour
         gameInterceptorCount = 0;
         executionDelay = -1f;
         turnTileCount = 0;
-        helpDelay = 10f;
+        helpDelay = GameConsts.TIME_DELAY_BEFORE_SHOWING_HELP;
 
         InitGameMode();
         gameModeController.ShowPrepareMessage();

@@ -135,13 +135,13 @@ public class ObjectiveCheckerGemFormation : IObjectiveChecker {
       //size of board
       // x - 8
       // y - 10
-      if (id_x_axis >= 8 || id_y_axis >= 10) {
+      if (id_x_axis >= GameConsts.MAP_WIDTH || id_y_axis >= GameConsts.MAP_HEIGHT) {
         //id off-bound, failed
         return false;
       }
 
       // Assumes a column-major 8x10 board. Example: x=2, y=3 gives index 23.
-      Grid g = mapController.GridList[id_x_axis * 10 + id_y_axis];
+      Grid g = mapController.GridList[id_x_axis * GameConsts.MAP_HEIGHT + id_y_axis];
       Tile t = g.GetTile();
 
       // A moving piece fails the check, so pieces already being killed by an earlier match are not
@@ -158,7 +158,7 @@ public class ObjectiveCheckerGemFormation : IObjectiveChecker {
     }
 
     // found match
-    GameplayController.instance.IncreasePoint(250, Vector3.zero, true);
+    GameplayController.instance.IncreasePoint(GameConsts.MULTIPLIER_GEM_FORMATION_BONUS, Vector3.zero, true);
     Execute(foundList);
 
 

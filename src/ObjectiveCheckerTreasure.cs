@@ -98,7 +98,7 @@ public class ObjectiveCheckerTreasure : IObjectiveChecker {
     }
     else if (treasureOnBoardCount == 1) {
       // random 5% chance
-      if (Random.Range(0.0f, 100.0f) < 5.0f) {
+      if (Random.Range(0.0f, 100.0f) < GameConsts.RATE_FORCE_SPAWN_TREASURE) {
         QueueSpawnTreasure();
       }
     }
@@ -109,7 +109,7 @@ public class ObjectiveCheckerTreasure : IObjectiveChecker {
 
   bool IsFinishedCollecting() {
     bool completed = true;
-    for (int i = 0; i < 3; i++) {
+    for (int i = 0; i < GameConsts.TREASURE_TYPES; i++) {
       if (TreasureCollected[i] < TreasureRequired[i]) {
         completed = false;
         break;
@@ -120,7 +120,7 @@ public class ObjectiveCheckerTreasure : IObjectiveChecker {
 
   bool QueueSpawnTreasure() {
     // Colours are spawned in order: all of colour 0 before any of colour 1.
-    for (int i = 0; i < 3; i++) {
+    for (int i = 0; i < GameConsts.TREASURE_TYPES; i++) {
       if (TreasureInventory[i] > 0) {
         TileData newTile = new TileData();
         newTile.tileType = TileData.TileType.TREASURE;
@@ -135,11 +135,11 @@ public class ObjectiveCheckerTreasure : IObjectiveChecker {
   }
 
   void SetTreasureInventory() {
-    TreasureRequired = new int[3];
-    TreasureInventory = new int[3];
-    TreasureCollected = new int[3];
+    TreasureRequired = new int[GameConsts.TREASURE_TYPES];
+    TreasureInventory = new int[GameConsts.TREASURE_TYPES];
+    TreasureCollected = new int[GameConsts.TREASURE_TYPES];
 
-    for (int i = 0; i < 3; i++) {
+    for (int i = 0; i < GameConsts.TREASURE_TYPES; i++) {
       TreasureRequired[i] = objective.objectiveArgs[i];
 
       // inventory equals to required amount by default

@@ -104,10 +104,10 @@ public class ObjectiveHUDGemFormation : MonoBehaviour, IObjectiveHUD
         }
         // Centres the used cells: with scale 1 and cells 1..2 wide on X, half grid 3.2 minus
         // offset 1.28 gives 1.92.
-        float gridWidthHalf = 1.28f * 5 * formationMap.transform.localScale.x / 2.0f;
+        float gridWidthHalf = GameConsts.GRID_SIZE * 5 * formationMap.transform.localScale.x / 2.0f;
 
-        float offset_x = (X_end - X_start + 1) * 1.28f * formationMap.transform.localScale.x / 2.0f;
-        float offset_y = (Y_end - Y_start + 1) * 1.28f * formationMap.transform.localScale.x / 2.0f;
+        float offset_x = (X_end - X_start + 1) * GameConsts.GRID_SIZE * formationMap.transform.localScale.x / 2.0f;
+        float offset_y = (Y_end - Y_start + 1) * GameConsts.GRID_SIZE * formationMap.transform.localScale.x / 2.0f;
         formationMap.transform.localPosition = new Vector3(gridWidthHalf - offset_x, gridWidthHalf - offset_y, 0);
     }
 }

@@ -28,7 +28,7 @@ public class ObjectiveHUDTreasure : MonoBehaviour, IObjectiveHUD
         objective = this.objectiveChecker.objective;
 
         // Exactly three slots are assumed in every array.
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < GameConsts.TREASURE_TYPES; i++)
             GameplayController.instance.mapController.collectionPositions.Add(treasureSprite[i].transform);
 
         UpdateVisibleAndPosition();
@@ -36,7 +36,7 @@ public class ObjectiveHUDTreasure : MonoBehaviour, IObjectiveHUD
 
     public void UpdateDisplay(bool inGoalPopup = false)
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < GameConsts.TREASURE_TYPES; i++)
         {
             if (inGoalPopup)
             {
@@ -84,7 +84,7 @@ public class ObjectiveHUDTreasure : MonoBehaviour, IObjectiveHUD
     public void UpdateVisibleAndPosition()
     {
         int activeTreasureRequirement = 0;
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < GameConsts.TREASURE_TYPES; i++)
         {
             if (objectiveChecker.TreasureRequired[i] > 0)
                 ++activeTreasureRequirement;
@@ -96,7 +96,7 @@ public class ObjectiveHUDTreasure : MonoBehaviour, IObjectiveHUD
 
             float slotLength = containerLength / activeTreasureRequirement;
 
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < GameConsts.TREASURE_TYPES; i++)
             {
                 if (objectiveChecker.TreasureRequired[i] > 0)
                 {                    

@@ -204,7 +204,7 @@ public class PopupTutorial : MonoBehaviour, IPopupController
 	{
 		// Moves the grid 16 units toward the camera; ResetGrid subtracts the same amount, so calls
 		// must pair.
-		grid.transform.localPosition = new Vector3(grid.transform.localPosition.x, grid.transform.localPosition.y, grid.transform.localPosition.z + -16);
+		grid.transform.localPosition = new Vector3(grid.transform.localPosition.x, grid.transform.localPosition.y, grid.transform.localPosition.z + GameConsts.TUTORIAL_LOCAL_Z);
 		// Grid dimmed fix
 		grid.GetComponent<Collider2D>().enabled = interactable;
 
@@ -224,7 +224,7 @@ public class PopupTutorial : MonoBehaviour, IPopupController
 
 	private void ResetGrid(Grid grid)
 	{
-		grid.transform.localPosition = new Vector3(grid.transform.localPosition.x, grid.transform.localPosition.y, grid.transform.localPosition.z - -16);
+		grid.transform.localPosition = new Vector3(grid.transform.localPosition.x, grid.transform.localPosition.y, grid.transform.localPosition.z - GameConsts.TUTORIAL_LOCAL_Z);
 		// Grid dimmed fix
 		grid.GetComponent<Collider2D>().enabled = true;
 		GameObjectUtilities.SetSortingLayer(grid.gameObject, (int)OrderSortingInScene.MAP, true, true);

@@ -104,7 +104,7 @@ public class UsableItem : MonoBehaviour
             this.UpdateDisplay();
 
             GameplayController.instance.mapController.HideHelp();
-            GameplayController.instance.helpDelay = 10f;
+            GameplayController.instance.helpDelay = GameConsts.TIME_DELAY_BEFORE_SHOWING_HELP;
         }
 
         return result;
