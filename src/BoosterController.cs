@@ -74,22 +74,21 @@ public class BoosterController : MonoBehaviour, IGameInputControl
                     // A random delay of up to 0.1s staggers stars from kills made together.
                     LeanTween.delayedCall(Random.Range(0.0f, 0.1f), ()=> {
                         // Flight time grows with distance: 10 units gives 1.5s.
-                        float animationSpeed = Vector2.Distance(new Vector2(position.x, position.y), new Vector2(item.transform.position.x, item.transform.position.y)) * 0.15f;
+                        float flightTime = Vector2.Distance(new Vector2(position.x, position.y), new Vector2(item.transform.position.x, item.transform.position.y)) * 0.15f;
 
-                        GameObject tween = ObjectManager.Instance.GetBundleEffect("kill_star", true);
-                        tween.transform.position = position;
-                        tk2dSprite star = tween.GetComponent<tk2dSprite>();
+                        GameObject starObject = ObjectManager.Instance.GetBundleEffect("kill_star", true);
+                        starObject.transform.position = position;
+                        tk2dSprite star = starObject.GetComponent<tk2dSprite>();
                         star.color = new Color(star.color.r, star.color.g, star.color.b, 1.0f);
-                        GameObject itemObject = tween;
                         Vector3 targetPosition = item.transform.position;
                         Vector3 zOffset = new Vector3(0.0f, 0.0f, -2f);
                         Vector3 curvePoint = new Vector3(item.transform.position.x + 1.5f, item.transform.position.y, item.transform.position.z);
                         // Start and end points are repeated because the spline uses its first and
                         // last points only as control points; the z offset draws the star in
                         // front.
-                        Vector3[] path = new Vector3[] { itemObject.transform.position + zOffset, itemObject.transform.position + zOffset, curvePoint + zOffset, targetPosition + zOffset, targetPosition + zOffset };
-                        LeanTween.scale(itemObject, Vector3.one * 20f, animationSpeed - 0.1f);
-                        LeanTween.moveSpline(itemObject, path, animationSpeed).setEase(LeanTweenType.easeOutSine).setOnComplete(()=> {
+                        Vector3[] path = new Vector3[] { starObject.transform.position + zOffset, starObject.transform.position + zOffset, curvePoint + zOffset, targetPosition + zOffset, targetPosition + zOffset };
+                        LeanTween.scale(starObject, Vector3.one * 20f, flightTime - 0.1f);
+                        LeanTween.moveSpline(starObject, path, flightTime).setEase(LeanTweenType.easeOutSine).setOnComplete(()=> {
                             item.filler += item.fillerRate;
                             // Charge is capped at 1 so overlapping stars cannot overfill.
                             if(item.filler > 1.0f)
@@ -100,9 +99,9 @@ public class BoosterController : MonoBehaviour, IGameInputControl
                         });
                         // Fading starts 0.3s before arrival and lasts 0.4s, so the effect is
                         // returned to the pool only after the charge is applied.
-                        LeanTween.delayedCall(animationSpeed - 0.3f, ()=> {
-                            LeanTweenExtension.setSprite(LeanTween.alpha(itemObject, 0.0f, 0.4f)).setEase(LeanTweenType.easeOutBounce).setOnComplete(()=> {
-                                ObjectManager.Instance.ReturnBundleEffect(itemObject);
+                        LeanTween.delayedCall(flightTime - 0.3f, ()=> {
+                            LeanTweenExtension.setSprite(LeanTween.alpha(starObject, 0.0f, 0.4f)).setEase(LeanTweenType.easeOutBounce).setOnComplete(()=> {
+                                ObjectManager.Instance.ReturnBundleEffect(starObject);
                             });
                         });
                     });
