@@ -73,7 +73,7 @@ public class GameManager : MonoBehaviour {
 		Instance.LimitType = loadedMapData.GetLimitType();
 		Instance.LimitCount = loadedMapData.GetLimitCount();
 		if(Instance.LimitType == MapData.LimitMode.Time) {
-			Instance.TimeRemain = (float)(loadedMapData.GetLimitCount());
+			Instance.TimeRemain = loadedMapData.GetLimitCount();
 		} else {
 			Instance.MoveRemain = loadedMapData.GetLimitCount();
 		}
@@ -104,11 +104,11 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public int GetCurrentStar() {
         float limitCur = (Instance.GetLimitType() == MapData.LimitMode.Time) ? Instance.TimeRemain : (float)Instance.MoveRemain;
-        float starThreshold = limitCur / (float)Instance.GetLimitCount();
+        float remainFraction = limitCur / Instance.GetLimitCount();
 
         for (int i = 2; i >= 0; i--) {
-            float iTH = 0.15f * i;
-            if (starThreshold >= iTH) {
+            float threshold = GameConsts.RATE_STAR_REQUIRE * i;
+            if (remainFraction >= threshold) {
                 return i;
             }
         }

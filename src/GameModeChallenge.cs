@@ -185,7 +185,7 @@ public class GameModeChallenge : IGameMode {
 		if (starCount == 0) {
             Game.currencyManager.Credit(CurrencyManager.Currency.COIN, 10);
         } else if (starCount == 1) {
-            Game.currencyManager.Credit(CurrencyManager.Currency.COIN, CONTINUE_ADD_TIME);    
+            Game.currencyManager.Credit(CurrencyManager.Currency.COIN, 20);    
         } else {
             Game.currencyManager.Credit(CurrencyManager.Currency.COIN, 30);
         }
@@ -206,7 +206,7 @@ public class GameModeChallenge : IGameMode {
 			"property_challenge_level_190"}, 
 		                                 Game.levelManager.currentLevelID + 1, false);	
         
-        Game.gameServicesManager.SubmitHighScore("challenge_level", (int)(Game.levelManager.currentLevelID + 1));
+        Game.gameServicesManager.SubmitHighScore("challenge_level", Game.levelManager.currentLevelID + 1);
         Game.achievementManager.checkAchievements(null);
 	}
 
