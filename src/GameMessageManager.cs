@@ -19,15 +19,15 @@ public class GameMessageManager : MonoBehaviour {
 
     #region Point Popup
 
-    public void ShowPointBubble(int num, Vector3 position) {
+    public void ShowPointBubble(int number, Vector3 position) {
         PointBubble pointPopup = Instantiate(pointBubblePrefab);
         pointPopup.transform.position = position;
-        pointPopup.ShowPointBubble(num, position);
+        pointPopup.ShowPointBubble(number, position);
     }
-    public void ShowPointBubble(string form, int num, Vector3 position) {
+    public void ShowPointBubble(string form, int number, Vector3 position) {
         PointBubble pointPopup = Instantiate(pointBubblePrefab);
         pointPopup.transform.position = position;
-        pointPopup.ShowPointBubble(form, num, position);
+        pointPopup.ShowPointBubble(form, number, position);
     }
 
     public void ShowTaunt(TauntMessage.Taunt t) {

@@ -146,7 +146,7 @@ public class GameplayController : MonoBehaviour
         }
     }
 
-    int count;
+    int fixedUpdateCount;
     /// <summary>
     /// The HUD is refreshed every third fixed step, but only after the game has started, to limit
     /// UI work.
@@ -159,8 +159,8 @@ public class GameplayController : MonoBehaviour
             {
                 UpdateGameFlow();
             }
-            count += 1;
-            if (((count % 3) == 0))
+            fixedUpdateCount += 1;
+            if (fixedUpdateCount % 3 == 0)
             {
                 hudController.UpdateHUD();
             }

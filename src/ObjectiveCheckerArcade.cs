@@ -142,9 +142,9 @@ public class ObjectiveCheckerArcade : IObjectiveChecker {
     }
     // If no candidate grid exists, Random.Range(0, 0) returns 0 and indexing the empty list
     // throws.
-    Grid g1 = mapController.GridList[candidateGridIDs[Random.Range(0, candidateGridIDs.Count)]];
-    if (g1 != null) {
-      Tile t = g1.GetTile();
+    Grid spawnGrid = mapController.GridList[candidateGridIDs[Random.Range(0, candidateGridIDs.Count)]];
+    if (spawnGrid != null) {
+      Tile t = spawnGrid.GetTile();
       t.SetTileProperties(TileData.TileType.TREASURE, TileData.TileColor.RED, 1);
       starTile = t;
     }

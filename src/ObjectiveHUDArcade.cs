@@ -36,8 +36,8 @@ public class ObjectiveHUDArcade : MonoBehaviour, IObjectiveHUD
 		}
 		if (objectiveChecker.remainPlaneCount == 0)
 		{
-			successImage.SetActive(value: true);
-			textInfomation.gameObject.SetActive(value: false);
+			successImage.SetActive(true);
+			textInfomation.gameObject.SetActive(false);
 		}
 		textInfomation.SetText("x{0}", objectiveChecker.remainPlaneCount);
 		// Resyncs the local counter to the checker. Between resyncs, UpdateStep counts down on its
@@ -52,8 +52,8 @@ public class ObjectiveHUDArcade : MonoBehaviour, IObjectiveHUD
 		// hidden.
 		if (HUDCounter == 0)
 		{
-			successImage.SetActive(value: true);
-			textInfomation.gameObject.SetActive(value: false);
+			successImage.SetActive(true);
+			textInfomation.gameObject.SetActive(false);
 		}
 		textInfomation.SetText("x{0}", HUDCounter);
 	}

@@ -48,16 +48,16 @@ public class ObjectiveManager : MonoBehaviour
     /// </summary>
     public bool IsFinishedAllObjective()
     {
-        bool flag = true;
+        bool allCompleted = true;
         for (int i = 0; i < objectiveList.Count; i++)
         {
             IObjectiveChecker oc = objectiveList[i];
             if (!oc.IsCompleted())
             {
-                flag = false;
+                allCompleted = false;
             }
         }
-        return flag;
+        return allCompleted;
     }
 
     /// <summary>

@@ -45,7 +45,7 @@ public class TutorialDatabase : MonoBehaviour
 	/// </summary>
 	public TutorialData GetTutorialData(int id)
 	{
-		int index = (int)(id - 1);
+		int index = id - 1;
 		if (index >= 0 && index < tutorialDatabase.Count)
 			return tutorialDatabase[index];
 
